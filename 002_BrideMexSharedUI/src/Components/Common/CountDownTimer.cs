@@ -1,0 +1,142 @@
+using System.Threading;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using MudBlazor;
+using BrideMex.Shared.Infrastructure.Services.DateTimeService;
+
+namespace BrideMex.SharedUI.Components.Common
+{
+    /// <summary>
+    /// Shows the remaining time until ExpirationAt, refreshed once a second. It shows a spinner
+    /// instead once that time has passed.
+    /// </summary>
+    public class CountDownTimer : ComponentBase
+    {
+        private string _remainedTimeStr = string.Empty;
+        [Parameter] public Color Color { get; set; }
+        [Parameter] public string TooltipMessage { get; set; } = string.Empty;
+        [Parameter] public DateTimeOffset ExpirationAt { get; set; }
+        [Inject] private IDateTimeService DateTimeService { get; set; }
+        private Timer? _timer;
+        /// <summary>
+        /// Both hooks call InitTimer; the null check there means only one timer runs per component
+        /// instance.
+        /// </summary>
+        protected override void OnInitialized()
+        {
+            InitTimer();
+        }
+
+        protected override void OnParametersSet()
+        {
+            InitTimer();
+        }
+        private void InitTimer()
+        {
+            if (_timer == null)
+            {
+                // A due time of zero fills the text at once instead of leaving it blank for the
+                // first second.
+                _timer = new Timer(TimerElapsed, null, TimeSpan.Zero, TimeSpan.FromSeconds(1));
+            }
+        }
+
+        /// <summary>
+        /// This runs on a thread-pool thread, not on the renderer's synchronization context.
+        /// </summary>
+        private void TimerElapsed(object? state)
+        {
+            // Once expired, the timer stops and is cleared. A later OnParametersSet then starts a
+            // new one, for example after ExpirationAt is moved forward.
+            if (DateTimeService.Now > ExpirationAt)
+            {
+                _timer?.Dispose();
+                _timer = null;
+            }
+            else
+            {
+                // The remaining time is ExpirationAt's DateTime part minus Now. This assumes both
+                // are on the same clock and offset.
+                var remainedTime = ExpirationAt.DateTime - DateTimeService.Now;
+                // Hours drops whole days, so a duration over 24 hours shows only its hour
+                // remainder. For example, 1:05:30 shows "01:05:30", while 0:04:09 shows "04:09".
+                _remainedTimeStr = remainedTime.ToString(remainedTime.Hours > 0 ? @"hh\:mm\:ss" : @"mm\:ss");
+            }
+
+            // Also called on expiry, so the render below switches to the spinner.
+            StateHasChanged();
+        }
+
+        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        {
+            // This check reads the clock again, so on the exact tick the text may hold the value
+            // from the previous second.
+            if (ExpirationAt >= DateTimeService.Now)
+            {
+                // Without a tooltip message the chip is rendered bare; with one, the same chip is
+                // wrapped in a tooltip.
+                if (string.IsNullOrWhiteSpace(TooltipMessage))
+                {
+                    __builder.OpenComponent<MudChip>(0);
+                    __builder.AddComponentParameter(1, "Variant", (object)Variant.Text);
+                    __builder.AddComponentParameter(2, "Color", (object)Color);
+                    __builder.AddComponentParameter(3, "Size", (object)Size.Small);
+                    __builder.AddComponentParameter(4, "ChildContent", (RenderFragment)((__builder2) =>
+                    {
+                        __builder2.OpenComponent<MudIcon>(5);
+                        __builder2.AddComponentParameter(6, "Icon", (object)"<svg style=\"width:24px;height:24px\" viewBox=\"0 0 24 24\">\n    <path d=\"M 21 12 C 21 16.96875 16.96875 21 12 21 C 7.03125 21 3 16.96875 3 12 C 3 7.03125 7.03125 3 12 3 C 16.96875 3 21 7.03125 21 12 Z M 21 12 \"/>\n    </svg>");
+                        __builder2.AddComponentParameter(7, "Color", (object)Color);
+                        __builder2.AddComponentParameter(8, "Size", (object)Size.Small);
+                        __builder2.AddComponentParameter(9, "Class", "count-down-timer__dot mr-1");
+                        __builder2.CloseComponent();
+                        __builder2.AddMarkupContent(10, "\n            ");
+                        __builder2.AddContent(11, _remainedTimeStr);
+                    }));
+                    __builder.CloseComponent();
+                }
+                else
+                {
+                    __builder.OpenComponent<MudTooltip>(12);
+                    __builder.AddComponentParameter(13, "Class", "base-tooltip count-down-timer__tooltip typo__900--12");
+                    __builder.AddComponentParameter(14, "ChildContent", (RenderFragment)((__builder2) =>
+                    {
+                        __builder2.OpenComponent<MudChip>(15);
+                        __builder2.AddComponentParameter(16, "Variant", (object)Variant.Text);
+                        __builder2.AddComponentParameter(17, "Color", (object)Color);
+                        __builder2.AddComponentParameter(18, "Size", (object)Size.Small);
+                        __builder2.AddComponentParameter(19, "ChildContent", (RenderFragment)((__builder3) =>
+                        {
+                            __builder3.OpenComponent<MudIcon>(20);
+                            __builder3.AddComponentParameter(21, "Icon", (object)"<svg style=\"width:24px;height:24px\" viewBox=\"0 0 24 24\">\n    <path d=\"M 21 12 C 21 16.96875 16.96875 21 12 21 C 7.03125 21 3 16.96875 3 12 C 3 7.03125 7.03125 3 12 3 C 16.96875 3 21 7.03125 21 12 Z M 21 12 \"/>\n    </svg>");
+                            __builder3.AddComponentParameter(22, "Color", (object)Color);
+                            __builder3.AddComponentParameter(23, "Size", (object)Size.Small);
+                            __builder3.AddComponentParameter(24, "Class", "count-down-timer__dot mr-1");
+                            __builder3.CloseComponent();
+                            __builder3.AddMarkupContent(25, "\n                    ");
+                            __builder3.AddContent(26, _remainedTimeStr);
+                        }));
+                        __builder2.CloseComponent();
+                    }));
+                    __builder.AddComponentParameter(27, "TooltipContent", (RenderFragment)((__builder2) =>
+                    {
+                        // TooltipMessage is a composite format string whose {0} receives the
+                        // remaining time wrapped in a span. It is emitted as raw markup. Literal
+                        // braces in the message must be doubled, or string.Format throws.
+                        __builder2.AddContent(28, new MarkupString(string.Format(TooltipMessage, $"<span>{_remainedTimeStr}</span>")));
+                    }));
+                    __builder.CloseComponent();
+                }
+            }
+            else
+            {
+                // Shown once the expiry time has passed, in place of the countdown.
+                __builder.OpenComponent<MudProgressCircular>(29);
+                __builder.AddComponentParameter(30, "Color", (object)Color);
+                __builder.AddComponentParameter(31, "Size", (object)Size.Small);
+                __builder.AddComponentParameter(32, "Indeterminate", (object)true);
+                __builder.AddComponentParameter(33, "Class", "mr-1");
+                __builder.CloseComponent();
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
+using MudBlazor;
+
+namespace BrideMex.SharedUI.Components.Common
+{
+    /// <summary>
+    /// Page heading rendered as a left-aligned h1 MudText with caller-supplied CSS classes.
+    /// </summary>
+    public class MainTitle : ComponentBase
+    {
+        [Parameter, EditorRequired]
+        public string Title { get; set; } = string.Empty;
+
+        [Parameter, EditorRequired]
+        public string Class { get; set; } = string.Empty;
+
+        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        {
+            __builder.OpenComponent<MudText>(0);
+            __builder.AddComponentParameter(1, "Typo", (object)Typo.h1);
+            __builder.AddComponentParameter(2, "Align", (object)Align.Left);
+            // Falls back to "" when a caller binds null explicitly, despite the default value.
+            __builder.AddComponentParameter(3, "Class", Class ?? "");
+            __builder.AddComponentParameter(4, "ChildContent", (RenderFragment)((__builder2) =>
+            {
+                __builder2.AddContent(5, Title);
+            }));
+            __builder.CloseComponent();
+        }
+    }
+}

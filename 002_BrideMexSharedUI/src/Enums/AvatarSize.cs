@@ -1,0 +1,8 @@
+namespace BrideMex.SharedUI.Enums;
+public enum AvatarSize
+{
+    VerySmall,
+    Small,
+    Medium,
+    Large
+}

@@ -1,0 +1,26 @@
+using BrideMex.Account.Application.Dto.Business;
+using BrideMex.Account.Application.Services.Business;
+using BrideMex.Account.Domain.Models.ApiResponseModels;
+using BrideMex.Shared.FakeInfrastructure.FakeData.Business;
+
+namespace BrideMex.Shared.FakeInfrastructure.FakeServices.Business;
+
+public partial class FakeBusinessOrdersService : IBusinessOrdersService
+{
+    /// <summary>
+    /// The originalCurrency argument is ignored, so every call returns the same canned plans
+    /// whatever currency is asked for.
+    /// </summary>
+    public async Task<ApiResponseBase<IEnumerable<SubscriptionPlanDto>>> GetSubscriptionPlansAsync(bool? originalCurrency)
+    {
+        var plans = BusinessOrdersFakeData.GetSubscriptionPlans();
+        
+        // The work is synchronous, so the response is wrapped in a completed task, and awaiting it
+        // never yields.
+        return await Task.FromResult(new ApiResponseBase<IEnumerable<SubscriptionPlanDto>>
+        {
+            Success = true,
+            Data = plans
+        });
+    }
+}

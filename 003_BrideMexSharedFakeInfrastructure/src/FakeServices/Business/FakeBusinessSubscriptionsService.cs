@@ -1,0 +1,17 @@
+using BrideMex.Account.Application.Dto.Business.BusinessSubscriptions;
+using BrideMex.Account.Application.Services.Business;
+using BrideMex.Account.Domain.Models.ApiResponseModels;
+
+namespace BrideMex.Shared.FakeInfrastructure.FakeServices.Business;
+
+/// <summary>
+/// This implements IBusinessSubscriptionsService so it can be registered in place of the real
+/// service.
+/// </summary>
+public class FakeBusinessSubscriptionsService : IBusinessSubscriptionsService
+{
+    public Task<ApiResponseBase<SubscriptionListResultDto>> GetSubscriptions(Guid? businessId)
+    {
+        return null;
+    }
+}

@@ -1,0 +1,39 @@
+using BrideMex.Account.Application.Dto.Business;
+using BrideMex.Account.Application.Services.Business;
+using BrideMex.Account.Domain.Models.ApiResponseModels;
+using BrideMex.Shared.FakeInfrastructure.FakeData.Business;
+
+namespace BrideMex.Shared.FakeInfrastructure.FakeServices.Business;
+
+public partial class FakeBusinessUserService : IBusinessUserService
+{
+    /// <summary>
+    /// The businessId and paging arguments are ignored, so every page request gets the same user
+    /// list.
+    /// </summary>
+    public async  Task<ApiResponseBase<BusinessUsersListDto>> GetBusinessUsersAsync(Guid? businessId, int? pageNumber, int? pageSize)
+    {
+        var data = BusinessUserFakeData.GetBusinessExtensions();
+
+        return await Task.FromResult(new ApiResponseBase<BusinessUsersListDto>
+        {
+            Success = true,
+            Data = data
+        });
+    }
+
+    /// <summary>
+    /// This is an explicit interface implementation, so it can only be called through an
+    /// IBusinessUserService reference.
+    /// </summary>
+    async Task<ApiResponseBase<IEnumerable<ExtensionRangeDto>>> IBusinessUserService.GetBusinessExtensionRangesAsync()
+    {
+        var data = BusinessUserFakeData.GetBusinessExtensionRanges();
+
+        return await Task.FromResult(new ApiResponseBase<IEnumerable<ExtensionRangeDto>>
+        {
+            Success = true,
+            Data = data
+        });
+    }
+}
