@@ -1,0 +1,16 @@
+namespace BrideMex.Account.Domain.Models.Currency;
+
+public class CurrencyList
+{
+    public string BaseCurrency { get; set; } = string.Empty;
+    public List<CurrencyModel> Items { get; set; } = [];
+}
+
+public class CurrencyModel
+{
+    public int Id { get; set; }
+    public string Code { get; set; } = string.Empty;
+    public string Name { get; set; } = string.Empty;
+    public string Symbol { get; set; } = string.Empty;
+    public decimal Rate { get; set; }
+}
