@@ -106,6 +106,7 @@ public enum KycType
 
 public enum LinkedPhoneNumberMode
 {
+    Begin,
     NumberList,
     AddNumber,
     Otp

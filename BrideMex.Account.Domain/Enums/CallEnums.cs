@@ -23,6 +23,7 @@ public enum CallDirectionType
 public enum CallStatus
 {
     Incoming,
+    Ongoing,
     Connecting,
     Calling,
     Ringing,

@@ -1,3 +1,5 @@
+using BrideMex.Account.Domain.Enums;
+
 namespace BrideMex.Account.Domain.Models;
 
 public class MoneyModel
@@ -34,4 +36,78 @@ public class AccessTokenRenewal
 {
     public string AccessToken { get; set; } = string.Empty;
     public string RefreshToken { get; set; } = string.Empty;
+}
+
+public class PhoneBookItem
+{
+    public string FirstName { get; set; } = string.Empty;
+    public string LastName { get; set; } = string.Empty;
+    public string FullName => $"{FirstName} {LastName}";
+    public string? ImageUrl { get; set; }
+    public List<PhoneNumberItem?> PhoneItems { get; set; } = [];
+}
+
+public class PhoneNumberItem
+{
+    public string Type { get; set; } = string.Empty;
+    public string Number { get; set; } = string.Empty;
+}
+
+/// <summary>
+/// The parts of a signed-in user's access token the app reads.
+/// </summary>
+public class AccessToken
+{
+    public DateTime ExpireAt { get; set; }
+    public DateTime IssuedAt { get; set; }
+    public ulong UserId { get; set; }
+    public bool IsTemp { get; set; }
+    public string Gpn { get; set; } = string.Empty;
+    public UserType UserType { get; set; }
+    public string Issuer { get; set; } = string.Empty;
+    public string SessionId { get; set; } = string.Empty;
+}
+
+public class TemporaryTokenModel
+{
+    public DateTime ExpireAt { get; set; }
+    public DateTime IssuedAt { get; set; }
+    public bool IsTemp { get; set; }
+    public string Issuer { get; set; } = string.Empty;
+}
+
+/// <summary>
+/// An SMS that arrived on one of the user's numbers.
+/// </summary>
+public class InboxMessageNotification
+{
+    public long DidId { get; set; }
+    public Guid ConversationId { get; set; }
+    public string From { get; set; } = string.Empty;
+    public string Text { get; set; } = string.Empty;
+    public DateTime Time { get; set; }
+}
+
+public class UpdateMessageStatusNotification
+{
+}
+
+/// <summary>
+/// Where the user's IP address places them, and the number format used there.
+/// </summary>
+public class UserGeoIpModel(string firstNumberTemplateCode, string countryCode, string countryName, string countryCallingCode)
+{
+    public string FirstNumberTemplateCode { get; } = firstNumberTemplateCode;
+    public string CountryCode { get; } = countryCode;
+    public string CountryName { get; } = countryName;
+    public string CountryCallingCode { get; } = countryCallingCode;
+}
+
+/// <summary>
+/// An audio output the browser reports.
+/// </summary>
+public class MediaDevice
+{
+    public string DeviceId { get; set; } = string.Empty;
+    public string Label { get; set; } = string.Empty;
 }

@@ -37,15 +37,14 @@ public class PhoneBookResponse
     public List<PhoneBookItem?> PhoneBookItems { get; set; } = [];
 }
 
-public class PhoneBookItem
+/// <summary>
+/// What the callback page needs of the user: balance, currency and own numbers.
+/// </summary>
+public class UserProfileResponse
 {
-    public string FirstName { get; set; } = string.Empty;
-    public string LastName { get; set; } = string.Empty;
-    public List<PhoneNumberItem?> PhoneItems { get; set; } = [];
-}
-
-public class PhoneNumberItem
-{
-    public string Type { get; set; } = string.Empty;
-    public string Number { get; set; } = string.Empty;
+    public string Gpn { get; set; } = string.Empty;
+    public decimal Balance { get; set; }
+    public string Currency { get; set; } = string.Empty;
+    public string CurrencySymbol { get; set; } = string.Empty;
+    public List<string> AuthorizedNumbers { get; set; } = [];
 }

@@ -105,7 +105,7 @@ public class GetUserSimCardsResult
 {
     public long Id { get; set; }
     public DidType DidType { get; set; }
-    public Guid SimCardId { get; set; }
+    public Guid? SimCardId { get; set; }
     public bool IsActive { get; set; }
     public string SimCardNumber { get; set; } = string.Empty;
     public int UnreadMessages { get; set; }
@@ -156,7 +156,7 @@ public class SendNewMessageResult
 
 public class SharedPortEstimatedTimeOfArrivalResult
 {
-    public DateTimeOffset? Ttl { get; set; }
+    public int Ttl { get; set; }
     public bool IsAvailableNow { get; set; }
 }
 
@@ -170,4 +170,8 @@ public class SharedSimActivationResult
 {
     public int MaximumCount { get; set; }
     public int UsedCount { get; set; }
+}
+
+public class SimCardPortStatusChangeResult
+{
 }

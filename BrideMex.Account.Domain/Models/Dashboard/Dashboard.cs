@@ -1,3 +1,5 @@
+using BrideMex.Account.Domain.Enums;
+
 namespace BrideMex.Account.Domain.Models.Dashboard;
 
 public class BalanceModel
@@ -9,4 +11,32 @@ public class BalanceModel
 
 public class WebUserInfoModel
 {
+    public string Gpn { get; set; } = string.Empty;
+    public List<DidModel> DidList { get; set; } = [];
+    public string PrimaryNumber { get; set; } = string.Empty;
+    public bool IsOnline { get; set; }
+    public SipClientModel SipClient { get; set; } = new();
+}
+
+public class DidModel
+{
+    public string Number { get; set; } = string.Empty;
+    public string Type { get; set; } = string.Empty;
+    public string CountryFlag { get; set; } = string.Empty;
+    public DirectNumberStatusType Status { get; set; }
+}
+
+/// <summary>
+/// The phone app the user's calls ring on, and how well it is connected.
+/// </summary>
+public class SipClientModel
+{
+    public bool IsOnline { get; set; }
+    public string Quality { get; set; } = string.Empty;
+    public string PhoneModel { get; set; } = string.Empty;
+    public string PhoneType { get; set; } = string.Empty;
+    public string InternetServiceProvider { get; set; } = string.Empty;
+    public int SipClientLatencyMs { get; set; }
+    public string SipClientIpAddress { get; set; } = string.Empty;
+    public string CountryCode { get; set; } = string.Empty;
 }

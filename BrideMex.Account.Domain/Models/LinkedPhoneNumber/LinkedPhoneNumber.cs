@@ -1,6 +1,6 @@
 namespace BrideMex.Account.Domain.Models.LinkedPhoneNumber;
 
-public class LinkedPhoneNumberModel
+public class LinkedPhoneNumberModel : ICloneable
 {
     public long Id { get; set; }
     public string Number { get; set; } = string.Empty;
@@ -8,6 +8,8 @@ public class LinkedPhoneNumberModel
     public bool IsPrimary { get; set; }
     public bool IsCurrentPhone { get; set; }
     public string Selector { get; set; } = string.Empty;
+
+    public object Clone() => MemberwiseClone();
 }
 
 public class OtpResponse

@@ -7,6 +7,7 @@ public class OverviewInfoResponse
     public MoneyModel TotalEarning { get; set; } = new();
     public MoneyModel YesterdayEarning { get; set; } = new();
     public int FriendsSignUp { get; set; }
+    public int FriendsPaid { get; set; }
     public MoneyModel ReceivableEarning { get; set; } = new();
 }
 
@@ -16,6 +17,7 @@ public class Reward
     public DateTimeOffset InvoiceDate { get; set; }
     public MoneyModel InvoiceTotal { get; set; } = new();
     public MoneyModel YourTotalCommission { get; set; } = new();
+    public decimal Commission { get; set; }
     public int YourCommission { get; set; }
 }
 
@@ -34,6 +36,7 @@ public class WithdrawHistory
     public string TxHash { get; set; } = string.Empty;
     public decimal Amount { get; set; }
     public string Currency { get; set; } = string.Empty;
+    public decimal NetworkFee { get; set; }
     public WithdrawStatusType Status { get; set; }
 }
 
@@ -71,7 +74,7 @@ public class InvitationCode
     public string Code { get; set; } = string.Empty;
     public string Title { get; set; } = string.Empty;
     public string Url { get; set; } = string.Empty;
-    public MoneyModel CommissionReceived { get; set; } = new();
+    public decimal CommissionReceived { get; set; }
     public int Invitees { get; set; }
     public CommissionScheme CommissionType { get; set; } = new();
 }
@@ -79,6 +82,8 @@ public class InvitationCode
 public class CommissionScheme
 {
     public Guid Id { get; set; }
+    public string TypeCode { get; set; } = string.Empty;
+    public string Description { get; set; } = string.Empty;
     public decimal InviteeShare { get; set; }
     public decimal InviterShare { get; set; }
 }
@@ -103,4 +108,12 @@ public class NewReferralCodeResponse
 
 public class DeleteInvitationCodeResponse
 {
+}
+
+public class RewardsInfoResponse
+{
+    public MoneyModel Balance { get; set; } = new();
+    public MoneyModel Overall { get; set; } = new();
+    public decimal TradingFee { get; set; }
+    public decimal MinimumWithdrawAmount { get; set; }
 }
