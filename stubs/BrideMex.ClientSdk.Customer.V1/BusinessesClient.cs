@@ -30,13 +30,13 @@ public enum BusinessesErrorCodes
 {
 }
 
-/// <summary>A business's details as sent on create and update.</summary>
+/// <summary>A business's details as sent on create and update; the country goes as the user entered it.</summary>
 public class BsBusinessDetailsDto
 {
     public string Name { get; set; }
     public string RegistrationNumber { get; set; }
     public string TaxIdentifier { get; set; }
-    public CountryIso2 Country { get; set; }
+    public string Country { get; set; }
     public string Subdomain { get; set; }
     public string ExtensionRange { get; set; }
     public int OwnerExtension { get; set; }
@@ -46,9 +46,16 @@ public class CreateBsBusinessRequest : BsBusinessDetailsDto;
 
 public class ModifyBsBusinessRequest : BsBusinessDetailsDto;
 
-public class BsBusinessDto : BsBusinessDetailsDto
+public class BsBusinessDto
 {
     public Guid Id { get; set; }
+    public string Name { get; set; }
+    public string RegistrationNumber { get; set; }
+    public string TaxIdentifier { get; set; }
+    public CountryIso2 Country { get; set; }
+    public string Subdomain { get; set; }
+    public string ExtensionRange { get; set; }
+    public int OwnerExtension { get; set; }
 }
 
 public class CreateBsBusinessResult

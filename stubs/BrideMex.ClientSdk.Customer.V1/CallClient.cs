@@ -29,10 +29,14 @@ public enum GetCallHistoryListErrorCodes
 {
 }
 
+/// <summary>Same numbers as the app's call type, which is cast to and from it (Inbound is Incoming, Outbound Outgoing).</summary>
 public enum CallType
 {
     Incoming,
-    Outgoing
+    Outgoing,
+    DidDebit,
+    Web,
+    Mobile
 }
 
 public class GetCallHistoryListResultDto

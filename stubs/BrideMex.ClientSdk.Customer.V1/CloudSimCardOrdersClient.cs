@@ -6,7 +6,7 @@ public interface ICloudSimCardOrdersClient
     Task<Response<OrderIdentifierDto, CloudSimCardOrdersErrorCodes>> ProceedOrderAsync(CreateCsOrdersRequest request);
     Task<Response<PagedListResultDto<CarrierPlanDto>, CloudSimCardOrdersErrorCodes>> CarrierPlansAsync(bool? originalCurrency);
     Task<Response<PagedListResultDto<CloudSimCardDto>, CloudSimCardOrdersErrorCodes>> SimCardsAsync(bool? originalCurrency,
-        int? pageNumber, int? pageSize, string? country, string? carrier, string? number, string? numberFilterType);
+        int? pageNumber, int? pageSize, IEnumerable<string>? country, IEnumerable<string>? carrier, string? number, string? numberFilterType);
     Task<Response<GetCsSimCardPriceDetailsResult, CloudSimCardOrdersErrorCodes>> PriceDetailsAsync(GetCsSimCardPriceDetailsRequest request);
     Task<Response<CheckoutResultDto, CloudSimCardOrdersErrorCodes>> CreateInvoiceAsync(CreateCsInvoiceRequest request);
     Task<Response<CsOrderOptionsDto, CloudSimCardOrdersErrorCodes>> OptionsAsync();
@@ -24,7 +24,7 @@ public class CloudSimCardOrdersClient(IHttpClientFactory httpClientFactory) : Cl
             Query(Path + "carrier-plans", (nameof(originalCurrency), originalCurrency)));
 
     public Task<Response<PagedListResultDto<CloudSimCardDto>, CloudSimCardOrdersErrorCodes>> SimCardsAsync(bool? originalCurrency,
-        int? pageNumber, int? pageSize, string? country, string? carrier, string? number, string? numberFilterType) =>
+        int? pageNumber, int? pageSize, IEnumerable<string>? country, IEnumerable<string>? carrier, string? number, string? numberFilterType) =>
         SendAsync<PagedListResultDto<CloudSimCardDto>, CloudSimCardOrdersErrorCodes>(HttpMethod.Get, Query(Path + "sim-cards",
             (nameof(originalCurrency), originalCurrency), (nameof(pageNumber), pageNumber), (nameof(pageSize), pageSize),
             (nameof(country), country), (nameof(carrier), carrier), (nameof(number), number), (nameof(numberFilterType), numberFilterType)));
@@ -52,7 +52,7 @@ public enum SimCardPurchasingYears
 public class CsSimCardSelectionDto
 {
     public Guid Id { get; set; }
-    public PortType PortType { get; set; }
+    public SimCardPortType PortType { get; set; }
     public SimCardPurchasingYears Years { get; set; }
 }
 
@@ -125,7 +125,7 @@ public class CsPriceDetailsItemDto
     public Guid SimCardId { get; set; }
     public decimal SimNumberFee { get; set; }
     public string Country { get; set; }
-    public PortType PortType { get; set; }
+    public SimCardPortType PortType { get; set; }
     public SimCardPurchasingYears Years { get; set; }
     public List<PurchasingYearDto> PurchasingYearsList { get; set; } = [];
 }

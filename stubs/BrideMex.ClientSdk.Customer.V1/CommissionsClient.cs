@@ -42,8 +42,14 @@ public enum CommissionsErrorCodes
 {
 }
 
+/// <summary>Read into the app's withdraw status by name.</summary>
 public enum WithdrawStatus
 {
+    Pending,
+    Confirming,
+    Confirmed,
+    Completed,
+    Rejected
 }
 
 public class CommissionStatisticsResult

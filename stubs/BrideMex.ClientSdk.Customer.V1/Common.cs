@@ -30,8 +30,12 @@ public class OrderIdentifierDto
     public OrderType Type { get; set; }
 }
 
+/// <summary>Same members and numbers as the app's order type, which it is cast to and from.</summary>
 public enum OrderType
 {
+    CloudSimCard,
+    Topup,
+    BusinessSubscription
 }
 
 public class CheckoutResultDto
@@ -102,8 +106,11 @@ public enum KycStatus
     ApprovedWithAutomaticActivation
 }
 
+/// <summary>Same members and numbers as the app's DID type, which a SIM card's type is cast to.</summary>
 public enum DidType
 {
+    Normal,
+    AreaCode,
     WithSerialNumber,
     WithOutSerialNumber
 }

@@ -71,8 +71,10 @@ public enum DidPurchasePeriod
     Value12 = 12
 }
 
+/// <summary>Same members and numbers as the app's country enum, which a business's country is cast to.</summary>
 public enum CountryIso2
 {
+    Netherlands
 }
 
 public class GetDidNumberListResult : PagedListResultDto<DidNumberDto>;

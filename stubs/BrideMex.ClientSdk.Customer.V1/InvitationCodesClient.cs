@@ -55,7 +55,7 @@ public class InvitationCodeDto
 
 public class CommissionPlanDto
 {
-    public int Id { get; set; }
+    public Guid Id { get; set; }
     public double InviteeShare { get; set; }
     public double InviterShare { get; set; }
 }
@@ -69,7 +69,7 @@ public class GenerateInvitationCodeRequest
 {
     public string Title { get; set; }
     public string Code { get; set; }
-    public int CommissionPlan { get; set; }
+    public Guid CommissionPlan { get; set; }
 }
 
 public class EditInvitationCodeRequest : GenerateInvitationCodeRequest

@@ -19,6 +19,8 @@ public class Error<TCode> where TCode : Enum
 
 public enum ErrorType
 {
+    OtherError,
+    PermissionError
 }
 
 /// <summary>Thrown for an unexpected HTTP status, an empty body or a body that can't be read.</summary>

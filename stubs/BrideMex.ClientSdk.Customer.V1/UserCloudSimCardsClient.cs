@@ -3,7 +3,7 @@ namespace BrideMex.ClientSdk.Customer.V1;
 
 public interface IUserCloudSimCardsClient
 {
-    Task<Response<GetUserSimCardsResult, UserCloudSimCardsErrorCodes>> MyCloudSimCardsAsync(GetUserSimCardsRequest request);
+    Task<Response<GetMyCloudSimCardsResult, UserCloudSimCardsErrorCodes>> MyCloudSimCardsAsync(GetUserSimCardsRequest request);
     Task<Response<PagedListResultDto<ConversationDto>, UserCloudSimCardsErrorCodes>> ConversationsGetAsync(long id, int? pageNumber = null, int? pageSize = null);
     Task<Response<object, UserCloudSimCardsErrorCodes>> ConversationsPutAsync(Guid id, UpdateLastSeenOfConversationRequest request);
     Task<Response<PagedListResultDto<ConversationMessageDto>, UserCloudSimCardsErrorCodes>> MessagesAsync(Guid conversationId, int? pageNumber = null, int? pageSize = null);
@@ -21,8 +21,8 @@ public class UserCloudSimCardsClient(IHttpClientFactory httpClientFactory) : Cli
 {
     private const string Path = "api/v1/user-cloud-sim-cards";
 
-    public Task<Response<GetUserSimCardsResult, UserCloudSimCardsErrorCodes>> MyCloudSimCardsAsync(GetUserSimCardsRequest request) =>
-        SendAsync<GetUserSimCardsResult, UserCloudSimCardsErrorCodes>(HttpMethod.Post, Path + "/my-cloud-sim-cards", request);
+    public Task<Response<GetMyCloudSimCardsResult, UserCloudSimCardsErrorCodes>> MyCloudSimCardsAsync(GetUserSimCardsRequest request) =>
+        SendAsync<GetMyCloudSimCardsResult, UserCloudSimCardsErrorCodes>(HttpMethod.Post, Path + "/my-cloud-sim-cards", request);
 
     public Task<Response<PagedListResultDto<ConversationDto>, UserCloudSimCardsErrorCodes>> ConversationsGetAsync(long id, int? pageNumber = null, int? pageSize = null) =>
         SendAsync<PagedListResultDto<ConversationDto>, UserCloudSimCardsErrorCodes>(HttpMethod.Get,
@@ -65,16 +65,33 @@ public enum UserCloudSimCardsErrorCodes
 {
 }
 
-public enum PortType
+/// <summary>Same members and numbers as the app's port type, which it is cast to and from.</summary>
+public enum SimCardPortType
 {
+    New,
+    Shared,
+    Dedicated,
+    Ab24A,
+    Ab160A
 }
 
+/// <summary>Same members and numbers as the app's binding status, which it is cast to.</summary>
 public enum PortBindingStatus
 {
+    BoundAndConnected,
+    BoundPendingConnectionStatus
 }
 
+/// <summary>Read into the app's message status by name.</summary>
 public enum MessageStatus
 {
+    Pending,
+    Queued,
+    Sending,
+    Sent,
+    Delivered,
+    Success,
+    Failed
 }
 
 public enum MessageFailureReason
@@ -85,7 +102,7 @@ public class GetUserSimCardsRequest
 {
 }
 
-public class GetUserSimCardsResult : ListResultDto<UserSimCardDto>
+public class GetMyCloudSimCardsResult : ListResultDto<UserSimCardDto>
 {
     /// <summary>One identity check status for the user, not per card.</summary>
     public KycStatus KycStatus { get; set; }
@@ -94,12 +111,12 @@ public class GetUserSimCardsResult : ListResultDto<UserSimCardDto>
 public class UserSimCardDto
 {
     public long Id { get; set; }
-    public string DidType { get; set; }
+    public DidType DidType { get; set; }
     public Guid SimCardId { get; set; }
     public bool IsActive { get; set; }
     public string SimCardNumber { get; set; }
     public int UnreadMessages { get; set; }
-    public PortType? PortType { get; set; }
+    public SimCardPortType? PortType { get; set; }
     public PortBindingStatus? BindingStatus { get; set; }
     public DateTimeOffset? PortExpirationAt { get; set; }
 }

@@ -3,12 +3,12 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using BrideMex.Account.Domain.Models.ApiRequestModels;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
-using BrideMex.Account.Domain.Models.Business;
 using BrideMex.Account.Domain.Models.Callback;
 using BrideMex.Account.Application.Services;
 using BrideMex.ClientSdk.Customer.V1;
 using BrideMex.Shared.Infrastructure.Extensions;
 using BrideMex.Account.Application.Dto.Business;
+using OrderIdentifierDto = BrideMex.Account.Application.Dto.Business.OrderIdentifierDto;
 
 namespace BrideMex.Shared.Infrastructure.Services;
 
@@ -88,7 +88,7 @@ public class AccountsService : IAccountsService
                 result.Data = new OrderIdentifierDto
                 {
                     Id = response.Data!.Id,
-                    Type = response.Data.Type
+                    Type = (Account.Domain.Enums.OrderType)response.Data.Type
                 };
             }
             else

@@ -163,7 +163,7 @@ public class CallService(
                     StartDate = item.StartDate.DateTime,
                     SessionBill = item.SessionBill,
                     Currency = item.Currency,
-                    CallType = item.Type,
+                    CallType = (Account.Domain.Enums.CallType)item.Type,
                 });
         }
     }
@@ -227,7 +227,7 @@ public class CallService(
                     StartDate = item.StartDate.DateTime,
                     SessionBill = item.SessionBill,
                     Currency = item.Currency,
-                    CallType = item.Type,
+                    CallType = (Account.Domain.Enums.CallType)item.Type,
                 }
             );
         }

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Logging;
 using BrideMex.Account.Domain.Models.ApiRequestModels;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
-using BrideMex.Account.Domain.Models.Business;
 using BrideMex.Account.Domain.Models.Callback;
 using BrideMex.Account.Application.Services;
 using BrideMex.ClientSdk.Customer.V1;

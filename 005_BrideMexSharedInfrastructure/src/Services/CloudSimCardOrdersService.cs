@@ -50,7 +50,7 @@ public class CloudSimCardOrdersService : ICloudSimCardOrdersService
                         new CreateCsOrderDto
                         {
                             Id = x.Id,
-                            PortType = x.PortType,
+                            PortType = (SimCardPortType)x.PortType,
                             Years = (SimCardPurchasingYears)x.Years
                         })
                     .ToList()
@@ -209,7 +209,7 @@ public class CloudSimCardOrdersService : ICloudSimCardOrdersService
                     .Select(x => new CsPriceDetailsRequestItem
                     {
                         Id = x.Id,
-                        PortType = x.PortType,
+                        PortType = (SimCardPortType)x.PortType,
                         Years = (SimCardPurchasingYears)x.Years
                     }).ToList()
             };
@@ -235,7 +235,7 @@ public class CloudSimCardOrdersService : ICloudSimCardOrdersService
                         SimCardId = x.SimCardId,
                         SimNumberFee = x.SimNumberFee,
                         Country = x.Country,
-                        PortType = x.PortType,
+                        PortType = (Account.Domain.Enums.CloudSimCardPortType)x.PortType,
                         Years = (int)x.Years,
                         AllowedYears = x.PurchasingYearsList.Select(a =>
                                 new CloudSimAllowedPurchasingYear
@@ -287,7 +287,7 @@ public class CloudSimCardOrdersService : ICloudSimCardOrdersService
                         new SimCardInvoiceDto
                         {
                             Id = x.Id,
-                            PortType = x.PortType,
+                            PortType = (SimCardPortType)x.PortType,
                             Years = (SimCardPurchasingYears)x.Years
                         })
                     .ToList()

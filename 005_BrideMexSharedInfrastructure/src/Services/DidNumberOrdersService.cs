@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using BrideMex.Account.Application.Common.Extensions;
 using BrideMex.ClientSdk.Customer.V1;
 using Microsoft.Extensions.Logging;
+using CountryIso2 = BrideMex.ClientSdk.Customer.V1.CountryIso2;
 
 namespace BrideMex.Shared.Infrastructure.Services
 {

@@ -25,7 +25,7 @@ namespace BrideMex.Shared.Infrastructure.Services
                 //Map UI to Client models
                 var creditRequest = new BrideMex.ClientSdk.Customer.V1.CreateInvoiceRequest
                 {
-                    Orders = request.Orders.Select(x => new OrderIdentifierDto { Id = x.Id, Type = x.Type }).ToList(),
+                    Orders = request.Orders.Select(x => new OrderIdentifierDto { Id = x.Id, Type = (OrderType)x.Type }).ToList(),
                     PaymentMethodId = request.PaymentMethodId
                 };
 

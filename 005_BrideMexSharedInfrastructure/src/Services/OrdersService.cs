@@ -40,7 +40,7 @@ public class OrdersService: IOrdersService
             // currency. An empty order list is passed on as it is.
             var request1 = new GetOrdersPriceSummaryRequest
             {
-                Orders = request.Orders.Select(x => new OrderIdentifierDto { Id = x.Id, Type = x.Type }).ToList(),
+                Orders = request.Orders.Select(x => new OrderIdentifierDto { Id = x.Id, Type = (OrderType)x.Type }).ToList(),
                 Currency = request.Currency
             };
             var response = await _ordersClient.PriceSummaryAsync(request1);
@@ -63,7 +63,7 @@ public class OrdersService: IOrdersService
                     Items = response.Data?.Items?.Select(x => new OrderPriceSummaryDto
                     {
                         OrderId = x.OrderId,
-                        OrderType = x.OrderType,
+                        OrderType = (Account.Domain.Enums.OrderType)x.OrderType,
                         Subtotal = x.Subtotal,
                         Discount = x.Discount,
                         Tax = x.Tax,

@@ -62,7 +62,7 @@ public class UserCloudSimCardsService : IUserCloudSimCardsService
                 result.Data = response.Data.Items.Select(x => new GetUserSimCardsResult
                 {
                     Id = x.Id,
-                    DidType = x.DidType,
+                    DidType = (Account.Domain.Enums.DidType)x.DidType,
                     SimCardId = x.SimCardId,
                     IsActive = x.IsActive,
                     SimCardNumber = x.SimCardNumber,

@@ -71,7 +71,7 @@ public class InvitationCode
     public string Code { get; set; } = string.Empty;
     public string Title { get; set; } = string.Empty;
     public string Url { get; set; } = string.Empty;
-    public MoneyModel CommissionReceived { get; set; } = new();
+    public decimal CommissionReceived { get; set; }
     public int Invitees { get; set; }
     public CommissionScheme CommissionType { get; set; } = new();
 }

@@ -4,6 +4,8 @@ using BrideMex.Account.Application.Services.Business;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
 using BrideMex.ClientSdk.Customer.V1;
 using BrideMex.Shared.Infrastructure.Extensions;
+using MoneyDto = BrideMex.Account.Application.Dto.Business.MoneyDto;
+using OrderIdentifierDto = BrideMex.Account.Application.Dto.Business.OrderIdentifierDto;
 
 namespace BrideMex.Shared.Infrastructure.Services.Business;
 
@@ -80,7 +82,7 @@ public class BusinessOrdersService(IBusinessOrdersClient businessOrdersClient,
                 result.Data = new OrderIdentifierDto
                 {
                     Id = response.Data.Id,
-                    Type = response.Data.Type
+                    Type = (Account.Domain.Enums.OrderType)response.Data.Type
                 };
             }
             else

@@ -56,7 +56,7 @@ public class BusinessService(IBusinessesClient businessesClient,
                     Name = x.Name,
                     RegistrationNumber = x.RegistrationNumber,
                     TaxIdentifier = x.TaxIdentifier,
-                    Country = x.Country,
+                    Country = (Account.Domain.Enums.CountryIso2)x.Country,
                     Subdomain = x.Subdomain,
                     ExtensionRange = x.ExtensionRange,
                     OwnerExtension = (uint)x.OwnerExtension

@@ -247,5 +247,30 @@ namespace BrideMex.Shared.Infrastructure.Services.Business
             }
             return result;
         }
+
+        /// <summary>
+        /// The users of every business in scope, one entry each; no business or paging is sent.
+        /// </summary>
+        public async Task<ApiResponseBase<IEnumerable<BusinessExtensionDto>>> GetExtensions()
+        {
+            var result = new ApiResponseBase<IEnumerable<BusinessExtensionDto>>();
+            try
+            {
+                var response = await businessUsersClient.BusinessUsersGetAsync(null, null, null);
+                if (response.Success)
+                {
+                    result.Success = true;
+                    result.Data = response.Data.Items.Select(_ => new BusinessExtensionDto()).ToList();
+                }
+                else
+                    result.Error = await errorMapperService.Map(response.Error);
+            }
+            catch (Exception ex)
+            {
+                result.SetExceptionResult(ex);
+                logger.LogServiceException(ex, result.Error, nameof(GetExtensions));
+            }
+            return result;
+        }
     }
 }
