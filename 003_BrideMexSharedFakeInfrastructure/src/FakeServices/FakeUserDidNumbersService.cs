@@ -1,6 +1,5 @@
 using BrideMex.Account.Application.Dto.VirtualNumber;
 using BrideMex.Account.Application.Services;
-using BrideMex.Account.Domain.Entities;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
 using BrideMex.Shared.FakeInfrastructure.FakeData;
 

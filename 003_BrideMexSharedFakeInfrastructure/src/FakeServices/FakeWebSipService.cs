@@ -1,5 +1,4 @@
 using BrideMex.Account.Application.Services;
-using BrideMex.Account.Domain.Entities;
 using BrideMex.Account.Domain.Models.Calls;
 using BrideMex.Account.Domain.Models.Sip;
 
