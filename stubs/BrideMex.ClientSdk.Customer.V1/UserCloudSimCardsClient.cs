@@ -173,7 +173,8 @@ public class ActivateSharedSimCardRequest
 
 public class SharedPortEstimatedTimeOfArrivalDto
 {
-    public DateTimeOffset? EstimatedActivationDate { get; set; }
+    /// <summary>Seconds until the shared port can be activated.</summary>
+    public int EstimatedActivationDate { get; set; }
     public bool IsAvailableNow { get; set; }
 }
 
