@@ -24,7 +24,7 @@ namespace BrideMex.Account.Application.Common.Utilities
         /// <summary>
         /// Checks whether the value is a GPN extension: 3 to 8 digits, not starting with 0 or +.
         /// </summary>
-        public static bool IsValidGpn(string gpn)
+        public static bool IsValidGpn(this string gpn)
         {
             // These inputs are rejected before the digit check. "0123" and "+123" fail, and "123"
             // through "12345678" pass.
@@ -36,7 +36,7 @@ namespace BrideMex.Account.Application.Common.Utilities
             int length = gpn.Length;
             return length >= 3 && length <= 8;
         }
-        public static string GetCountryCode(string phoneNumber)
+        public static string GetCountryCode(this string phoneNumber)
         {
             try
             {
