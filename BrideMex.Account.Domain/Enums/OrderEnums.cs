@@ -45,7 +45,10 @@ public enum CloudSimCardPortType
     Shared,
     Dedicated,
     Ab24A,
-    Ab160A
+    Ab160A,
+    FixedSim,
+    MobileSim,
+    NationalRegistered
 }
 
 /// <summary>

@@ -111,3 +111,41 @@ public class MediaDevice
     public string DeviceId { get; set; } = string.Empty;
     public string Label { get; set; } = string.Empty;
 }
+
+public class CountryModel
+{
+    public uint Id { get; set; }
+    public string Code { get; set; } = string.Empty;
+    public string Name { get; set; } = string.Empty;
+    public string Flag { get; set; } = string.Empty;
+    public string RegionCode { get; set; } = string.Empty;
+    public IEnumerable<string> CountryCodes { get; set; } = [];
+}
+
+/// <summary>
+/// One choice of a checkbox table filter.
+/// </summary>
+public class CheckboxTableFilterModel
+{
+    public string Value { get; set; } = string.Empty;
+    public string Text { get; set; } = string.Empty;
+    public string? ImageUrl { get; set; }
+}
+
+/// <summary>
+/// What a toast shows; a VisibleDuration of 0 keeps it until closed.
+/// </summary>
+public class ToastModel
+{
+    public AlertType Severity { get; set; } = AlertType.Information;
+    public string Icon { get; set; } = string.Empty;
+    public string Title { get; set; } = string.Empty;
+    public string Description { get; set; } = string.Empty;
+    public string Class { get; set; } = string.Empty;
+    public bool HasClose { get; set; } = true;
+    public string CloseLabel { get; set; } = string.Empty;
+    public string ActionLabel { get; set; } = string.Empty;
+    public Action? Action { get; set; }
+    public string Position { get; set; } = string.Empty;
+    public int VisibleDuration { get; set; }
+}

@@ -22,3 +22,9 @@ public class SubdomainInformation
     public string RangeExtension { get; set; } = string.Empty;
     public uint? BusinessOwnerExtension { get; set; }
 }
+
+public class BusinessOnboardingModel
+{
+    public CompanyInformation CompanyInformation { get; set; } = new();
+    public SubdomainInformation SubdomainInformation { get; set; } = new();
+}

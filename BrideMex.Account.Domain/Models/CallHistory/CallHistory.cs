@@ -34,3 +34,11 @@ public class CallHistoryRequestFilter
     public string Direction { get; set; } = string.Empty;
     public string ParticipantNumber { get; set; } = string.Empty;
 }
+
+/// <summary>
+/// Recent calls of one month, under the month's name.
+/// </summary>
+public class RecentGroup(string groupName, List<CallHistoryModel> calls) : List<CallHistoryModel>(calls)
+{
+    public string GroupName { get; } = groupName;
+}

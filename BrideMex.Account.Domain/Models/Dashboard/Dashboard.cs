@@ -40,3 +40,26 @@ public class SipClientModel
     public string SipClientIpAddress { get; set; } = string.Empty;
     public string CountryCode { get; set; } = string.Empty;
 }
+
+/// <summary>
+/// The dashboard's figures: the user's numbers and balance in the base and the user's currency.
+/// </summary>
+public class DashboardInfoModel
+{
+    public string Gpn { get; set; } = string.Empty;
+    public string BaseCurrency { get; set; } = string.Empty;
+    public decimal BalanceBaseCurrency { get; set; }
+    public string UserCurrency { get; set; } = string.Empty;
+    public decimal BalanceUserCurrency { get; set; }
+    public decimal ExchangeRate { get; set; }
+    public List<DidModel> DidList { get; set; } = [];
+    public string PrimaryNumber { get; set; } = string.Empty;
+}
+
+public class DirectNumberDashboardDto
+{
+    public string Number { get; set; } = string.Empty;
+    public string Type { get; set; } = string.Empty;
+    public KycType KycStatus { get; set; }
+    public bool IsActive { get; set; }
+}
