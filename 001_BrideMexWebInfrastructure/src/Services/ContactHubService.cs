@@ -32,6 +32,11 @@ public class ContactHubService : HubServiceBase, IContactsHubService
         return await HubConnection.InvokeAsync<ApiResponseBase<List<GetUserContactsResultDto>>>("GetUserContacts");
     }
 
+    public async Task<ApiResponseBase<List<ExtensionDto>>> BusinessContacts()
+    {
+        return await HubConnection.InvokeAsync<ApiResponseBase<List<ExtensionDto>>>("GetBusinessContacts");
+    }
+
     public void ConfigureOnContactListConnected(Func<List<GetUserContactsResultDto>, Task> action)
     {
         // Removing the old handler first means calling this again replaces the callback. Without

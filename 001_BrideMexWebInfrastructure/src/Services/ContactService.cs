@@ -32,6 +32,21 @@ public class ContactService: IContactService
     {
     }
     
+    public async Task<List<GetUserContactsResultDto>> SearchContacts(string searchText)
+    {
+        // Same match as the contacts search: name ignoring case, number by substring.
+        return (await _contactsHubService.GenerateContactList()).Data?
+            .Where(x => x.DisplayName.Contains(searchText, StringComparison.OrdinalIgnoreCase) ||
+                        x.Numbers.Any(phone => phone.Number.Contains(searchText)))
+            .ToList() ?? [];
+    }
+
+    public async Task<GetUserContactsResultDto> GetContactByNumber(string phoneNumber)
+    {
+        return (await _contactsHubService.GenerateContactList()).Data?
+            .FirstOrDefault(c => c.Numbers.Any(p => p.Number == phoneNumber));
+    }
+
     private async Task ConfigureContactsHubEvents()
     {
         // The hub is only initialized while it is disconnected, so a connection that is connecting

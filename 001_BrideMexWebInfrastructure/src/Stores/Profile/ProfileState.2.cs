@@ -4,26 +4,12 @@ using BrideMex.Account.Domain.Models.Profile;
 
 namespace BrideMex.Web.Infrastructure.Stores.Profile;
 
-[FeatureState]
-public record ProfileState(
-    bool IsForAuthenticatedUser,
-    string FirstName,
-    string LastName,
-    string Email,
-    string RecoveryEmail,
-    string Phone,
-    string Country,
-    string CountryIso2,
-    string UserImage,
-    ProfileState.BusinessInfoState BusinessInfo)
+public partial record ProfileState
 {
-
     /// <summary>
-    /// BusinessInfo starts null, so anything reading it must check HasBusiness or null first.
+    /// A profile is only loaded for a signed-in user.
     /// </summary>
-    public ProfileState() : this(false, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, null)
-    {
-    }
+    public bool IsForAuthenticatedUser => Loaded;
 
     /// <summary>
     /// True only for a signed-in user whose business has a non-empty id.
@@ -32,12 +18,7 @@ public record ProfileState(
 
     public string FormattedPhoneNumber => PhoneUtil.ToPhoneNumberFormat(Phone);
 
-    public record BusinessInfoState(
-        Guid Id,
-        string Name,
-        uint ExtensionFrom,
-        uint ExtensionTo,
-        string Subdomain)
+    public partial record BusinessInfoState
     {
         /// <summary>
         /// Both bounds are inclusive; with From 100 and To 199, extensions 100 and 199 both pass.

@@ -7,7 +7,7 @@ namespace BrideMex.Web.Infrastructure.Stores.Profile;
 /// yet fetched.
 /// </summary>
 [FeatureState]
-public record ProfileState(bool Loaded, string? FirstName, string? LastName, string Email, string? RecoveryEmail,
+public partial record ProfileState(bool Loaded, string? FirstName, string? LastName, string Email, string? RecoveryEmail,
     string Phone, string? Country, string? CountryIso2, string? UserImage, BusinessInfoState? BusinessInfo)
 {
     /// <summary>
@@ -27,5 +27,5 @@ public record ProfileState(bool Loaded, string? FirstName, string? LastName, str
     /// <param name="ExtensionFrom">Gets or sets the start of the extension range for the business.</param>
     /// <param name="ExtensionTo">Gets or sets the end of the extension range for the business.</param>
     /// <param name="Subdomain">Gets or sets the subdomain for the business.</param>
-    public record BusinessInfoState(ulong Id, string Name, uint ExtensionFrom, uint ExtensionTo, string Subdomain);
+    public partial record BusinessInfoState(Guid Id, string Name, uint ExtensionFrom, uint ExtensionTo, string Subdomain);
 }
