@@ -13,10 +13,17 @@ public class FakeContactService : IContactService
 {
     private readonly List<GetUserContactsResultDto> _allContacts = new();
     
+    /// <summary>
+    /// The fake has no hub, so the initial contacts are the sample list.
+    /// </summary>
+    public Task InitialContacts() => GetAllContact();
+
     public async Task GetAllContact()
     {
         await Task.Delay(500);
-        ContactFakeData.GetContactsList();
+        // The sample list replaces what was cached, so searches find its contacts.
+        _allContacts.Clear();
+        _allContacts.AddRange(ContactFakeData.GetContactsList());
     }
     
     /// <summary>

@@ -9,4 +9,12 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices;
 /// </summary>
 public class FakeInvoicesService : IInvoicesService
 {
+    /// <summary>
+    /// The checkout URL is the relative "dashboard", so paying leads back into the app.
+    /// </summary>
+    public async Task<ApiResponseBase<CreateInvoiceDto>> CreateInvoice(CreateInvoiceRequest request)
+    {
+        await Task.Delay(500);
+        return new ApiResponseBase<CreateInvoiceDto> { Success = true, Data = new CreateInvoiceDto { CheckoutUrl = "dashboard" } };
+    }
 }

@@ -1,6 +1,7 @@
 using BrideMex.Account.Application.Dto.Orders;
 using BrideMex.Account.Application.Services;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
+using BrideMex.Shared.FakeInfrastructure.FakeData.Business;
 
 namespace BrideMex.Shared.FakeInfrastructure.FakeServices;
 
@@ -9,4 +10,31 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices;
 /// </summary>
 public class FakeOrdersService : IOrdersService
 {
+    /// <summary>
+    /// Each order is priced as one month of the first sample plan, in USD at rate 1, with no tax or
+    /// discount.
+    /// </summary>
+    public async Task<ApiResponseBase<OrdersPriceSummaryResultDto>> PriceSummary(OrdersPriceSummaryRequest request)
+    {
+        await Task.Delay(500);
+        var price = BusinessOrdersFakeData.GetSubscriptionPlans().First().Price.Value;
+        var items = request.Orders.Select(o => new OrderPriceSummaryDto
+        {
+            OrderId = o.Id, OrderType = o.Type, Subtotal = price, TotalPrice = price, Quantity = 1
+        }).ToList();
+
+        return new ApiResponseBase<OrdersPriceSummaryResultDto>
+        {
+            Success = true,
+            Data = new OrdersPriceSummaryResultDto
+            {
+                Currency = "USD",
+                UserCurrency = "USD",
+                ExchangeRate = 1,
+                Subtotal = items.Sum(x => x.Subtotal),
+                TotalPrice = items.Sum(x => x.TotalPrice),
+                Items = items
+            }
+        };
+    }
 }

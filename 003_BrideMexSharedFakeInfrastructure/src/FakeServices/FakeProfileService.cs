@@ -1,10 +1,7 @@
 using BrideMex.Account.Application.Services;
 using BrideMex.Account.Domain.Models.ApiRequestModels;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
-using BrideMex.Account.Domain.Models.CardPackage;
 using BrideMex.Account.Domain.Models.Profile;
-using BrideMex.Shared.FakeInfrastructure.FakeData.AirTime;
-using BrideMex.Shared.FakeInfrastructure.FakeData.CardPackage;
 using BrideMex.Shared.FakeInfrastructure.FakeData.Dashboard;
 using ProfileInfoFakeData = BrideMex.Shared.FakeInfrastructure.FakeData.Dashboard.ProfileInfoFakeData;
 

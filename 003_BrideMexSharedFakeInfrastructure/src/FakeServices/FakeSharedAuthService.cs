@@ -51,8 +51,18 @@ public class FakeSharedAuthService : ISharedAuthService
 
     public async Task<ApiResponseBase<TokenResponse>> RefreshTokenAsync(AccessTokenRenewal accessTokenRenewal)
     {
-        // No fields are set, so the caller gets the type's defaults and no token.
-        return await Task.FromResult(new ApiResponseBase<TokenResponse>());
+        // A token the fake handed out is renewed for the same user, so the user stays signed in;
+        // any other token fails, as an unknown session would.
+        var token = AuthenticationStub.Refresh(accessTokenRenewal.RefreshToken);
+        if (token is null)
+        {
+            return await Task.FromResult(new ApiResponseBase<TokenResponse>
+            {
+                Error = new Error { Code = 12345678, Message = "The refresh token is not valid." }
+            });
+        }
+
+        return await Task.FromResult(new ApiResponseBase<TokenResponse> { Success = true, Data = token });
     }
 
     public async Task<ApiResponseBase<object>> Logout()

@@ -3,12 +3,12 @@ using BrideMex.Account.Domain.Enums;
 namespace BrideMex.Account.Domain.Models.ApiResponseModels;
 
 /// <summary>
-/// Outcome of a service call: Success, or an Error saying why not.
+/// Outcome of a service call: Success, or an Error saying why not. Error starts as an empty instance (code 0), as the fakes' nested initializers need.
 /// </summary>
 public class ApiResponseBase
 {
     public bool Success { get; set; }
-    public Error Error { get; set; }
+    public Error Error { get; set; } = new();
 }
 
 /// <summary>

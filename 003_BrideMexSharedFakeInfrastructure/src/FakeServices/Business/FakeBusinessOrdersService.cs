@@ -1,5 +1,6 @@
 using BrideMex.Account.Application.Dto.Business;
 using BrideMex.Account.Application.Services.Business;
+using BrideMex.Account.Domain.Enums;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
 using BrideMex.Shared.FakeInfrastructure.FakeData.Business;
 
@@ -22,5 +23,18 @@ public partial class FakeBusinessOrdersService : IBusinessOrdersService
             Success = true,
             Data = plans
         });
+    }
+
+    /// <summary>
+    /// Every order gets the same fixed Guid, whatever plan or user count is asked for.
+    /// </summary>
+    public async Task<ApiResponseBase<OrderIdentifierDto>> AddBusinessOrdersAsync(CreateSubscriptionOrderRequest request)
+    {
+        await Task.Delay(500);
+        return new ApiResponseBase<OrderIdentifierDto>
+        {
+            Success = true,
+            Data = new OrderIdentifierDto { Id = new Guid("3fa85f64-5717-4562-b3fc-2c963f66afa6"), Type = OrderType.BusinessSubscription }
+        };
     }
 }

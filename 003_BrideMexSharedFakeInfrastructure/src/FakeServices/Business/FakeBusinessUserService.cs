@@ -36,4 +36,29 @@ public partial class FakeBusinessUserService : IBusinessUserService
             Data = data
         });
     }
+
+    /// <summary>
+    /// Nothing is stored: the new user gets a fresh Id, and the list stays the sample list.
+    /// </summary>
+    public Task<ApiResponseBase<Guid>> AddBusinessUserAsync(CreateBusinessUsersRequest newExtension)
+        => Task.FromResult(new ApiResponseBase<Guid> { Success = true, Data = Guid.NewGuid() });
+
+    public Task<ApiResponseBase<object>> UpdateBusinessUserAsync(Guid extensionId, UpdateBusinessUserRequest updatedExtension)
+        => Task.FromResult(new ApiResponseBase<object> { Success = true });
+
+    public Task<ApiResponseBase<object>> DeleteBusinessUserAsync(Guid extensionId)
+        => Task.FromResult(new ApiResponseBase<object> { Success = true });
+
+    public Task<ApiResponseBase<object>> UpdateBusinessUserSubscriptionAsync(UpdateBusinessUserSubscriptionRequest updateSubscription)
+        => Task.FromResult(new ApiResponseBase<object> { Success = true });
+
+    /// <summary>
+    /// One entry per sample business user, as the real service maps them.
+    /// </summary>
+    public Task<ApiResponseBase<IEnumerable<BusinessExtensionDto>>> GetExtensions()
+        => Task.FromResult(new ApiResponseBase<IEnumerable<BusinessExtensionDto>>
+        {
+            Success = true,
+            Data = BusinessUserFakeData.GetBusinessExtensions().Items.Select(_ => new BusinessExtensionDto()).ToList()
+        });
 }
