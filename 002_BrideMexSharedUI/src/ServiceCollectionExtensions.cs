@@ -159,6 +159,7 @@ public static class ServiceCollectionExtensions
             // Transient, so every consumer gets its own hub service instance rather than one per
             // scope.
             services.AddTransient<IQrCodeHubService, FakeQrCodeHubService>();
+            services.AddTransient<IContactsHubService, FakeContactsHubService>();
             services.AddScoped<IUserNotificationsHubService, FakeUserNotificationsHubService>();
             services.AddScoped<ICallbackHubService, FakeCallbackHubService>();
             services.AddScoped<IVoucherService, FakeVoucherService>();
@@ -200,6 +201,8 @@ public static class ServiceCollectionExtensions
             // The fake branch gets only this base-address client. It has no application headers
             // and no token interceptor.
             services.AddHttpClient(string.Empty, client => client.BaseAddress = configuration.BaseAddress);
+            // No fake connects a hub; the factory is here so both branches register the same interfaces.
+            services.AddScoped<IHubConnectionFactory, HubConnectionFactory>();
         }
         else
         {
