@@ -12,7 +12,7 @@ namespace BrideMex.SharedUI;
 /// <summary>
 /// Empty component type; it only carries the using directives listed above.
 /// </summary>
-public class _Imports : ComponentBase
+public partial class _Imports
 {
 
 }
