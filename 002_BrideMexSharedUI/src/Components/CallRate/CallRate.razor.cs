@@ -14,7 +14,6 @@ using BrideMex.Account.Domain.Models.Enums;
 using BrideMex.Account.Domain.Models.Numbers;
 using BrideMex.Account.Domain.Models.SippySoft;
 using BrideMex.SharedUI.Components.Common.Alert;
-using BrideMex.SharedUI.Components.Common.Spinners;
 using BrideMex.Web.Infrastructure;
 using BrideMex.Web.Infrastructure.Resources;
 

@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using BrideMex.Account.Application.Dto.Contacts;
-using BrideMex.SharedUI.Components.Contact.ContactDetailModals;
 using BrideMex.Web.Infrastructure.Resources;
 using BrideMex.Web.Infrastructure.Stores.Contacts;
 

@@ -14,7 +14,7 @@ namespace BrideMex.SharedUI.Components.Dialogs;
 
 public partial class CallInfoDialog
 {
-    [Parameter] public ActiveCall Call { get; set; } = new();
+    [Parameter] public Account.Domain.Models.Calls.ActiveCall Call { get; set; } = new();
     [Parameter] public string HangedUp { get; set; } = string.Empty;
     [Parameter] public string WifiUsage { get; set; } = string.Empty;
     [Parameter] public string Mobile { get; set; } = string.Empty;

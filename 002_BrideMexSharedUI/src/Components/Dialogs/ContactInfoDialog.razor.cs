@@ -35,6 +35,11 @@ public partial class ContactInfoDialog : ComponentBase
     protected void OnCloseButton() => MudDialog!.Cancel();
 
     /// <summary>
+    /// Back leaves the contact as closing does: a canceled result.
+    /// </summary>
+    private void OnBackButton() => MudDialog!.Cancel();
+
+    /// <summary>
     /// The caller receives the chosen PhoneNumberItem itself as the Ok result's data.
     /// </summary>
     private void OnPhoneItemClicked(PhoneNumberItem item) => MudDialog!.Close(DialogResult.Ok(item));

@@ -14,7 +14,7 @@ namespace BrideMex.SharedUI.Components.IncomingCall
     public partial class IncomingCall : IAsyncDisposable
     {
         [Parameter]
-        public ActiveCall CallInfo { get; set; } = new ActiveCall();
+        public Account.Domain.Models.Calls.ActiveCall CallInfo { get; set; } = new();
         [Parameter]
         public string? CallerImage { get; set; }
         [Inject]

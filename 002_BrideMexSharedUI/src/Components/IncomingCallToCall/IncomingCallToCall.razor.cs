@@ -16,7 +16,7 @@ namespace BrideMex.SharedUI.Components.IncomingCallToCall
         /// Defaults to an empty ActiveCall so the markup can read DisplayName and User before the
         /// parent binds a value.
         /// </summary>
-        [Parameter] public ActiveCall CallInfo { get; set; } = new ActiveCall();
+        [Parameter] public Account.Domain.Models.Calls.ActiveCall CallInfo { get; set; } = new();
 
         /// <summary>
         /// Used as the avatar image; when null the avatar is drawn from DisplayName alone.

@@ -23,7 +23,7 @@ namespace BrideMex.SharedUI.Components.IncomingCallToCall
         private const string CallEndIcon = "<path d=\"M0 0h24v24H0V0z\" fill=\"none\"/><path d=\"M18.59 10.52c1.05.51 2.04 1.15 2.96 1.91l-1.07 1.07c-.58-.47-1.21-.89-1.88-1.27v-1.71m-13.2 0v1.7c-.65.37-1.28.79-1.87 1.27l-1.07-1.07c.91-.75 1.9-1.38 2.94-1.9M12 7C7.46 7 3.34 8.78.29 11.67c-.18.18-.29.43-.29.71s.11.53.29.7l2.48 2.48c.18.18.43.29.71.29.27 0 .52-.1.7-.28.79-.73 1.68-1.36 2.66-1.85.33-.16.56-.51.56-.9v-3.1C8.85 9.25 10.4 9 12 9s3.15.25 4.59.73v3.1c0 .4.23.74.56.9.98.49 1.88 1.11 2.67 1.85.18.17.43.28.7.28.28 0 .53-.11.71-.29l2.48-2.48c.18-.18.29-.43.29-.71s-.11-.53-.29-.71C20.66 8.78 16.54 7 12 7z\"/>";
 
         [Parameter]
-        public ActiveCall CallInfo { get; set; } = new();
+        public Account.Domain.Models.Calls.ActiveCall CallInfo { get; set; } = new();
         [Parameter]
         public string? CallerImage { get; set; }
         [Inject]

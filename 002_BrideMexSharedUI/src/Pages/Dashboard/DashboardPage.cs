@@ -5,6 +5,7 @@ using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.Extensions.Logging;
 using MudBlazor;
 using RESTCountries.NET.Models;
+using BrideMex.Account.Application.Common.Constants;
 using BrideMex.Account.Application.Common.Options;
 using BrideMex.Account.Application.Common.Utilities;
 using BrideMex.Account.Application.Dto.VirtualNumber;
@@ -29,7 +30,7 @@ using BrideMex.Web.Infrastructure.Stores.Token;
 namespace BrideMex.SharedUI.Pages.Dashboard;
 
 [Route(ROUTE)]
-[Authorize(Policy = Policies.ALL)]
+[Authorize(Policy = AuthorizationPolicies.ALL)]
 public partial class DashboardPage : ComponentBase
 {
     protected const string ROUTE = $"{Routes.DASHBOARD}";

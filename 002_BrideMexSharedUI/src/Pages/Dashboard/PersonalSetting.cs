@@ -1,12 +1,13 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
+using BrideMex.Account.Application.Common.Constants;
 using BrideMex.SharedUI.Components;
 using BrideMex.SharedUI.Components.ProfileSetting;
 
 namespace BrideMex.SharedUI.Pages.Dashboard;
 
 [Route(ROUTE)]
-[Authorize(Policy = Policies.ALL)]
+[Authorize(Policy = AuthorizationPolicies.ALL)]
 public partial class PersonalSetting : ComponentBase
 {
     /// <summary>

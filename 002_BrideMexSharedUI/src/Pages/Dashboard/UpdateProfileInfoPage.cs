@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
+using BrideMex.Account.Application.Common.Constants;
 using BrideMex.Account.Application.Services;
 using BrideMex.Account.Domain.Models.ApiRequestModels;
 using BrideMex.Account.Domain.Models.ApiResponseModels;

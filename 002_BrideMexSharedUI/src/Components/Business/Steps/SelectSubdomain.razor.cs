@@ -15,7 +15,7 @@ using BrideMex.Web.Infrastructure.Stores.Profile;
 
 namespace BrideMex.SharedUI.Components.Business.Steps;
 
-public partial class SelectSubdomain
+public partial class SelectSubdomain : ComponentBase
 {
     [Parameter] public SubdomainInformation SubdomainInformationData { get; set; }
 
