@@ -25,7 +25,7 @@ public class WithdrawHistoryDetailsDialog : ComponentBase
     /// first render.
     /// </summary>
     [Parameter]
-    public WithdrawHistory Content { get; set; }
+    public Account.Domain.Models.Referral.WithdrawHistory Content { get; set; }
 
     /// <summary>
     /// Supplied by the dialog service that hosts this component.
