@@ -26,7 +26,7 @@ public class ChoosingPlanStep : ComponentBase
     public Guid SelectedPlan { get; set; }
     
     [Parameter]
-    public Func<bool, Task<ApiResponseModels.ApiResponseBase<IEnumerable<SubscriptionPlanDto>>>> GetSubscriptionPlans { get; set; }
+    public Func<bool, Task<Account.Domain.Models.ApiResponseModels.ApiResponseBase<IEnumerable<SubscriptionPlanDto>>>> GetSubscriptionPlans { get; set; }
 
     [Parameter]
     public EventCallback<CreateSubscriptionOrderRequest> OnConfirm { get; set; }
