@@ -107,8 +107,8 @@ public class EndCallHandler : ComponentBase, IDisposable
             {
                 MaxWidth = MaxWidth.Large,
                 NoHeader = true,
-                DisableBackdropClick = true,
-                ClassBackground = "dialog-blur-background"
+                BackdropClick = false,
+                BackgroundClass = "dialog-blur-background"
             };
 
             // The dialog call runs inside try so a failure here cannot escape the async void

@@ -113,7 +113,7 @@ public class CloudSimCardPurchase : ComponentBase
         var options = new DialogOptions
         {
             NoHeader = true,
-            DisableBackdropClick = true
+            BackdropClick = false
         };
 
         var parameters = new DialogParameters

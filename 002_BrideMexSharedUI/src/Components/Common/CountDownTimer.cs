@@ -77,7 +77,7 @@ namespace BrideMex.SharedUI.Components.Common
                 // wrapped in a tooltip.
                 if (string.IsNullOrWhiteSpace(TooltipMessage))
                 {
-                    __builder.OpenComponent<MudChip>(0);
+                    __builder.OpenComponent<MudChip<string>>(0);
                     __builder.AddComponentParameter(1, "Variant", (object)Variant.Text);
                     __builder.AddComponentParameter(2, "Color", (object)Color);
                     __builder.AddComponentParameter(3, "Size", (object)Size.Small);
@@ -100,7 +100,7 @@ namespace BrideMex.SharedUI.Components.Common
                     __builder.AddComponentParameter(13, "Class", "base-tooltip count-down-timer__tooltip typo__900--12");
                     __builder.AddComponentParameter(14, "ChildContent", (RenderFragment)((__builder2) =>
                     {
-                        __builder2.OpenComponent<MudChip>(15);
+                        __builder2.OpenComponent<MudChip<string>>(15);
                         __builder2.AddComponentParameter(16, "Variant", (object)Variant.Text);
                         __builder2.AddComponentParameter(17, "Color", (object)Color);
                         __builder2.AddComponentParameter(18, "Size", (object)Size.Small);

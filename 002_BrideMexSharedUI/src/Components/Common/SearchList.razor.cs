@@ -135,9 +135,8 @@ namespace BrideMex.SharedUI.Components.Common
             __builder.AddComponentParameter(30, "RelativeWidth", true);
             __builder.AddAttribute(31, "ChildContent", (RenderFragment)(__builder2 =>
             {
-                __builder2.OpenComponent<MudList>(32);
+                __builder2.OpenComponent<MudList<string>>(32);
                 __builder2.AddComponentParameter(33, "Dense", true);
-                __builder2.AddComponentParameter(34, "Clickable", true);
                 __builder2.AddComponentParameter(35, "Class", "search-list " + SearchListClass);
                 __builder2.AddAttribute(36, "ChildContent", (RenderFragment)(__builder3 =>
                 {
@@ -163,7 +162,7 @@ namespace BrideMex.SharedUI.Components.Common
 
                     foreach (var item in Items)
                     {
-                        __builder3.OpenComponent<MudListItem>(42);
+                        __builder3.OpenComponent<MudListItem<string>>(42);
                         // Each row's lambda captures its own item, so clicks report the row that
                         // was clicked.
                         __builder3.AddComponentParameter(43, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ListItemOnClick(item)));
@@ -181,7 +180,7 @@ namespace BrideMex.SharedUI.Components.Common
                     {
                         // The footer is a list item too, so it inherits the list's click styling
                         // but has no OnClick handler.
-                        __builder3.OpenComponent<MudListItem>(48);
+                        __builder3.OpenComponent<MudListItem<string>>(48);
                         __builder3.AddComponentParameter(49, "Class", "search-list__footer text-center pa-0");
                         __builder3.AddAttribute(50, "ChildContent", (RenderFragment)(__builder4 =>
                         {

@@ -35,7 +35,7 @@ public class DirectNumberStatus : ComponentBase
     /// </summary>
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        builder.OpenComponent<MudChip>(0);
+        builder.OpenComponent<MudChip<string>>(0);
         builder.AddComponentParameter(1, "Variant", Variant.Text);
         builder.AddComponentParameter(2, "Color", GetStatusColorClass(Status));
         builder.AddComponentParameter(3, "Class", "pa-2");

@@ -50,7 +50,7 @@ public class UserCloudSimCardStatus : ComponentBase
     /// </summary>
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
-        builder.OpenComponent<MudChip>(0);
+        builder.OpenComponent<MudChip<string>>(0);
         builder.AddComponentParameter(1, "Variant", Variant.Text);
         builder.AddComponentParameter(2, "Color", GetStatusColorClass());
         builder.AddComponentParameter(3, "Class", "pa-2");

@@ -95,7 +95,7 @@ public partial class VerificationStatus : ComponentBase
             DialogOptions options = new()
             {
                 CloseOnEscapeKey = true,
-                DisableBackdropClick = true,
+                BackdropClick = false,
                 CloseButton = true
             };
             // Awaiting here lets a failure to open the dialog reach the catch instead of surfacing

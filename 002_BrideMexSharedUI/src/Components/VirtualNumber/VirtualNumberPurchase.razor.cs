@@ -114,7 +114,7 @@ public partial class VirtualNumberPurchase
     {
         var options = new DialogOptions
         {
-            NoHeader = true, DisableBackdropClick = true
+            NoHeader = true, BackdropClick = false
         };
 
         var parameters = new DialogParameters

@@ -72,7 +72,7 @@ public partial class CloudSimCard:ComponentBase
         DialogOptions options = new DialogOptions()
         {
             NoHeader = true,
-            DisableBackdropClick = true
+            BackdropClick = false
         };
 
         var parameters = new DialogParameters
