@@ -45,6 +45,7 @@ using BrideMex.Web.Infrastructure.Stores.Profile;
 
 using Sentry;
 using Sentry.Serilog;
+using PlatformType = BrideMex.Account.Domain.Enums.PlatformType;
 
 namespace BrideMex.SharedUI;
 

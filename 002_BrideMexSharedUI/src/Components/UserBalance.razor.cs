@@ -1,15 +1,8 @@
-using ClientSdk.Customer;
-using ClientSdk.FinancialTransaction;
-using ClientSdk.OrderLine;
 using Microsoft.AspNetCore.Components;
 using MudBlazor;
-using BrideMex.Account.Application.Common.Messaging.Constants;
-using BrideMex.Account.Application.Common.ValidationHelpers;
 using BrideMex.Account.Application.Services;
 using BrideMex.Account.Domain.Models;
 using BrideMex.Account.Domain.Models.Callback;
-using BrideMex.Account.Domain.Models.ContentSharing;
-using BrideMex.Shared.Infrastructure.DataAccess.Repositories;
 using BrideMex.Web.Infrastructure.Resources;
 using IBaseInfoServices = BrideMex.Account.Application.Services.IBaseInfoServices;
 

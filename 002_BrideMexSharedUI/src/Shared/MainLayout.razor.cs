@@ -21,7 +21,7 @@ public class MainLayout : LayoutComponentBase, IDisposable
 {
     private readonly MudTheme _brideMexTheme = new MudTheme()
     {
-        Palette = new PaletteLight()
+        PaletteLight = new PaletteLight()
         {
             Primary = BrideMexColors.Purple.Default,
             Success = BrideMexColors.Green.Default,

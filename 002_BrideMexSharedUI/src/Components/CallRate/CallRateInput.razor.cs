@@ -54,13 +54,13 @@ public partial class CallRateInput
             // after the first render, when the component reference exists.
             if (InputModel.Currency != null && CurrencyComponent != null)
             {
-                await CurrencyComponent.SelectOption(InputModel.Currency);
+                await CurrencyComponent.SelectOptionAsync(InputModel.Currency);
                 await CurrencyComponent.BlurAsync();
             }
         }
     }
 
-    private Task<IEnumerable<CurrencyModel>> SearchCurrency(string query)
+    private Task<IEnumerable<CurrencyModel>> SearchCurrency(string query, CancellationToken cancellationToken)
     {
         if (string.IsNullOrWhiteSpace(query))
         {
@@ -71,7 +71,7 @@ public partial class CallRateInput
                                                        || a.Code.Contains(query, StringComparison.InvariantCultureIgnoreCase)));
     }
 
-    private Task<IEnumerable<CountryModel>> SearchCountry(string query)
+    private Task<IEnumerable<CountryModel>> SearchCountry(string query, CancellationToken cancellationToken)
     {
         if (string.IsNullOrWhiteSpace(query))
         {
@@ -111,7 +111,7 @@ public partial class CallRateInput
         {
             case "Escape":
                 await ClearCountryCallback();
-                await CountryComponent!.Clear();
+                await CountryComponent!.ClearAsync();
                 break;
             case "Enter":
             case "NumpadEnter":
@@ -254,7 +254,7 @@ public partial class CallRateInput
     {
         await ClearCountryCallback();
 
-        CountryComponent!.Clear();
+        CountryComponent!.ClearAsync();
         // The fresh model also drops the selected currency. The parent may receive two events
         // here: one from ClearCountryCallback and this one.
         InputModel = new CallRateInputModel();

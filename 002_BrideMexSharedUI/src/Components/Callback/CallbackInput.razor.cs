@@ -291,7 +291,7 @@ public class CallbackInput : ComponentBase
         builder.AddAttribute(19, "Color", Color.Primary);
         builder.AddAttribute(20, "ChildContent", (RenderFragment)(rate =>
         {
-            rate.OpenComponent<MudChip>(21);
+            rate.OpenComponent<MudChip<string>>(21);
             rate.AddAttribute(22, "Label", true);
             rate.AddAttribute(23, "Variant", Variant.Outlined);
             rate.AddAttribute(24, "Color", Color.Success);
@@ -310,7 +310,7 @@ public class CallbackInput : ComponentBase
                 // ExpansionPanel is captured while the panel renders, and this title is part of
                 // that same panel, so the capture must already exist before this line reads it; a
                 // null reference here means the title was drawn outside BuildRatePanel.
-                chip.AddAttribute(33, "Icon", ExpansionPanel.IsExpanded ? ArrowDropUpIcon : ArrowDropDownIcon);
+                chip.AddAttribute(33, "Icon", ExpansionPanel.Expanded ? ArrowDropUpIcon : ArrowDropDownIcon);
                 chip.CloseComponent();
             }));
             rate.CloseComponent();
@@ -327,7 +327,7 @@ public class CallbackInput : ComponentBase
         builder.AddAttribute(2, "Class", "callback__expansion--paper mb-2 ml-n2 mr-n2 ml-n2 rounded-8");
         builder.AddAttribute(3, "ChildContent", (RenderFragment)(paper =>
         {
-            paper.OpenComponent<MudList>(4);
+            paper.OpenComponent<MudList<string>>(4);
             paper.AddAttribute(5, "Dense", true);
             paper.AddAttribute(6, "ChildContent", (RenderFragment)(list =>
             {
@@ -365,7 +365,7 @@ public class CallbackInput : ComponentBase
     {
         builder.OpenRegion(sequence);
 
-        builder.OpenComponent<MudListItem>(0);
+        builder.OpenComponent<MudListItem<string>>(0);
         builder.AddAttribute(1, "Dense", (bool?)true);
         builder.AddAttribute(2, "Class", "ml-n1");
         builder.AddAttribute(3, "tabindex", "-1");

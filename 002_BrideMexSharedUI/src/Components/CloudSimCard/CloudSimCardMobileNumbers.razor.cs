@@ -75,7 +75,7 @@ namespace BrideMex.SharedUI.Components.CloudSimCard
             await GetSimActivationInfo();
         }
 
-        private async Task<TableData<GetCloudSimCardsResult>> ReloadServerData(TableState state)
+        private async Task<TableData<GetCloudSimCardsResult>> ReloadServerData(TableState state, CancellationToken cancellationToken)
         {
             TableData<GetCloudSimCardsResult> result = new TableData<GetCloudSimCardsResult>
             {

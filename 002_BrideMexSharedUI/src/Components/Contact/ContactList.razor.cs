@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web;
 using BrideMex.Account.Application.Dto.Contacts;
-using BrideMex.Web.Infrastructure.Actions.UserCallHistory;
 using BrideMex.Web.Infrastructure.Resources;
 using BrideMex.Web.Infrastructure.Stores.Contacts;
 

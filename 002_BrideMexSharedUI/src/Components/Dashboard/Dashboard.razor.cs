@@ -67,9 +67,9 @@ public partial class Dashboard
                 _hasError = false;
                 // Fixed, mobile and national-registered SIMs are left out of the dashboard list; a
                 // null PortType is kept and shown with the plain cloud SIM label.
-                _userSimCards = simcards.Data.Where(x => x.PortType != Account.Domain.Models.CloudSimCard.PortType.FixedSim &&
-                                                                           x.PortType != Account.Domain.Models.CloudSimCard.PortType.MobileSim &&
-                                                                           x.PortType != Account.Domain.Models.CloudSimCard.PortType.NationalRegistered)
+                _userSimCards = simcards.Data.Where(x => x.PortType != Account.Domain.Enums.CloudSimCardPortType.FixedSim &&
+                                                                           x.PortType != Account.Domain.Enums.CloudSimCardPortType.MobileSim &&
+                                                                           x.PortType != Account.Domain.Enums.CloudSimCardPortType.NationalRegistered)
                                                   .Select(x => new DirectNumberDashboardDto
                                                   {
                                                       Number = x.SimCardNumber,

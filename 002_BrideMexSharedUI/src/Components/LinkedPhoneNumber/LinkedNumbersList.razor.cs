@@ -307,7 +307,7 @@ public class LinkedNumbersList : ComponentBase
         builder.AddComponentParameter(40, "Class", "d-flex flex-wrap flex-grow-1 mx-n4");
         builder.AddAttribute(41, "ChildContent", (RenderFragment)(container =>
         {
-            container.OpenComponent<MudList>(42);
+            container.OpenComponent<MudList<LinkedPhoneNumberModel>>(42);
             container.AddComponentParameter(43, "Class", "mud-width-full mud-height-full");
             container.AddAttribute(44, "ChildContent", (RenderFragment)(list =>
             {
@@ -351,7 +351,7 @@ public class LinkedNumbersList : ComponentBase
     /// </summary>
     private void BuildNumberItem(RenderTreeBuilder builder, LinkedPhoneNumberModel context)
     {
-        builder.OpenComponent<MudListItem>(50);
+        builder.OpenComponent<MudListItem<LinkedPhoneNumberModel>>(50);
         builder.AddComponentParameter(51, "Dense", (bool?)true);
         builder.AddComponentParameter(52, "Value", context);
         builder.AddAttribute(53, "ChildContent", (RenderFragment)(listItem =>

@@ -6,6 +6,7 @@ using BrideMex.Account.Application.Common.Utilities;
 using BrideMex.Account.Application.Dto.Authentication;
 using BrideMex.Account.Application.Services;
 using BrideMex.Account.Domain.Enums;
+using BrideMex.Account.Domain.Extensions;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
 using BrideMex.SharedUI.Components.Common;
 using BrideMex.SharedUI.Components.Common.Alert;

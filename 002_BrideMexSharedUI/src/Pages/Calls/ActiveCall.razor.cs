@@ -230,9 +230,9 @@ public partial class ActiveCall
         // The toast always shows the generic connection message, while the specific text goes only
         // to the log.
         Toast.ShowError(
-                    resourceTitle: UnknownErrorResource.SomethingIsWrong,
-                    resourceMessage: UnknownErrorResource.WeWereUnableToConnect,
-                    confirmButtonText: UnknownErrorResource.Close
+                    title: UnknownErrorResource.SomethingIsWrong,
+                    description: UnknownErrorResource.WeWereUnableToConnect,
+                    closeLabel: UnknownErrorResource.Close
                 );
         Logger.LogError(e, errorMessage);
     }

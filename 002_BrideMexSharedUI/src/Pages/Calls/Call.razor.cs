@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
-using BrideMex.Account.Application.Common.Interfaces;
 using BrideMex.Account.Application.Common.Utilities;
 using BrideMex.Account.Application.Dto.Contacts;
 using BrideMex.Account.Application.Services;

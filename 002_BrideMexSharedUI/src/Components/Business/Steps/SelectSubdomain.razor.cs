@@ -146,7 +146,7 @@ public partial class SelectSubdomain : ComponentBase
         if (!SubdomainInformationData.RangeExtension.IsNullOrEmpty())
         {
             var range = StringUtil.ExtractExtensionRange(SubdomainInformationData.RangeExtension);
-            if (extension >= range.Min && extension <= range.Max)
+            if (extension >= range.minExtension && extension <= range.maxExtension)
             {
                 return null;
             }
