@@ -306,7 +306,7 @@ public class Login : ComponentBase
 
                     formBuilder.OpenComponent<MudButton>(88);
                     formBuilder.AddComponentParameter(89, "Variant", Variant.Filled);
-                    formBuilder.AddComponentParameter(90, "DisableElevation", true);
+                    formBuilder.AddComponentParameter(90, "DropShadow", false);
                     formBuilder.AddComponentParameter(91, "ButtonType", ButtonType.Submit);
                     formBuilder.AddComponentParameter(92, "Color", Color.Primary);
                     formBuilder.AddComponentParameter(93, "FullWidth", true);
@@ -321,7 +321,7 @@ public class Login : ComponentBase
 
                     formBuilder.OpenComponent<MudButton>(99);
                     formBuilder.AddComponentParameter(100, "Variant", Variant.Outlined);
-                    formBuilder.AddComponentParameter(101, "DisableElevation", true);
+                    formBuilder.AddComponentParameter(101, "DropShadow", false);
                     // This button has no ButtonType set, so it does not submit the form. It
                     // navigates to the QR-code sign-in without running validation.
                     formBuilder.AddComponentParameter(102, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnLoginWithQrCodeClick));

@@ -98,7 +98,7 @@ namespace BrideMex.SharedUI.Components
 
             builder.OpenComponent<MudButton>(48);
             builder.AddComponentParameter(49, "FullWidth", true);
-            builder.AddComponentParameter(50, "DisableElevation", true);
+            builder.AddComponentParameter(50, "DropShadow", false);
             builder.AddComponentParameter(51, "Variant", Variant.Filled);
             builder.AddComponentParameter(52, "Color", Color.Primary);
             builder.AddComponentParameter(53, "Class", "mt-6");

@@ -124,7 +124,7 @@ public class SelectSimType : ComponentBase
         builder.OpenComponent<MudButton>(10);
         builder.AddComponentParameter(11, "Variant", Variant.Filled);
         builder.AddComponentParameter(12, "Color", option.BuyColor);
-        builder.AddComponentParameter(13, "DisableElevation", true);
+        builder.AddComponentParameter(13, "DropShadow", false);
         builder.AddComponentParameter(14, "Class", "rounded-8 sim-card-type__btn");
         // Clicking the buy button runs the same navigation as selecting the option in the full
         // layout.
@@ -179,7 +179,7 @@ public class SelectSimType : ComponentBase
                         // option-specific class is appended, so option rules can override shared
                         // ones of equal specificity.
                         selectItem.AddComponentParameter(1, "Class", "rounded-8 mr-2 mb-2 sim-card-types__select-btn " + option.SelectButtonClass);
-                        selectItem.AddComponentParameter(2, "DisableElevation", true);
+                        selectItem.AddComponentParameter(2, "DropShadow", false);
                         selectItem.AddComponentParameter(3, "Variant", Variant.Outlined);
                         // The outlined Select button and the CardButton above both call OnSelect,
                         // so the whole card and the button lead to the same page.
@@ -202,7 +202,7 @@ public class SelectSimType : ComponentBase
         // PaperClass supplies the option's colour styling on the clickable card, as it does on the
         // dense container.
         builder.AddComponentParameter(1, "Class", "rounded-12 " + option.PaperClass + " ma-2");
-        builder.AddComponentParameter(2, "DisableElevation", true);
+        builder.AddComponentParameter(2, "DropShadow", false);
         builder.AddComponentParameter(3, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, option.OnSelect));
         builder.AddComponentParameter(4, "ChildContent", (RenderFragment)(content =>
         {

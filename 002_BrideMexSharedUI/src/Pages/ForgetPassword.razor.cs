@@ -118,7 +118,7 @@ public class ForgetPassword : ComponentBase
 
         form.OpenComponent<MudButton>(40);
         form.AddComponentParameter(41, "Variant", Variant.Filled);
-        form.AddComponentParameter(42, "DisableElevation", true);
+        form.AddComponentParameter(42, "DropShadow", false);
         // This button is a submit button but its click simply navigates to login, so leaving never
         // depends on the form validating.
         form.AddComponentParameter(43, "ButtonType", ButtonType.Submit);
@@ -133,7 +133,7 @@ public class ForgetPassword : ComponentBase
 
         form.OpenComponent<MudButton>(52);
         form.AddComponentParameter(53, "Variant", Variant.Filled);
-        form.AddComponentParameter(54, "DisableElevation", true);
+        form.AddComponentParameter(54, "DropShadow", false);
         form.AddComponentParameter(55, "Color", Color.Primary);
         form.AddComponentParameter(56, "FullWidth", true);
         form.AddComponentParameter(57, "Size", Size.Large);

@@ -22,7 +22,7 @@ namespace BrideMex.SharedUI.Components.CallHistory
             // equivalent markup would produce.
             builder.AddMarkupContent(3, "\n    ");
             builder.OpenComponent<MudMenu>(4);
-            builder.AddComponentParameter(5, "DisableElevation", true);
+            builder.AddComponentParameter(5, "DropShadow", false);
             // This class is the hook for styling the popup; it is rendered apart from the header,
             // so the header's own classes do not reach it.
             builder.AddComponentParameter(6, "PopoverClass", "call-history-did-tooltip__popover");

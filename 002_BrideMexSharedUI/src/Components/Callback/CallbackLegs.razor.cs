@@ -770,7 +770,7 @@ public class CallbackLegs : ComponentBase, IAsyncDisposable
                         submit.AddAttribute(65, "Variant", Variant.Filled);
                         submit.AddAttribute(66, "ButtonType", ButtonType.Submit);
                         submit.AddAttribute(67, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, InitCall));
-                        submit.AddAttribute(68, "DisableElevation", true);
+                        submit.AddAttribute(68, "DropShadow", false);
                         submit.AddAttribute(69, "FullWidth", true);
                         // Submit stays disabled until both rates are known, during a request, and
                         // while a call is shown, so only one call is placed at a time.
@@ -881,7 +881,7 @@ public class CallbackLegs : ComponentBase, IAsyncDisposable
                             retry.AddAttribute(44, "Class", "callback__retry-btn rounded-12");
                             retry.AddAttribute(45, "Variant", Variant.Outlined);
                             retry.AddAttribute(46, "ButtonType", ButtonType.Submit);
-                            retry.AddAttribute(47, "DisableElevation", true);
+                            retry.AddAttribute(47, "DropShadow", false);
                             retry.AddAttribute(48, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Retry));
                             retry.AddAttribute(49, "FullWidth", true);
                             retry.AddAttribute(50, "ChildContent", (RenderFragment)(button =>
@@ -905,7 +905,7 @@ public class CallbackLegs : ComponentBase, IAsyncDisposable
                             newCall.AddAttribute(61, "Color", Color.Primary);
                             newCall.AddAttribute(62, "Variant", Variant.Filled);
                             newCall.AddAttribute(63, "ButtonType", ButtonType.Submit);
-                            newCall.AddAttribute(64, "DisableElevation", true);
+                            newCall.AddAttribute(64, "DropShadow", false);
                             newCall.AddAttribute(65, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, NewCall));
                             newCall.AddAttribute(66, "FullWidth", true);
                             newCall.AddAttribute(67, "ChildContent", (RenderFragment)(button =>
@@ -931,7 +931,7 @@ public class CallbackLegs : ComponentBase, IAsyncDisposable
                     paper.AddAttribute(73, "Class", "callback__cancel-btn rounded-12");
                     paper.AddAttribute(74, "Variant", Variant.Outlined);
                     paper.AddAttribute(75, "ButtonType", ButtonType.Submit);
-                    paper.AddAttribute(76, "DisableElevation", true);
+                    paper.AddAttribute(76, "DropShadow", false);
                     paper.AddAttribute(77, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Cancel));
                     paper.AddAttribute(78, "Disabled", _isCancelBtnDisable);
                     paper.AddAttribute(79, "FullWidth", true);
@@ -951,7 +951,7 @@ public class CallbackLegs : ComponentBase, IAsyncDisposable
                 paper.AddAttribute(87, "Color", Color.Primary);
                 paper.AddAttribute(88, "Variant", Variant.Filled);
                 paper.AddAttribute(89, "ButtonType", ButtonType.Submit);
-                paper.AddAttribute(90, "DisableElevation", true);
+                paper.AddAttribute(90, "DropShadow", false);
                 paper.AddAttribute(91, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, NewCall));
                 paper.AddAttribute(92, "FullWidth", true);
                 paper.AddAttribute(93, "ChildContent", (RenderFragment)(button =>

@@ -338,7 +338,7 @@ public class CloudSimCardPriceInfo : ComponentBase
         // Back goes straight to the parent callback. No state here is reset.
         builder.AddComponentParameter(18, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, BackButtonMethod));
         builder.AddComponentParameter(19, "Variant", Variant.Filled);
-        builder.AddComponentParameter(20, "DisableElevation", true);
+        builder.AddComponentParameter(20, "DropShadow", false);
         builder.AddComponentParameter(21, "Class", "cloud-sim-card__back-btn typo__700--18 color-neutral--700");
         builder.AddComponentParameter(22, "ChildContent", (RenderFragment)(button => button.AddContent(0, CloudSimCardResource.Back)));
         builder.CloseComponent();
@@ -348,7 +348,7 @@ public class CloudSimCardPriceInfo : ComponentBase
         // step.
         builder.AddComponentParameter(24, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Next));
         builder.AddComponentParameter(25, "Variant", Variant.Filled);
-        builder.AddComponentParameter(26, "DisableElevation", true);
+        builder.AddComponentParameter(26, "DropShadow", false);
         builder.AddComponentParameter(27, "Color", Color.Primary);
         builder.AddComponentParameter(28, "Class", "cloud-sim-card__payment-btn typo__700--18");
         builder.AddComponentParameter(29, "ChildContent", (RenderFragment)(button =>

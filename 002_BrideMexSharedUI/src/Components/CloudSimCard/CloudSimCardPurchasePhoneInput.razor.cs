@@ -105,7 +105,7 @@ public class CloudSimCardPurchasePhoneInput : ComponentBase
             // Label reads as count over limit, for example "2/5" followed by the localized suffix.
             paperBuilder.AddComponentParameter(9, "Label", $"{Items.Count}/{MaxCount} {CloudSimCardResource.NumberSelected}");
             paperBuilder.AddComponentParameter(10, "Variant", Variant.Outlined);
-            paperBuilder.AddComponentParameter(11, "DisableElevation", true);
+            paperBuilder.AddComponentParameter(11, "DropShadow", false);
             paperBuilder.AddComponentParameter(12, "AnchorOrigin", Origin.BottomRight);
             paperBuilder.AddComponentParameter(13, "TransformOrigin", Origin.TopRight);
             paperBuilder.AddComponentParameter(14, "EndIcon", DropDownIcon);
@@ -155,7 +155,7 @@ public class CloudSimCardPurchasePhoneInput : ComponentBase
             paperBuilder.OpenComponent<MudIconButton>(37);
             paperBuilder.AddComponentParameter(38, "Icon", ArrowForwardIcon);
             paperBuilder.AddComponentParameter(39, "Variant", Variant.Filled);
-            paperBuilder.AddComponentParameter(40, "DisableElevation", true);
+            paperBuilder.AddComponentParameter(40, "DropShadow", false);
             paperBuilder.AddComponentParameter(41, "OnClick",
                 EventCallback.Factory.Create<MouseEventArgs>(this, OnNextClick));
             paperBuilder.AddComponentParameter(42, "Class",

@@ -146,7 +146,7 @@ public class AddPhoneNumber<T> : ComponentBase
         content.AddComponentParameter(16, "Variant", Variant.Filled);
         content.AddComponentParameter(17, "Color", Color.Primary);
         content.AddComponentParameter(18, "FullWidth", true);
-        content.AddComponentParameter(19, "DisableElevation", true);
+        content.AddComponentParameter(19, "DropShadow", false);
         // Read at render time. It only updates when a render follows OnPhoneNumberChanged.
         content.AddComponentParameter(20, "Disabled", !_isValid);
         content.AddComponentParameter(21, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnSubmitButtonClicked));

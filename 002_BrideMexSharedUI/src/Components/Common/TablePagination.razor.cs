@@ -36,7 +36,7 @@ namespace BrideMex.SharedUI.Components.Common
             // no page of its own.
             __builder.AddComponentParameter(3, "SelectedChanged", EventCallback.Factory.Create<int>(this, SelectedPageChanged));
             __builder.AddComponentParameter(4, "Count", PagesCount);
-            __builder.AddComponentParameter(5, "DisableElevation", true);
+            __builder.AddComponentParameter(5, "DropShadow", false);
             __builder.AddComponentParameter(6, "ShowPreviousButton", true);
             __builder.AddComponentParameter(7, "ShowNextButton", true);
             // First and last buttons appear only above ten pages, where the previous and next

@@ -57,7 +57,7 @@ public class UserCredit : ComponentBase
                 {
                     authorized.OpenComponent<MudButton>(16);
                     authorized.AddComponentParameter(17, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => NavigationManager.NavigateTo("financial/buy-credit")));
-                    authorized.AddComponentParameter(18, "DisableElevation", true);
+                    authorized.AddComponentParameter(18, "DropShadow", false);
                     authorized.AddComponentParameter(19, "Color", Color.Primary);
                     authorized.AddComponentParameter(20, "Variant", Variant.Filled);
                     authorized.AddComponentParameter(21, "Class", "user-credit__buy-credit-btn rounded-lg");

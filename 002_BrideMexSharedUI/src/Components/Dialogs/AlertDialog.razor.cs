@@ -119,7 +119,7 @@ public class AlertDialog : ComponentBase
                     paper.AddComponentParameter(34, "Class", "color-neutral--700 typo__500--16 platform-btn alert-dialog__cancel--btn rounded-lg");
                     paper.AddComponentParameter(35, "Color", Color.Transparent);
                     paper.AddComponentParameter(36, "Variant", Variant.Outlined);
-                    paper.AddComponentParameter(37, "DisableElevation", true);
+                    paper.AddComponentParameter(37, "DropShadow", false);
                     paper.AddComponentParameter(38, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnCancelClick));
                     paper.AddComponentParameter(39, "FullWidth", true);
                     paper.AddAttribute(40, "ChildContent", (RenderFragment)(cancel =>
@@ -132,7 +132,7 @@ public class AlertDialog : ComponentBase
                 // When OkColor is unset the OK button takes IconColor, so one colour setting
                 // themes both the icon and the confirm action.
                 paper.AddComponentParameter(45, "Color", OkColor ?? IconColor);
-                paper.AddComponentParameter(46, "DisableElevation", true);
+                paper.AddComponentParameter(46, "DropShadow", false);
                 paper.AddComponentParameter(47, "Variant", Variant.Filled);
                 paper.AddComponentParameter(48, "FullWidth", true);
                 paper.AddAttribute(49, "ChildContent", (RenderFragment)(ok =>

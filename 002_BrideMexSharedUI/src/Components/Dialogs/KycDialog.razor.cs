@@ -123,7 +123,7 @@ public class KycDialog : ComponentBase
                 paper.AddComponentParameter(37, "Class", "platform-btn cloud-sim-card__close-btn");
                 paper.AddComponentParameter(38, "Color", Color.Default);
                 paper.AddComponentParameter(39, "Variant", Variant.Outlined);
-                paper.AddComponentParameter(40, "DisableElevation", true);
+                paper.AddComponentParameter(40, "DropShadow", false);
                 paper.AddComponentParameter(41, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnCancelClick));
                 paper.AddComponentParameter(42, "FullWidth", true);
                 paper.AddAttribute(43, "ChildContent", (RenderFragment)(button =>
@@ -135,7 +135,7 @@ public class KycDialog : ComponentBase
                 paper.AddComponentParameter(47, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnChatClick));
                 paper.AddComponentParameter(48, "Class", "platform-btn rounded-lg");
                 paper.AddComponentParameter(49, "Color", Color.Primary);
-                paper.AddComponentParameter(50, "DisableElevation", true);
+                paper.AddComponentParameter(50, "DropShadow", false);
                 paper.AddComponentParameter(51, "Variant", Variant.Filled);
                 paper.AddComponentParameter(52, "FullWidth", true);
                 paper.AddAttribute(53, "ChildContent", (RenderFragment)(button =>

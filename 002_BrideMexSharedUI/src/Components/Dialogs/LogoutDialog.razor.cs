@@ -134,7 +134,7 @@ public class LogoutDialog : ComponentBase
                     // Cancel only dismisses the dialog through the cascaded instance, so it needs
                     // an enclosing MudDialog provider.
                     paper.AddComponentParameter(32, "Color", Color.Transparent);
-                    paper.AddComponentParameter(33, "DisableElevation", true);
+                    paper.AddComponentParameter(33, "DropShadow", false);
                     paper.AddComponentParameter(34, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnCancelClick));
                     paper.AddComponentParameter(35, "FullWidth", true);
                     paper.AddAttribute(36, "ChildContent", (RenderFragment)(button =>
@@ -148,7 +148,7 @@ public class LogoutDialog : ComponentBase
                     paper.AddComponentParameter(40, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnOkClick));
                     paper.AddComponentParameter(41, "Class", "platform-btn rounded-lg");
                     paper.AddComponentParameter(42, "Color", Color.Error);
-                    paper.AddComponentParameter(43, "DisableElevation", true);
+                    paper.AddComponentParameter(43, "DropShadow", false);
                     paper.AddComponentParameter(44, "Variant", Variant.Filled);
                     paper.AddComponentParameter(45, "FullWidth", true);
                     paper.AddAttribute(46, "ChildContent", (RenderFragment)(button =>

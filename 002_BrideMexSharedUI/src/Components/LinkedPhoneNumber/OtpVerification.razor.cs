@@ -328,7 +328,7 @@ namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
                 builder.AddAttribute(61, "Variant", Variant.Outlined);
                 builder.AddAttribute(62, "Color", Color.Warning);
                 builder.AddAttribute(63, "FullWidth", true);
-                builder.AddAttribute(64, "DisableElevation", true);
+                builder.AddAttribute(64, "DropShadow", false);
                 builder.AddAttribute(65, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnNewRequestButtonClicked));
                 builder.AddAttribute(66, "Class", "platform-btn mb-2 otp-verification__button--new-request rounded-lg d-flex align-center");
                 builder.AddAttribute(67, "ChildContent", (RenderFragment)(buttonBuilder =>
@@ -359,7 +359,7 @@ namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
                 builder.AddAttribute(77, "Variant", Variant.Outlined);
                 builder.AddAttribute(78, "Color", Color.Warning);
                 builder.AddAttribute(79, "FullWidth", true);
-                builder.AddAttribute(80, "DisableElevation", true);
+                builder.AddAttribute(80, "DropShadow", false);
                 builder.AddAttribute(81, "StartIcon", ChatIcon);
                 builder.AddAttribute(82, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnOpenChatButtonClicked));
                 builder.AddAttribute(83, "Class", "platform-btn mb-2 otp-verification__button--call-service rounded-lg");
@@ -378,7 +378,7 @@ namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
             builder.AddAttribute(89, "Variant", Variant.Filled);
             builder.AddAttribute(90, "Color", Color.Primary);
             builder.AddAttribute(91, "FullWidth", true);
-            builder.AddAttribute(92, "DisableElevation", true);
+            builder.AddAttribute(92, "DropShadow", false);
             // Submit stays disabled until OtpUtil accepts the code and while a verification is in
             // flight, which prevents double submission.
             builder.AddAttribute(93, "Disabled", !IsValidOtp() || IsSubmitting);

@@ -164,7 +164,7 @@ public class ProfileInfo : FluxorComponent
                                 editItem.OpenComponent<MudButton>(53);
                                 editItem.AddComponentParameter(54, "Variant", Variant.Filled);
                                 editItem.AddComponentParameter(55, "Color", Color.Primary);
-                                editItem.AddComponentParameter(56, "DisableElevation", true);
+                                editItem.AddComponentParameter(56, "DropShadow", false);
                                 editItem.AddComponentParameter(57, "FullWidth", true);
                                 editItem.AddComponentParameter(58, "Class", "rounded-lg personal-info__button");
                                 editItem.AddComponentParameter(59, "OnClick",
@@ -291,7 +291,7 @@ public class ProfileInfo : FluxorComponent
                     backupPaper.AddComponentParameter(128, "Variant", Variant.Text);
                     backupPaper.AddComponentParameter(129, "EndIcon", ChevronRightIcon);
                     backupPaper.AddComponentParameter(130, "Color", Color.Primary);
-                    backupPaper.AddComponentParameter(131, "DisableElevation", true);
+                    backupPaper.AddComponentParameter(131, "DropShadow", false);
                     // Disabled keeps the button visible but not clickable. The empty OnClick
                     // handler does nothing even if the button is enabled, so enabling it alone
                     // adds no behaviour.
@@ -367,7 +367,7 @@ public class ProfileInfo : FluxorComponent
                     phonePaper.AddComponentParameter(172, "Variant", Variant.Text);
                     phonePaper.AddComponentParameter(173, "EndIcon", ChevronRightIcon);
                     phonePaper.AddComponentParameter(174, "Color", Color.Primary);
-                    phonePaper.AddComponentParameter(175, "DisableElevation", true);
+                    phonePaper.AddComponentParameter(175, "DropShadow", false);
                     phonePaper.AddComponentParameter(176, "Disabled", true);
                     // Its modifier class is the only markup difference from the e-mail change
                     // button, so CSS or tests that need to tell the two apart must use it.

@@ -147,7 +147,7 @@ namespace BrideMex.SharedUI.Components.ProfileSetting
 
                         formBuilder.OpenComponent<MudButton>(59);
                         formBuilder.AddComponentParameter(60, "Variant", Variant.Filled);
-                        formBuilder.AddComponentParameter(61, "DisableElevation", true);
+                        formBuilder.AddComponentParameter(61, "DropShadow", false);
                         formBuilder.AddComponentParameter(62, "ButtonType", ButtonType.Submit);
                         formBuilder.AddComponentParameter(63, "Color", Color.Primary);
                         // The button is disabled only while the form is not valid and at least one

@@ -274,7 +274,7 @@ public class PurchaseHistoryDetailsDialog : ComponentBase
             actions.OpenComponent<MudButton>(88);
             actions.AddAttribute(89, "Class", "platform-btn rounded-lg typo__700--16 ma-4 purchase-history__details-close-btn");
             actions.AddAttribute(90, "Color", Color.Transparent);
-            actions.AddAttribute(91, "DisableElevation", true);
+            actions.AddAttribute(91, "DropShadow", false);
             // Creating the callback with this as receiver routes the click through the component.
             // The component then renders again after OnCloseClick runs.
             actions.AddAttribute(92, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnCloseClick));

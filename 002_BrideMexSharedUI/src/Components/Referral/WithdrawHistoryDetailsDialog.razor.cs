@@ -179,7 +179,7 @@ public class WithdrawHistoryDetailsDialog : ComponentBase
         builder.OpenComponent<MudButton>(0);
         builder.AddAttribute(1, "Class", "white-rounded-btn rounded-lg typo__700--16 ma-4 py-4");
         builder.AddAttribute(2, "Color", Color.Transparent);
-        builder.AddAttribute(3, "DisableElevation", true);
+        builder.AddAttribute(3, "DropShadow", false);
         // Created with this component as receiver, so the component re-renders after a click.
         builder.AddAttribute(4, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnCloseClick));
         builder.AddAttribute(5, "FullWidth", true);

@@ -223,7 +223,7 @@ namespace BrideMex.SharedUI.Components.SignUp
                 builder.AddAttribute(30, "Variant", Variant.Outlined);
                 builder.AddAttribute(31, "Color", Color.Warning);
                 builder.AddAttribute(32, "FullWidth", true);
-                builder.AddAttribute(33, "DisableElevation", true);
+                builder.AddAttribute(33, "DropShadow", false);
                 builder.AddAttribute(34, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnNewRequestButtonClicked));
                 builder.AddAttribute(35, "Class", "platform-btn mb-2 otp-verification__button--new-request rounded-lg");
                 builder.AddAttribute(36, "ChildContent", (RenderFragment)(buttonBuilder => RenderButtonLabel(buttonBuilder, IsNewRequestSubmitting, SignupResource.RequestNewOtp)));
@@ -238,7 +238,7 @@ namespace BrideMex.SharedUI.Components.SignUp
                 builder.AddAttribute(38, "Variant", Variant.Outlined);
                 builder.AddAttribute(39, "Color", Color.Warning);
                 builder.AddAttribute(40, "FullWidth", true);
-                builder.AddAttribute(41, "DisableElevation", true);
+                builder.AddAttribute(41, "DropShadow", false);
                 builder.AddAttribute(42, "StartIcon", ChatIcon);
                 builder.AddAttribute(43, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnOpenChatButtonClicked));
                 builder.AddAttribute(44, "Class", "platform-btn mb-2 otp-verification__button--call-service rounded-lg");
@@ -253,7 +253,7 @@ namespace BrideMex.SharedUI.Components.SignUp
             builder.AddAttribute(47, "Variant", Variant.Filled);
             builder.AddAttribute(48, "Color", Color.Primary);
             builder.AddAttribute(49, "FullWidth", true);
-            builder.AddAttribute(50, "DisableElevation", true);
+            builder.AddAttribute(50, "DropShadow", false);
             // Submit stays disabled while a request is running, so it cannot be clicked twice, and
             // until OtpUtil accepts the code.
             builder.AddAttribute(51, "Disabled", !IsValidOtp() || IsSubmitting);

@@ -361,7 +361,7 @@ public class PhoneOtpVerification : ComponentBase
             builder.AddAttribute(64, "Variant", Variant.Outlined);
             builder.AddAttribute(65, "Color", Color.Warning);
             builder.AddAttribute(66, "FullWidth", true);
-            builder.AddAttribute(67, "DisableElevation", true);
+            builder.AddAttribute(67, "DropShadow", false);
             builder.AddAttribute(68, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnNewRequestButtonClicked));
             builder.AddAttribute(69, "Class", "platform-btn mb-2 otp-verification__button--new-request rounded-lg");
             builder.AddAttribute(70, "ChildContent", (RenderFragment)(button =>
@@ -389,7 +389,7 @@ public class PhoneOtpVerification : ComponentBase
             builder.AddAttribute(79, "Variant", Variant.Outlined);
             builder.AddAttribute(80, "Color", Color.Warning);
             builder.AddAttribute(81, "FullWidth", true);
-            builder.AddAttribute(82, "DisableElevation", true);
+            builder.AddAttribute(82, "DropShadow", false);
             builder.AddAttribute(83, "StartIcon", ChatIcon);
             builder.AddAttribute(84, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnOpenChatButtonClicked));
             builder.AddAttribute(85, "Class", "platform-btn mb-2 otp-verification__button--call-service rounded-lg");
@@ -409,7 +409,7 @@ public class PhoneOtpVerification : ComponentBase
         builder.AddAttribute(91, "Variant", Variant.Filled);
         builder.AddAttribute(92, "Color", Color.Primary);
         builder.AddAttribute(93, "FullWidth", true);
-        builder.AddAttribute(94, "DisableElevation", true);
+        builder.AddAttribute(94, "DropShadow", false);
         // Disabled while a submission is in flight, so the same code is not sent twice.
         builder.AddAttribute(95, "Disabled", !IsValidOtp() || IsSubmitting);
         builder.AddAttribute(96, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnSubmitButtonClicked));

@@ -214,7 +214,7 @@ public class RegisterEmailAddress : ComponentBase
 
                 paper.OpenComponent<MudButton>(22);
                 paper.AddComponentParameter(23, "Variant", Variant.Filled);
-                paper.AddComponentParameter(24, "DisableElevation", true);
+                paper.AddComponentParameter(24, "DropShadow", false);
                 paper.AddComponentParameter(25, "ButtonType", ButtonType.Submit);
                 paper.AddComponentParameter(26, "Color", Color.Default);
                 paper.AddComponentParameter(27, "FullWidth", true);
@@ -237,7 +237,7 @@ public class RegisterEmailAddress : ComponentBase
 
                 paper.OpenComponent<MudButton>(38);
                 paper.AddComponentParameter(39, "Variant", Variant.Filled);
-                paper.AddComponentParameter(40, "DisableElevation", true);
+                paper.AddComponentParameter(40, "DropShadow", false);
                 paper.AddComponentParameter(41, "ButtonType", ButtonType.Submit);
                 paper.AddComponentParameter(42, "Color", Color.Default);
                 paper.AddComponentParameter(43, "FullWidth", true);
@@ -326,7 +326,7 @@ public class RegisterEmailAddress : ComponentBase
 
                 paper.OpenComponent<MudButton>(103);
                 paper.AddComponentParameter(104, "Variant", Variant.Filled);
-                paper.AddComponentParameter(105, "DisableElevation", true);
+                paper.AddComponentParameter(105, "DropShadow", false);
                 paper.AddComponentParameter(106, "ButtonType", ButtonType.Submit);
                 paper.AddComponentParameter(107, "Color", Color.Primary);
                 paper.AddComponentParameter(108, "Disabled", !Success);

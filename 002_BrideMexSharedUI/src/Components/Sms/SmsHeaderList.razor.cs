@@ -58,7 +58,7 @@ namespace BrideMex.SharedUI.Components.Sms
             builder.AddComponentParameter(5, "TransformOrigin", Origin.TopRight);
             // Using this component as the callback receiver makes Blazor re-render it when the
             // handler runs. Without that, the null reset and the loaded info would not be drawn.
-            builder.AddComponentParameter(6, "IsOpenChanged", EventCallback.Factory.Create<bool>(this, OnOpenChanged));
+            builder.AddComponentParameter(6, "OpenChanged", EventCallback.Factory.Create<bool>(this, OnOpenChanged));
             builder.AddAttribute(7, "ChildContent", (RenderFragment)(menuBuilder =>
             {
                 menuBuilder.OpenComponent<MudMenuItem>(8);

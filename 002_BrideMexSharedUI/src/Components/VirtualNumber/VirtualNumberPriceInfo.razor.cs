@@ -252,14 +252,14 @@ namespace BrideMex.SharedUI.Components.VirtualNumber
             // handler. The event args are dropped.
             builder.AddComponentParameter(63, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, BackButtonMethod));
             builder.AddComponentParameter(64, "Variant", Variant.Filled);
-            builder.AddComponentParameter(65, "DisableElevation", true);
+            builder.AddComponentParameter(65, "DropShadow", false);
             builder.AddComponentParameter(66, "Class", "virtual-number__back-btn typo__700--18 color-neutral--700");
             builder.AddAttribute(67, "ChildContent", (RenderFragment)(text => text.AddContent(68, CloudSimCardResource.Back)));
             builder.CloseComponent();
             builder.OpenComponent<MudButton>(70);
             builder.AddComponentParameter(71, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Next));
             builder.AddComponentParameter(72, "Variant", Variant.Filled);
-            builder.AddComponentParameter(73, "DisableElevation", true);
+            builder.AddComponentParameter(73, "DropShadow", false);
             builder.AddComponentParameter(74, "Color", Color.Primary);
             builder.AddComponentParameter(75, "Class", "virtual-number__payment-btn typo__700--18");
             builder.AddAttribute(76, "ChildContent", (RenderFragment)(text => text.AddContent(77, CloudSimCardResource.Payment)));

@@ -117,9 +117,6 @@ public class VirtualNumberPriceInfoDetail : ComponentBase
                     // iteration gets its own copy. So every item reports its own month, for
                     // example 6, rather than the last one, 12.
                     menu.AddComponentParameter(26, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => OnChangePeriod(period)));
-                    // OnTouch is wired as well as OnClick. A device that raises both events would
-                    // call OnChangePeriod twice with the same month.
-                    menu.AddComponentParameter(27, "OnTouch", EventCallback.Factory.Create<TouchEventArgs>(this, () => OnChangePeriod(period)));
                     menu.AddAttribute(28, "ChildContent", (RenderFragment)(item =>
                     {
                         item.OpenElement(29, "div");

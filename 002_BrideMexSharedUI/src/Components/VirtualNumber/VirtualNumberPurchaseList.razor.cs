@@ -428,7 +428,7 @@ public partial class VirtualNumberPurchaseList : ComponentBase
             currency.AddComponentParameter(29, "Dense", true);
             currency.AddComponentParameter(30, "Size", Size.Small);
             currency.AddComponentParameter(31, "Class", "typo__400--16 typo__underline color-neutral--600");
-            currency.AddComponentParameter(32, "CheckedChanged",
+            currency.AddComponentParameter(32, "ValueChanged",
                 EventCallback.Factory.Create<bool>(this, value => OriginalCurrencyHasChanged(value)));
             currency.CloseComponent();
         }));

@@ -97,7 +97,7 @@ public class VirtualNumberPurchasePhoneInput : ComponentBase
             // Label reads, for example, "3/5 " followed by the localized NumberSelected text.
             content.AddComponentParameter(9, "Label", Items.Count + "/" + MaxCount + " " + VirtualNumberResource.NumberSelected);
             content.AddComponentParameter(10, "Variant", Variant.Outlined);
-            content.AddComponentParameter(11, "DisableElevation", true);
+            content.AddComponentParameter(11, "DropShadow", false);
             content.AddComponentParameter(12, "AnchorOrigin", Origin.BottomRight);
             content.AddComponentParameter(13, "TransformOrigin", Origin.TopRight);
             content.AddComponentParameter(14, "EndIcon", ArrowDropDownIcon);
@@ -147,7 +147,7 @@ public class VirtualNumberPurchasePhoneInput : ComponentBase
             content.OpenComponent<MudIconButton>(39);
             content.AddComponentParameter(40, "Icon", ArrowForwardIcon);
             content.AddComponentParameter(41, "Variant", Variant.Filled);
-            content.AddComponentParameter(42, "DisableElevation", true);
+            content.AddComponentParameter(42, "DropShadow", false);
             content.AddComponentParameter(43, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnNextClick));
             content.AddComponentParameter(44, "Class", "virtual-number__purchase-phone-next " + (IsActive ? "virtual-number__purchase-phone-next--active" : string.Empty));
             content.CloseComponent();

@@ -159,11 +159,11 @@ public class ChoosingPlanStep : ComponentBase
         builder.AddAttribute(29, "ChildContent", (RenderFragment)(item =>
         {
             item.OpenComponent<MudRadioGroup<Guid>>(30);
-            item.AddAttribute(31, "SelectedOption", SelectedPlan);
+            item.AddAttribute(31, "Value", SelectedPlan);
             // The callback is created with this as receiver, so each change re-renders the
             // component. That refreshes the card classes and radio colors, which are computed from
             // SelectedPlan during rendering.
-            item.AddAttribute(32, "SelectedOptionChanged", EventCallback.Factory.Create<Guid>(this, value => SelectedPlan = value));
+            item.AddAttribute(32, "ValueChanged", EventCallback.Factory.Create<Guid>(this, value => SelectedPlan = value));
             item.AddAttribute(33, "ChildContent", (RenderFragment)(group =>
             {
                 // Every card reuses the same sequence numbers and has no key, so the diff matches
@@ -186,7 +186,7 @@ public class ChoosingPlanStep : ComponentBase
             buttons.AddAttribute(86, "Color", Color.Tertiary);
             buttons.AddAttribute(87, "Variant", Variant.Outlined);
             buttons.AddAttribute(88, "FullWidth", true);
-            buttons.AddAttribute(89, "DisableElevation", true);
+            buttons.AddAttribute(89, "DropShadow", false);
             // The parent's callback is rewrapped with this component as receiver, so the click
             // also re-renders this step.
             buttons.AddAttribute(90, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnBackButtonClicked));
@@ -198,7 +198,7 @@ public class ChoosingPlanStep : ComponentBase
             buttons.AddAttribute(96, "Color", Color.Primary);
             buttons.AddAttribute(97, "Variant", Variant.Filled);
             buttons.AddAttribute(98, "FullWidth", true);
-            buttons.AddAttribute(99, "DisableElevation", true);
+            buttons.AddAttribute(99, "DropShadow", false);
             // Confirm does not check for an empty list or an unselected plan before building the
             // request.
             buttons.AddAttribute(100, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, AddBusinessOrder));
@@ -224,7 +224,7 @@ public class ChoosingPlanStep : ComponentBase
             // Keep this comparison with the same SelectedPlan the group holds, or the highlight
             // and the checked radio can disagree.
             card.AddAttribute(39, "Color", plan.Id == SelectedPlan ? Color.Primary : Color.Default);
-            card.AddAttribute(40, "Option", plan.Id);
+            card.AddAttribute(40, "Value", plan.Id);
             card.AddAttribute(41, "ChildContent", (RenderFragment)(radio => BuildPlanDetails(radio, plan)));
             card.CloseComponent();
         }));

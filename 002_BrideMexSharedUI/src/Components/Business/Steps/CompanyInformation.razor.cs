@@ -216,7 +216,7 @@ public class CompanyInformation : ComponentBase
                         gridItem.AddComponentParameter(141, "Color", Color.Primary);
                         gridItem.AddComponentParameter(142, "Variant", Variant.Filled);
                         gridItem.AddComponentParameter(143, "FullWidth", true);
-                        gridItem.AddComponentParameter(144, "DisableElevation", true);
+                        gridItem.AddComponentParameter(144, "DropShadow", false);
                         gridItem.AddComponentParameter(145, "Disabled", FormIsNotValid);
                         gridItem.AddComponentParameter(146, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnNextBtnClicked));
                         gridItem.AddAttribute(147, "ChildContent", (RenderFragment)(button =>

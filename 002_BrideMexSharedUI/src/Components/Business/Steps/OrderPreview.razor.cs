@@ -330,7 +330,7 @@ public class OrderPreview : ComponentBase
             // on loading state.
             contentBuilder.AddComponentParameter(8, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnBackButtonClicked));
             contentBuilder.AddComponentParameter(9, "Variant", Variant.Filled);
-            contentBuilder.AddComponentParameter(10, "DisableElevation", true);
+            contentBuilder.AddComponentParameter(10, "DropShadow", false);
             contentBuilder.AddComponentParameter(11, "Class", "cloud-sim-card__back-btn typo__700--18 color-neutral--700");
             contentBuilder.AddAttribute(12, "ChildContent", Text(CloudSimCardResource.Back));
             contentBuilder.CloseComponent();
@@ -338,7 +338,7 @@ public class OrderPreview : ComponentBase
             contentBuilder.OpenComponent<MudButton>(13);
             contentBuilder.AddComponentParameter(14, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Pay));
             contentBuilder.AddComponentParameter(15, "Variant", Variant.Filled);
-            contentBuilder.AddComponentParameter(16, "DisableElevation", true);
+            contentBuilder.AddComponentParameter(16, "DropShadow", false);
             contentBuilder.AddComponentParameter(17, "Color", Color.Primary);
             // The Pay button stays disabled until a payment method has been chosen, which matches
             // the guard in Pay.

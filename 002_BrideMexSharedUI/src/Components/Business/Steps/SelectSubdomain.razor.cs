@@ -413,7 +413,7 @@ public partial class SelectSubdomain : ComponentBase
             paper.AddComponentParameter(2, "Placeholder", BusinessOnboardingResource.SelectSubdomainPlaceholder);
             paper.AddComponentParameter(3, "Margin", Margin.Dense);
             paper.AddComponentParameter(4, "Immediate", true);
-            paper.AddComponentParameter(5, "DisableUnderLine", true);
+            paper.AddComponentParameter(5, "Underline", false);
             paper.AddComponentParameter(6, "Adornment", Adornment.End);
             paper.AddComponentParameter(7, "ReadOnly", _disableSubDomain);
             // Every keystroke starts an availability check because the field is Immediate.
@@ -445,7 +445,7 @@ public partial class SelectSubdomain : ComponentBase
         builder.AddComponentParameter(2, "Color", Color.Tertiary);
         builder.AddComponentParameter(3, "Variant", Variant.Outlined);
         builder.AddComponentParameter(4, "FullWidth", true);
-        builder.AddComponentParameter(5, "DisableElevation", true);
+        builder.AddComponentParameter(5, "DropShadow", false);
         builder.AddComponentParameter(6, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, BackBtnClicked));
         builder.AddComponentParameter(7, "ChildContent", (RenderFragment)(button => button.AddContent(0, BusinessOnboardingResource.BackButton)));
         builder.CloseComponent();
@@ -455,7 +455,7 @@ public partial class SelectSubdomain : ComponentBase
         builder.AddComponentParameter(10, "Color", Color.Primary);
         builder.AddComponentParameter(11, "Variant", Variant.Filled);
         builder.AddComponentParameter(12, "FullWidth", true);
-        builder.AddComponentParameter(13, "DisableElevation", true);
+        builder.AddComponentParameter(13, "DropShadow", false);
         // _processing is also checked here. The button's disabled state is read at render time,
         // while _formIsNotValid is only refreshed by ValidateForm.
         builder.AddComponentParameter(14, "Disabled", _formIsNotValid || _processing);

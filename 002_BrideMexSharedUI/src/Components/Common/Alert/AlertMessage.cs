@@ -152,7 +152,7 @@ public class AlertMessage : ComponentBase
             grid.OpenComponent<MudButton>(37);
             grid.AddComponentParameter(38, "Class", "mt-2 align-self-center rounded-8 alert-message__try-again-btn toast__action-btn toast__white-btn");
             grid.AddComponentParameter(39, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnRetryClick));
-            grid.AddComponentParameter(40, "DisableElevation", true);
+            grid.AddComponentParameter(40, "DropShadow", false);
             grid.AddComponentParameter(41, "Size", Size.Small);
             grid.AddAttribute(42, "ChildContent", (RenderFragment)(buttonContent =>
             {

@@ -143,7 +143,7 @@ namespace BrideMex.SharedUI.Components.Common.TableFilters
             builder.OpenComponent<MudButton>(2);
             // The active style follows the committed selection, not the unapplied ticks.
             builder.AddComponentParameter(3, "Class", (SelectedItems.Count > 0 ? "table-filter__btn--active" : "table-filter__btn") + " " + Class);
-            builder.AddComponentParameter(4, "DisableElevation", true);
+            builder.AddComponentParameter(4, "DropShadow", false);
             // With no items there is nothing to pick, so the button cannot open the pop-up.
             builder.AddComponentParameter(5, "Disabled", Items.Count == 0);
             builder.AddComponentParameter(6, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => _isFilterOpen = !_isFilterOpen));
@@ -274,11 +274,11 @@ namespace BrideMex.SharedUI.Components.Common.TableFilters
                             itemsContent.AddComponentParameter(81, "UnCheckedColor", (Color?)Color.Default);
                             // The handler captures this row's item, so each checkbox updates its
                             // own entry.
-                            itemsContent.AddComponentParameter(82, "CheckedChanged", EventCallback.Factory.Create<bool>(this, (bool isChecked) => OnCheckedChanged(isChecked, item)));
+                            itemsContent.AddComponentParameter(82, "ValueChanged", EventCallback.Factory.Create<bool>(this, (bool isChecked) => OnCheckedChanged(isChecked, item)));
                             itemsContent.AddComponentParameter(83, "Class", "table-filter__popover-item-checkbox");
                             // The checked state comes from the working selection, so unapplied
                             // ticks stay visible while the pop-up is open.
-                            itemsContent.AddComponentParameter(84, "Checked", _tempSelectedItems.Contains(item));
+                            itemsContent.AddComponentParameter(84, "Value", _tempSelectedItems.Contains(item));
                             itemsContent.AddAttribute(85, "ChildContent", (RenderFragment)(checkboxContent =>
                             {
                                 checkboxContent.OpenElement(86, "div");
@@ -346,7 +346,7 @@ namespace BrideMex.SharedUI.Components.Common.TableFilters
                         actionsContent.AddComponentParameter(120, "Class", "align-self-end table-filter__ok-btn rounded-12");
                         actionsContent.AddComponentParameter(121, "Color", Color.Primary);
                         actionsContent.AddComponentParameter(122, "Variant", Variant.Filled);
-                        actionsContent.AddComponentParameter(123, "DisableElevation", true);
+                        actionsContent.AddComponentParameter(123, "DropShadow", false);
                         // OK needs at least one tick, so an empty filter can be applied only
                         // through Clear.
                         actionsContent.AddComponentParameter(124, "Disabled", !_tempSelectedItems.Any());

@@ -153,7 +153,7 @@ public class EnumTableFilter<TEnum> : ComponentBase where TEnum : Enum
         // The active style depends on the stored selection, not on the working list, so
         // unconfirmed ticks do not change the button's look.
         builder.AddComponentParameter(3, "Class", (SelectedValues.Count > 0 ? "table-filter__btn--active" : "table-filter__btn") + " " + Class);
-        builder.AddComponentParameter(4, "DisableElevation", true);
+        builder.AddComponentParameter(4, "DropShadow", false);
         builder.AddComponentParameter(5, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, ToggleFilter));
         builder.AddComponentParameter(6, "ChildContent", (RenderFragment)RenderFilterButtonContent);
         builder.CloseComponent();
@@ -305,10 +305,10 @@ public class EnumTableFilter<TEnum> : ComponentBase where TEnum : Enum
             builder.AddComponentParameter(2, "Color", Color.Primary);
             builder.AddComponentParameter(3, "UnCheckedColor", (Color?)Color.Default);
             builder.AddComponentParameter(4, "Class", "table-filter__popover-item");
-            builder.AddComponentParameter(5, "CheckedChanged", EventCallback.Factory.Create<bool>(this, isChecked => OnCheckedChanged(isChecked, item)));
+            builder.AddComponentParameter(5, "ValueChanged", EventCallback.Factory.Create<bool>(this, isChecked => OnCheckedChanged(isChecked, item)));
             // The ticked state is read from the working list on every render, so after Cancel the
             // boxes show the restored list again.
-            builder.AddComponentParameter(6, "Checked", _tempSelectedValues.Contains(item));
+            builder.AddComponentParameter(6, "Value", _tempSelectedValues.Contains(item));
             builder.AddComponentParameter(7, "Label", item.ToDescriptionString());
             builder.CloseComponent();
         }
@@ -343,7 +343,7 @@ public class EnumTableFilter<TEnum> : ComponentBase where TEnum : Enum
         builder.AddComponentParameter(14, "Class", "align-self-end table-filter__ok-btn rounded-12");
         builder.AddComponentParameter(15, "Color", Color.Primary);
         builder.AddComponentParameter(16, "Variant", Variant.Filled);
-        builder.AddComponentParameter(17, "DisableElevation", true);
+        builder.AddComponentParameter(17, "DropShadow", false);
         builder.AddComponentParameter(18, "Disabled", nothingSelected);
         builder.AddComponentParameter(19, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, Ok));
         builder.AddComponentParameter(20, "ChildContent", (RenderFragment)(content => content.AddContent(0, TableFiltersResource.OK)));

@@ -132,7 +132,7 @@ public class OptionalStepCard : ComponentBase
             item.AddComponentParameter(2, "Color", color);
             item.AddComponentParameter(3, "Variant", variant);
             item.AddComponentParameter(4, "FullWidth", true);
-            item.AddComponentParameter(5, "DisableElevation", true);
+            item.AddComponentParameter(5, "DropShadow", false);
             // Wrapping the parameterless callback with this as receiver makes the card re-render
             // after the parent handler completes.
             item.AddComponentParameter(6, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, onClick));

@@ -338,7 +338,7 @@ public class InviteUserDialog : ComponentBase
             actions.OpenComponent<MudButton>(113);
             actions.AddAttribute(114, "Class", "platform-btn rounded-lg typo__700--16 mb-6 mx-3");
             actions.AddAttribute(115, "Color", (object)Color.Primary);
-            actions.AddAttribute(116, "DisableElevation", true);
+            actions.AddAttribute(116, "DropShadow", false);
             actions.AddAttribute(117, "FullWidth", true);
             // The phone number is checked here separately because the Phone component is not a
             // form field, so MudForm validity does not cover it.

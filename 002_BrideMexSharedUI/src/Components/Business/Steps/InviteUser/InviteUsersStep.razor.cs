@@ -397,7 +397,7 @@ namespace BrideMex.SharedUI.Components.Business.Steps.InviteUser
             builder.AddAttribute(139, "Class", "onboarding-btn onboarding-invite-users__back-btn");
             builder.AddAttribute(140, "Color", Color.Default);
             builder.AddAttribute(141, "Variant", Variant.Filled);
-            builder.AddAttribute(142, "DisableElevation", true);
+            builder.AddAttribute(142, "DropShadow", false);
             builder.AddAttribute(143, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnBackClicked));
             builder.AddAttribute(144, "ChildContent", (RenderFragment)(button =>
             {
@@ -411,7 +411,7 @@ namespace BrideMex.SharedUI.Components.Business.Steps.InviteUser
             builder.AddAttribute(150, "Class", "onboarding-btn onboarding-invite-users__next-btn");
             builder.AddAttribute(151, "Color", Color.Primary);
             builder.AddAttribute(152, "Variant", Variant.Filled);
-            builder.AddAttribute(153, "DisableElevation", true);
+            builder.AddAttribute(153, "DropShadow", false);
             builder.AddAttribute(154, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnCompleteInvitationClicked));
             builder.AddAttribute(155, "ChildContent", (RenderFragment)(button =>
             {
