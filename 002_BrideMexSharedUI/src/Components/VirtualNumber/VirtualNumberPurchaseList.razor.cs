@@ -108,7 +108,7 @@ public partial class VirtualNumberPurchaseList : ComponentBase
     #region TableMethod
 
     private async Task<TableData<DidNumbersResultDto>> ReloadServerData(
-        TableState state)
+        TableState state, CancellationToken cancellationToken)
     {
         // On a failed response or an exception, the table gets an empty page with zero total.
         var result = new TableData<DidNumbersResultDto>
@@ -530,7 +530,7 @@ public partial class VirtualNumberPurchaseList : ComponentBase
         {
             content.OpenComponent<MudTable<DidNumbersResultDto>>(94);
             content.AddComponentParameter(95, "ServerData",
-                new Func<TableState, Task<TableData<DidNumbersResultDto>>>(ReloadServerData));
+                new Func<TableState, CancellationToken, Task<TableData<DidNumbersResultDto>>>(ReloadServerData));
             content.AddComponentParameter(96, "RowClassFunc",
                 new Func<DidNumbersResultDto, int, string>(IsTableRowSelected));
             content.AddComponentParameter(97, "OnRowClick",

@@ -32,6 +32,12 @@ public class EnumTableFilter<TEnum> : ComponentBase where TEnum : Enum
     [Parameter]
     public bool MultipleSelect { get; set; } = true;
 
+    /// <summary>
+    /// The enum filter has no text row; callers may say so.
+    /// </summary>
+    [Parameter]
+    public bool HasTextRow { get; set; }
+
     [Parameter]
     public string Class { get; set; } = string.Empty;
 
