@@ -37,7 +37,7 @@ public static class BusinessFakeData
                 TaxIdentifier = "NL123456789B01",
                 Country = CountryIso2.Netherlands,
                 Subdomain = "abc-llc.bridemex.example",
-                ExtensionRange = "101-199",
+                ExtensionRange = "101~199",
             }
         };
     }

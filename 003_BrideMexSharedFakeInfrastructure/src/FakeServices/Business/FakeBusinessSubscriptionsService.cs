@@ -12,6 +12,7 @@ public class FakeBusinessSubscriptionsService : IBusinessSubscriptionsService
 {
     public Task<ApiResponseBase<SubscriptionListResultDto>> GetSubscriptions(Guid? businessId)
     {
-        return null;
+        // The fake business has no subscriptions yet.
+        return Task.FromResult(new ApiResponseBase<SubscriptionListResultDto> { Success = true, Data = new SubscriptionListResultDto() });
     }
 }
