@@ -1,0 +1,77 @@
+using Bunit;
+using Bunit.TestDoubles;
+using BrideMex.Account.Application.Services;
+using BrideMex.SharedUI.Pages.Financial;
+using BrideMex.SharedUI.Shared.Services;
+using BrideMex.SharedUI.Utilities;
+using BrideMex.Shared.FakeInfrastructure.FakeServices;
+using BrideMex.Web.FakeInfrastructure.FakeServices;
+using BrideMex.Web.Infrastructure.Resources;
+using BrideMex.Web.Infrastructure.Services;
+using BrideMex.Web.Infrastructure.Stores.Profile;
+using Fluxor;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
+using MudBlazor.Services;
+
+namespace BrideMex.Tests.SharedUI;
+
+/// <summary>The financial pages over 003's fake backend.</summary>
+public class FinancialPagesTests : TestContext
+{
+    private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
+
+    public FinancialPagesTests()
+    {
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        Services.AddMudServices();
+        Services.AddFluxor(o => o.ScanAssemblies(typeof(ProfileState).Assembly));
+        Services.AddScoped<IAdminChatService, AdminChatService>();
+        Services.AddScoped<IBaseInfoServices, BaseInfoServices>();
+        Services.AddTransient<ToastUtil>();
+        Services.AddScoped<IVoucherService, FakeVoucherService>();
+        Services.AddScoped<IPaymentProcessService, FakePaymentProcessService>();
+        Services.AddScoped<IPaymentMethodsService, FakePaymentMethodsService>();
+        Services.AddScoped<IAccountsService, FakeAccountsService>();
+    }
+
+    [Fact]
+    public void Voucher_EmptyCodeSendsNothing_GoodCodeTopsUp()
+    {
+        var cut = RenderComponent<TopupVoucher>();
+        cut.WaitForAssertion(() => Assert.Contains("VCH-0001", cut.Markup), Wait);
+
+        cut.Find(".topup-voucher__submit-btn").Click();
+        Assert.Empty(cut.FindAll(".mud-progress-linear"));
+        Assert.Empty(cut.FindAll(".mud-alert, .success, .error"));
+
+        cut.Find(".topup-voucher__code input").Change("123456");
+        cut.Find(".topup-voucher__submit-btn").Click();
+        cut.WaitForAssertion(() => Assert.Contains(TopupVoucherResource.SuccessTitle, cut.Markup), Wait);
+    }
+
+    [Fact]
+    public void PurchaseHistory_ListsThePurchasesAndOpensOnesDetails()
+    {
+        var dialogs = RenderComponent<MudDialogProvider>();
+        var cut = RenderComponent<PurchaseHistory>();
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll(".purchase-history__table tbody tr").Count), Wait);
+        Assert.Contains("TRX-1001", cut.Markup);
+
+        cut.Find(".purchase-history__table tbody tr").Click();
+        dialogs.WaitForAssertion(() => Assert.Contains("REF-1002", dialogs.Markup), Wait);
+    }
+
+    [Fact]
+    public void BuyCredit_PaysTheChosenMethodAndAmountAndGoesToTheCheckout()
+    {
+        var nav = Services.GetRequiredService<FakeNavigationManager>();
+        var cut = RenderComponent<BuyCredit>();
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("input[type=radio]").Count), Wait);
+
+        cut.FindAll("input[type=radio]")[1].Click();
+        cut.FindAll(".payment-method__offered-amount")[2].Click();
+        cut.Find(".buy-credit__pay-btn").Click();
+        cut.WaitForAssertion(() => Assert.EndsWith("/dashboard", nav.Uri), Wait);
+    }
+}
