@@ -64,7 +64,7 @@ namespace BrideMex.SharedUI.Components.Common
             }
 
             // Also called on expiry, so the render below switches to the spinner.
-            StateHasChanged();
+            _ = InvokeAsync(StateHasChanged);
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder __builder)
