@@ -121,3 +121,6 @@ window.ToggleAdminChat = () => { adminChatOpen = !adminChatOpen; };
 window.IsAdminChatOpen = () => adminChatOpen;
 window.UninitializeAdminChat = () => { adminChatOpen = false; };
 window.OpenChat = () => { adminChatOpen = true; };
+window.getAudioOutputDevices = async () => navigator.mediaDevices && navigator.mediaDevices.enumerateDevices
+    ? (await navigator.mediaDevices.enumerateDevices()).filter(d => d.kind === "audiooutput").map(d => ({ deviceId: d.deviceId, label: d.label }))
+    : [];
