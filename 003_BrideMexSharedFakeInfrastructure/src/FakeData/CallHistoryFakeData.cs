@@ -301,6 +301,10 @@ public class CallHistoryFakeData
         if (request.CallTypes.Count > 0) 
             list = list.Where(x => request.CallTypes.Contains(x.CallType)).ToList();
 
+        // The page's one number field filters on either end of the call.
+        if (request.ParticipantNumber is { Length: > 0 })
+            list = list.Where(x => x.CallerId.Contains(request.ParticipantNumber) || x.Destination.Contains(request.ParticipantNumber)).ToList();
+
         // Blank or whitespace-only Direction means no filter. Otherwise the match is exact and
         // case-sensitive against "INCOMING"/"OUTGOING".
         if (!string.IsNullOrWhiteSpace(request.Direction))

@@ -553,7 +553,7 @@ public class CallbackInput : ComponentBase
         var parameters = new DialogParameters
         {
             { "Items", items },
-            { "Title", CallbackResource.Choose + " " + Title }
+            { "Title", string.Format(CallbackResource.Choose, " " + Title) }
          };
 
         var options = new DialogOptions

@@ -331,9 +331,8 @@ public class LinkedNumbersList : ComponentBase
         builder.AddComponentParameter(110, "Variant", Variant.Outlined);
         builder.AddComponentParameter(111, "Class", "border-dashed mt-2 type__white--background rounded-12 pa-4 add-new-phone__button");
         builder.AddComponentParameter(112, "FullWidth", true);
-        // The add-number button reuses OnBackButtonClicked. The parent decides what the NumberList
-        // mode value leads to.
-        builder.AddComponentParameter(113, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnBackButtonClicked));
+        // The add-number button asks the parent for its add-number screen.
+        builder.AddComponentParameter(113, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => BackAction.InvokeAsync(LinkedPhoneNumberMode.AddNumber)));
         builder.AddAttribute(114, "ChildContent", (RenderFragment)(button =>
         {
             button.OpenComponent<MudText>(115);

@@ -158,12 +158,12 @@ public class LinkedPhoneNumbers : ComponentBase
                 // Removal is by reference, so the model passed in must be an item of
                 // LinkedPhoneNumberList itself, not a copy.
                 LinkedPhoneNumberList.Remove(model);
-                // Orders are renumbered as a gapless 1-based sequence after the removal, e.g.
-                // removing the second of three numbers leaves orders 1 and 2. This runs only on
+                // Orders are renumbered as a gapless 0-based sequence after the removal, matching the
+                // list positions the reorder reads them as. This runs only on
                 // local state; the server is not sent the new orders here.
                 for (int i = 0; i < LinkedPhoneNumberList.Count; i++)
                 {
-                    LinkedPhoneNumberList[i].Order = i + 1;
+                    LinkedPhoneNumberList[i].Order = i;
                 }
 
                 HasError = false;
