@@ -59,14 +59,13 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeData
             }
         };
         /// <summary>
-        /// Seeded code sets no Id, so it holds whatever default InvitationCode gives;
-        /// EditExistedCodeResponse finds codes by Id, so seeded and added codes match only if their
-        /// Ids match the one passed.
+        /// Every code gets its own Id, since EditExistedCodeResponse finds codes by Id.
         /// </summary>
         static readonly List<InvitationCode> _invitationCodes = new List<InvitationCode>()
         {
             new()
             {
+                Id = Guid.NewGuid(),
                 Title = "Christmas",
                 Code = "christmas",
                 Url = "referral.example/invite/christmas",
@@ -138,6 +137,7 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeData
         {
             _invitationCodes.Add(new InvitationCode()
             {
+                Id = Guid.NewGuid(),
                 Code = code,
                 CommissionType = commission,
                 Title = title,
@@ -357,6 +357,7 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeData
         {
             var result = new CommissionSettingResponse()
             {
+                ShortUrl = "referral.example",
                 MinimumAmount = new()
                 {
                     Value = 100M,

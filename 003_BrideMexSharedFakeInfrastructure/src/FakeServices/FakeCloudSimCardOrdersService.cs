@@ -1,5 +1,6 @@
 using BrideMex.Account.Application.Dto.Business;
 using BrideMex.Account.Application.Services;
+using BrideMex.Account.Domain.Models;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
 using BrideMex.Account.Domain.Models.CloudSimCard;
 using BrideMex.Shared.FakeInfrastructure.FakeData;
@@ -92,7 +93,9 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices
                 SimNumberFee = 30,
                 TotalPrice = 100,
                 Country = "NDL",
-                PortType = s.PortType
+                PortType = s.PortType,
+                Years = s.Years,
+                AllowedYears = new[] { 1, 2, 3 }.Select(y => new CloudSimAllowedPurchasingYear { Years = y, Cost = new MoneyModel { Value = 100 * y, Currency = request.Currency ?? "EUR" } }).ToList()
             }).ToList();
 
             var result = new ApiResponseBase<GetCloudSimCardPriceDetailsResult>

@@ -146,7 +146,7 @@ public class FakeDidNumberOrdersService : IDidNumberOrdersService
         ApiResponseBase<List<string>> response = new()
         {
             Success = true,
-            Data = DidNumberOrdersFakeData.GetDidNumbersResultList().Where(x => x.Country == countryIso2Code).Select(x => x.Area).ToList() 
+            Data = DidNumberOrdersFakeData.GetDidNumbersResultList().Where(x => x.Country == countryIso2Code).Select(x => x.Area).Distinct().ToList() 
         };
         
         return response;

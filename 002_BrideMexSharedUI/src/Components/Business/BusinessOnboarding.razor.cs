@@ -530,6 +530,7 @@ public class BusinessOnboarding : ComponentBase
                             SubdomainInformation = subdomainInformation
                         };
                         Dispatcher.Dispatch(new SetBusinessInfoAction(companyInformation, subdomainInformation, Orders));
+                        BusinessExtensionRange = business.ExtensionRange;
                     }
 
                     StateHasChanged();

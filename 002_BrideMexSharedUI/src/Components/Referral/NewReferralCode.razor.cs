@@ -10,7 +10,7 @@ namespace BrideMex.SharedUI.Components.Referral;
 
 public partial class NewReferralCode
 {
-    string _newCode;
+    string _newCode = string.Empty;
 
     [Parameter]
     public InvitationCode SelectedInvitationCode { get; set; }
@@ -79,13 +79,13 @@ public partial class NewReferralCode
     [Inject]
     ToastUtil ToastUtil { get; set; }
 
-    CancellationTokenSource QueryCancellationToken { get; set; }
+    CancellationTokenSource QueryCancellationToken { get; set; } = new();
 
     public bool IsQuerying { get; private set; }
 
     bool IsAvailable { get; set; } = false;
 
-    ApiResponseBase<NewReferralCodeResponse> Response { get; set; } = new();
+    ApiResponseBase<NewReferralCodeResponse> Response { get; set; } = new() { Success = true };
 
     protected override void OnInitialized()
     {

@@ -151,7 +151,7 @@ public partial class SelectSubdomain : ComponentBase
                 return null;
             }
 
-            return string.Format(BusinessOnboardingResource.ExtensionRangeMessage, SubdomainInformationData.RangeExtension);
+            return string.Format(BusinessOnboardingResource.ExtensionRangeMessage, range.minExtension, range.maxExtension);
         }
 
         return null;

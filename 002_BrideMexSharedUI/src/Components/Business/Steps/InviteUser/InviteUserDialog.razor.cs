@@ -166,7 +166,7 @@ public class InviteUserDialog : ComponentBase
             if (extension >= start && extension <= end)
                 return null;
 
-            return string.Format(BusinessOnboardingResource.ExtensionRangeMessage, ExtensionRange);
+            return string.Format(BusinessOnboardingResource.ExtensionRangeMessage, start, end);
         }
         return null;
     }
