@@ -192,7 +192,7 @@ public static class ServiceCollectionExtensions
             services.AddScoped<IInvoicesService, FakeInvoicesService>();
             services.AddScoped<IOrdersService, FakeOrdersService>();
             services.AddScoped<IPushNotificationService, FakePushNotificationService>();
-            services.AddScoped<IContactService, FakeContactService>();
+            services.AddScoped<IContactService, ContactService>();
 
             services.AddScoped<ICallSettingsService, FakeCallSettingsService>();
 

@@ -120,6 +120,9 @@ public class CountryModel
     public string Flag { get; set; } = string.Empty;
     public string RegionCode { get; set; } = string.Empty;
     public IEnumerable<string> CountryCodes { get; set; } = [];
+
+    /// <summary>The text an autocomplete shows for the chosen country.</summary>
+    public override string ToString() => Name;
 }
 
 /// <summary>

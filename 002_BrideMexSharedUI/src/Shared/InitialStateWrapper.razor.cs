@@ -21,6 +21,10 @@ public class InitialStateWrapper : ComponentBase
 
     [Inject] private IProfileService ProfileService { get; set; }
 
+    [Inject] private ICurrenciesService CurrenciesService { get; set; }
+
+    [Inject] private IBaseInfoServices BaseInfo { get; set; }
+
     [Inject] private IDispatcher Dispatcher { get; set; }
 
     [Inject] private NavigationManager NavigationManager { get; set; }
@@ -33,7 +37,7 @@ public class InitialStateWrapper : ComponentBase
 
     /// <summary>
     /// Unauthenticated users skip the profile call. An unsuccessful response dispatches nothing,
-    /// and so does any exception, which is only logged.
+    /// and so does any exception, which is only logged. The currencies load for every user.
     /// </summary>
     protected override async Task OnInitializedAsync()
     {
@@ -47,6 +51,13 @@ public class InitialStateWrapper : ComponentBase
                 {
                     Dispatcher.Dispatch(new SetProfileInfoAction(getProfileInfoResponse.Data));
                 }
+            }
+
+            var currencies = await CurrenciesService.GetAvailableCurrencies();
+            if (currencies.Success)
+            {
+                BaseInfo.SetBaseCurrency(currencies.Data.BaseCurrency);
+                BaseInfo.SetAvailableCurrencies(currencies.Data.Items);
             }
         }
         catch (Exception e)

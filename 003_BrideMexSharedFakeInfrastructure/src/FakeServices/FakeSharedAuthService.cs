@@ -1,3 +1,4 @@
+using BrideMex.Account.Application.Common.Options;
 using BrideMex.Account.Application.Dto.Authentication;
 using BrideMex.Account.Application.Services;
 using BrideMex.Account.Domain.Models;
@@ -7,7 +8,10 @@ using BrideMex.Shared.FakeInfrastructure.FakeData.SignUp;
 
 namespace BrideMex.Shared.FakeInfrastructure.FakeServices;
 
-public class FakeSharedAuthService : ISharedAuthService
+/// <summary>
+/// A verified sign-up code signs in the fake user for the configured application.
+/// </summary>
+public class FakeSharedAuthService(ApplicationOptions applicationOptions) : ISharedAuthService
 {
     public Task<ApiResponseBase<OtpResultDto>> RequestEmailOtpAsync(string email)
     {
@@ -28,7 +32,7 @@ public class FakeSharedAuthService : ISharedAuthService
 
     public async Task<ApiResponseBase<VerifyEmailOtpDto>> VerifyEmailOtpAsync(string code)
     {
-        return await Task.FromResult(VerifyEmailOtpFakeData.VerifyEmailOtp(code));
+        return await Task.FromResult(VerifyEmailOtpFakeData.VerifyEmailOtp(code, applicationOptions.Application));
     }
 
     public async Task<ApiResponseBase<VerifyExternalEmailDto>> VerifyExternalEmailAsync(ExternalEmail externalEmail)
@@ -46,7 +50,7 @@ public class FakeSharedAuthService : ISharedAuthService
     /// </summary>
     public async Task<ApiResponseBase<VerifyPhoneOtpDto>> VerifyPhoneOtpAsync(string code, string invitationCode)
     {
-        return await Task.FromResult(VerifyPhoneOtpFakeData.VerifyPhoneOtp(code, invitationCode));
+        return await Task.FromResult(VerifyPhoneOtpFakeData.VerifyPhoneOtp(code, invitationCode, applicationOptions.Application));
     }
 
     public async Task<ApiResponseBase<TokenResponse>> RefreshTokenAsync(AccessTokenRenewal accessTokenRenewal)

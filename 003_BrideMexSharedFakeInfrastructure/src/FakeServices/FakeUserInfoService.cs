@@ -38,11 +38,10 @@ public class FakeUserInfoService : IUserInfoService
     }
 
     /// <summary>
-    /// The response is left at its defaults, so Success and Data are not set, unlike the other
-    /// calls in this class.
+    /// The fake contacts hub needs no address, so the settings are empty.
     /// </summary>
     public Task<ApiResponseBase<ContactSettings>> GetContactSettingsAsync()
     {
-        return Task.FromResult(new ApiResponseBase<ContactSettings>());
+        return Task.FromResult(new ApiResponseBase<ContactSettings> { Success = true, Data = new ContactSettings() });
     }
 }

@@ -13,4 +13,7 @@ public class CurrencyModel
     public string Name { get; set; } = string.Empty;
     public string Symbol { get; set; } = string.Empty;
     public decimal Rate { get; set; }
+
+    /// <summary>The text an autocomplete shows for the chosen currency.</summary>
+    public override string ToString() => Name;
 }

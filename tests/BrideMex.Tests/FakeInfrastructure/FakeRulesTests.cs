@@ -13,7 +13,7 @@ public class FakeRulesTests
     [InlineData("someone@else.example", true, 0)]
     public async Task RequestEmailOtp_FailsOnlyForTheSampleEmail(string email, bool success, int code)
     {
-        var result = await new FakeSharedAuthService().RequestEmailOtpAsync(email);
+        var result = await new FakeSharedAuthService(FakeSignInTests.ClientPanel).RequestEmailOtpAsync(email);
         Assert.Equal((success, code), (result.Success, result.Error.Code));
     }
 
@@ -24,7 +24,7 @@ public class FakeRulesTests
     [InlineData("000000", false, null)]
     public async Task VerifyOtp_ChoosesByCode(string code, bool success, string? remainingAttempts)
     {
-        var auth = new FakeSharedAuthService();
+        var auth = new FakeSharedAuthService(FakeSignInTests.ClientPanel);
         var phone = await auth.VerifyPhoneOtpAsync(code, null);
         var email = await auth.VerifyEmailOtpAsync(code);
 

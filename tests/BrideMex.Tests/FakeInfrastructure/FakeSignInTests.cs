@@ -18,17 +18,19 @@ namespace BrideMex.Tests.FakeInfrastructure;
 /// </summary>
 public class FakeSignInTests
 {
+    internal static readonly ApplicationOptions ClientPanel = new() { Application = ApplicationType.ClientPanel };
     private readonly MemoryTokenStore _tokens = new();
     private readonly AuthStateProvider _authState;
     private readonly FakeWebAuthService _auth;
+    private readonly AuthenticationService _authentication;
 
     public FakeSignInTests()
     {
         _authState = new AuthStateProvider(new NoDispatcher(), _tokens);
-        var authentication = new AuthenticationService(_authState, new MemoryStorage(), new FakeProfileService(),
-            new FakeSharedAuthService(), _tokens, new NoDispatcher(), NullLogger<AuthenticationService>.Instance,
+        var authentication = _authentication = new AuthenticationService(_authState, new MemoryStorage(), new FakeProfileService(),
+            new FakeSharedAuthService(ClientPanel), _tokens, new NoDispatcher(), NullLogger<AuthenticationService>.Instance,
             new FakePushNotificationService(), null!, new FakeLogRocketService());
-        _auth = new FakeWebAuthService(authentication, _tokens, new ApplicationOptions { Application = ApplicationType.ClientPanel });
+        _auth = new FakeWebAuthService(authentication, _tokens, ClientPanel);
     }
 
     [Theory]
@@ -65,7 +67,7 @@ public class FakeSignInTests
     {
         var signIn = await _auth.Login(new Authentication { Username = "9001", Password = "John#1234" });
 
-        var refreshed = await new FakeSharedAuthService().RefreshTokenAsync(new AccessTokenRenewal
+        var refreshed = await new FakeSharedAuthService(ClientPanel).RefreshTokenAsync(new AccessTokenRenewal
             { AccessToken = signIn.Data.AccessToken, RefreshToken = signIn.Data.RefreshToken });
 
         var (before, after) = (signIn.Data.AccessToken.Parse(), refreshed.Data.AccessToken.Parse());
@@ -77,10 +79,27 @@ public class FakeSignInTests
     public async Task Refresh_OfATokenTheFakeDidNotIssue_Fails()
     {
         var foreign = new JwtSecurityTokenHandler().WriteToken(new JwtSecurityToken("someone-else", expires: DateTime.UtcNow.AddDays(1)));
-        var auth = new FakeSharedAuthService();
+        var auth = new FakeSharedAuthService(ClientPanel);
 
         foreach (var token in new[] { "<ACCESS_TOKEN>", foreign })
             Assert.False((await auth.RefreshTokenAsync(new AccessTokenRenewal { RefreshToken = token })).Success);
+    }
+
+    // The sign-up pages log in with the tokens of a verified email or phone code.
+    [Fact]
+    public async Task SignUpCodes_SignInTheFakeUser()
+    {
+        var auth = new FakeSharedAuthService(ClientPanel);
+        var email = (await auth.VerifyEmailOtpAsync("123456")).Data;
+        var phone = (await auth.VerifyPhoneOtpAsync("123456", "")).Data;
+
+        foreach (var (access, refresh) in new[] { (email.AccessToken, email.RefreshToken), (phone.AccessToken, phone.RefreshToken) })
+        {
+            await _tokens.CleanupAsync();
+            await _authentication.Login(access, refresh);
+            var user = (await _authState.GetAuthenticationStateAsync()).User;
+            Assert.True(user.Identity!.IsAuthenticated && user.HasClaim("gpn", "9001") && user.HasClaim("app_id", nameof(ApplicationType.ClientPanel)));
+        }
     }
 
     [Fact]

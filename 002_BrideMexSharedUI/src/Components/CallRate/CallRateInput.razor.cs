@@ -56,6 +56,8 @@ public partial class CallRateInput
             {
                 await CurrencyComponent.SelectOptionAsync(InputModel.Currency);
                 await CurrencyComponent.BlurAsync();
+                // MudBlazor 7 focuses the field on selecting, which opens its list.
+                await CurrencyComponent.CloseMenuAsync();
             }
         }
     }

@@ -1,5 +1,7 @@
 using BrideMex.Account.Application.Dto.Authentication;
+using BrideMex.Account.Domain.Enums;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
+using BrideMex.Shared.FakeInfrastructure.FakeData.Login;
 
 namespace BrideMex.Shared.FakeInfrastructure.FakeData.SignUp;
 
@@ -7,17 +9,18 @@ public static class VerifyPhoneOtpFakeData
 {
     /// <summary>
     /// Only "123456" succeeds. "654321" fails with one attempt left, "666666" fails with none left,
-    /// and any other code fails without the attempt counts.
+    /// and any other code fails without the attempt counts. A success signs in the fake user John.
     /// </summary>
-    public static ApiResponseBase<VerifyPhoneOtpDto> VerifyPhoneOtp(string otp, string invitationCode)
+    public static ApiResponseBase<VerifyPhoneOtpDto> VerifyPhoneOtp(string otp, string invitationCode, ApplicationType application)
     {
         // fake Otp for valid one
         if (otp == "123456")
         {
+            var token = AuthenticationStub.SuccessLogin(UserJonDoeFake.UserJohnDoeGpn, UserType.Personal, application);
             var data = new ApiResponseBase<VerifyPhoneOtpDto>
             {
                 Success = true,
-                Data = new VerifyPhoneOtpDto()
+                Data = new VerifyPhoneOtpDto { AccessToken = token.AccessToken, RefreshToken = token.RefreshToken }
             };
             
             return data;
