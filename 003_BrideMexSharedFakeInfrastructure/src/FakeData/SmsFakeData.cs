@@ -1,11 +1,12 @@
+using BrideMex.Account.Application.Common.Utilities;
 using BrideMex.Account.Domain.Enums;
 using BrideMex.Account.Domain.Models.CloudSimCard;
 
 namespace BrideMex.Shared.FakeInfrastructure.FakeData;
 
 /// <summary>
-/// Every getter returns these same static list instances rather than copies, so a caller that
-/// mutates a returned list changes what later calls see.
+/// The SIM card getter returns the static list itself; conversations and messages come as new
+/// lists, so a caller that changes one changes nothing later calls see.
 /// </summary>
 public static class SmsFakeData
 {
@@ -80,19 +81,46 @@ public static class SmsFakeData
         },
         new() 
         { 
-            ConversationId = Guid.Parse("2CC1928B-5A7C-4EB5-885B-5F1536903524"),
+            ConversationId = Guid.Parse("2CC1928B-5A7C-4EB5-885B-5F1536903525"),
             Contact = "+1 (212) 345-6784"
         }
     ];
 
     /// <summary>
-    /// Any id other than the first card's gets a new empty list. For example, id 2 returns [] even
-    /// though that card reports one unread message.
+    /// Conversations that a message to a new number opened, newest first, with their SIM card's id.
+    /// </summary>
+    private static readonly List<(long SimCardId, GetConversationsResult Conversation)> _sentConversations = [];
+
+    /// <summary>
+    /// Messages sent through the fake, newest first, with their conversation's id.
+    /// </summary>
+    private static readonly List<(Guid ConversationId, GetConversationMessagesResult Message)> _sentMessages = [];
+
+    /// <summary>
+    /// Any id other than the first card's gets only the conversations its sent messages opened.
+    /// For example, id 2 starts with [] even though that card reports one unread message.
     /// </summary>
     public static List<GetConversationsResult> GetConversationsAsync(long id) =>
-        id != _simCards.First().Id
+        [.. _sentConversations.Where(c => c.SimCardId == id).Select(c => c.Conversation), .. id != _simCards.First().Id
             ? []
-            : _firstSimConversations;
+            : _firstSimConversations];
+
+    /// <summary>
+    /// Keeps a sent message in the SIM card's conversation with that number, or in a new one when
+    /// there is none, and gives that conversation's id.
+    /// </summary>
+    public static Guid AddSentMessage(long simCardId, string contact, string text)
+    {
+        var conversation = GetConversationsAsync(simCardId).Find(c => c.Contact.NormalizePhoneNumber() == contact.NormalizePhoneNumber());
+        if (conversation is null)
+        {
+            conversation = new() { ConversationId = Guid.NewGuid(), Contact = contact, LastMessageText = text, LastMessageAt = DateTime.UtcNow };
+            _sentConversations.Insert(0, (simCardId, conversation));
+        }
+
+        _sentMessages.Insert(0, (conversation.ConversationId, new() { Id = Guid.NewGuid(), IsSender = true, CreatedAt = DateTime.UtcNow, Text = text, OutBoundStatus = SendMessageStatus.Sent }));
+        return conversation.ConversationId;
+    }
 
     /// <summary>
     /// The caller receives the shared list itself.
@@ -197,11 +225,11 @@ public static class SmsFakeData
     ];
 
     /// <summary>
-    /// Only the first conversation's Guid yields messages. Any other Guid, including Guid.Empty,
-    /// gets a new empty list.
+    /// A conversation's sent messages come first. Only the first conversation's Guid yields sample
+    /// messages; any other Guid, including Guid.Empty, gets only its sent ones.
     /// </summary>
     public static List<GetConversationMessagesResult> GetConversationMessagesAsync(Guid conversationId)
-        => conversationId != _firstSimConversations.First().ConversationId
+        => [.. _sentMessages.Where(m => m.ConversationId == conversationId).Select(m => m.Message), .. conversationId != _firstSimConversations.First().ConversationId
             ? []
-            : _firstConversationMessages;
+            : _firstConversationMessages];
 }

@@ -75,8 +75,8 @@ public class FakeUserCloudSimCardsService : IUserCloudSimCardsService
     }
 
     /// <summary>
-    /// A fresh conversation id is made on every call, so sending twice never yields the same
-    /// conversation and nothing is stored.
+    /// The message is kept in the conversation it went to, whose id is answered; a new number gets
+    /// a new conversation.
     /// </summary>
     public async Task<ApiResponseBase<SendNewMessageResult>> SendNewMessage(SendNewMessageRequest request)
     {
@@ -86,7 +86,7 @@ public class FakeUserCloudSimCardsService : IUserCloudSimCardsService
             Success = true,
             Data = new SendNewMessageResult()
             {
-                ConversationId = Guid.NewGuid(),
+                ConversationId = SmsFakeData.AddSentMessage(request.Id, request.Contact, request.Message),
                 Status = SendMessageStatus.Success
             }
         };
