@@ -257,15 +257,13 @@ public static class CloudSimCardOrdersFakeData
     {
         List<GetCloudSimCardsResult> result = [];
 
-        // Sets Currency to MYR on the shared records. After one converted call, later
-        // OriginalCurrency calls also see MYR in place of EUR or USD, and the fee values are not
-        // converted.
+        // Copies of the records get Currency MYR, so the shared records keep their own; the fee
+        // values are not converted.
         if (!request.OriginalCurrency)
         {
             foreach (var cloudSimcart in _cloudSimCards)
             {
-                cloudSimcart.Currency = "MYR";
-                result.Add(cloudSimcart);
+                result.Add(new GetCloudSimCardsResult { Id = cloudSimcart.Id, Country = cloudSimcart.Country, Carrier = cloudSimcart.Carrier, Number = cloudSimcart.Number, Currency = "MYR", CallFee = cloudSimcart.CallFee, SmsFee = cloudSimcart.SmsFee, MonthlyFee = cloudSimcart.MonthlyFee, SetupFee = cloudSimcart.SetupFee, Logo = cloudSimcart.Logo });
             }
         }
         else
