@@ -279,10 +279,10 @@ public static class CloudSimCardOrdersFakeData
         {
             switch (request.NumberFilterType)
             {
-                // The stored number is normalized, but request.Number is compared as given, so the
-                // request must already be in normalized form to match.
+                // Exact and StartsWith normalize both sides and drop a leading "+", which the page
+                // strips from what it sends.
                 case FilterMatchType.Exact:
-                    result = [.. result.Where(x => x.Number.NormalizePhoneNumber() == request.Number)];
+                    result = [.. result.Where(x => x.Number.NormalizePhoneNumber().TrimStart('+') == request.Number.NormalizePhoneNumber().TrimStart('+'))];
                     break;
 
                 // Contains removes spaces from both sides and nothing more. For example, "482
@@ -292,7 +292,7 @@ public static class CloudSimCardOrdersFakeData
                     break;
 
                 case FilterMatchType.StartsWith:
-                    result = [.. result.Where(x => x.Number.NormalizePhoneNumber().StartsWith(request.Number))];
+                    result = [.. result.Where(x => x.Number.NormalizePhoneNumber().TrimStart('+').StartsWith(request.Number.NormalizePhoneNumber().TrimStart('+')))];
                     break;
 
                 case FilterMatchType.EndsWith:
