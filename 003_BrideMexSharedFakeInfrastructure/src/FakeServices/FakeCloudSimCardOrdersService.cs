@@ -1,5 +1,6 @@
 using BrideMex.Account.Application.Dto.Business;
 using BrideMex.Account.Application.Services;
+using BrideMex.Account.Domain.Enums;
 using BrideMex.Account.Domain.Models;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
 using BrideMex.Account.Domain.Models.CloudSimCard;
@@ -8,8 +9,8 @@ using BrideMex.Shared.FakeInfrastructure.FakeData;
 namespace BrideMex.Shared.FakeInfrastructure.FakeServices
 {
     /// <summary>
-    /// Cloud SIM stub; apart from order creation and paging, every method returns fixed values
-    /// after a delay.
+    /// Cloud SIM stub; apart from order creation, paging and price lines, every method returns
+    /// fixed values after a delay.
     /// </summary>
     public class FakeCloudSimCardOrdersService : ICloudSimCardOrdersService
     {
@@ -81,21 +82,23 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices
         {
             await Task.Delay(1000);
 
-            // One price line is built for each requested SIM card, each with the same fixed fees
-            // and a total of 100.
-            var cartItems = request.SimCardIdPortType.Select(s => new CloudSimCardPriceItem
+            // One price line is built for each requested SIM card, with its number and country and
+            // the same fixed fees; a shared port has no port setup fee. A line's total is the
+            // page's formula: years x 20 + 30 + years x port setup fee.
+            decimal PortSetupFee(CloudSimCardPortType portType) => portType == CloudSimCardPortType.Shared ? 0 : 50;
+            var cartItems = request.SimCardIdPortType.Join(CloudSimCardOrdersFakeData.GetCloudSimCardNumbers(new GetCloudSimCardsRequest { OriginalCurrency = true }), s => s.Id, c => c.Id, (s, c) => new CloudSimCardPriceItem
             {
                 SimCardId = s.Id,
                 Currency = request.Currency ?? "EUR",
                 MonthlyFee = 20,
-                PortSetupFee = 50,
-                PhoneNumber = "+31**********",
+                PortSetupFee = PortSetupFee(s.PortType),
+                PhoneNumber = c.Number,
                 SimNumberFee = 30,
-                TotalPrice = 100,
-                Country = "NDL",
+                TotalPrice = s.Years * (20 + PortSetupFee(s.PortType)) + 30,
+                Country = c.Country,
                 PortType = s.PortType,
                 Years = s.Years,
-                AllowedYears = new[] { 1, 2, 3 }.Select(y => new CloudSimAllowedPurchasingYear { Years = y, Cost = new MoneyModel { Value = 100 * y, Currency = request.Currency ?? "EUR" } }).ToList()
+                AllowedYears = new[] { 1, 2, 3 }.Select(y => new CloudSimAllowedPurchasingYear { Years = y, Cost = new MoneyModel { Value = y * (20 + PortSetupFee(s.PortType)) + 30, Currency = request.Currency ?? "EUR" } }).ToList()
             }).ToList();
 
             var result = new ApiResponseBase<GetCloudSimCardPriceDetailsResult>
