@@ -98,10 +98,10 @@ public class FakeDidNumberOrdersService : IDidNumberOrdersService
             response.Data.Items.Add(priceItem);
         }
 
-        response.Data.Currency = "USD";
-        // The rate is 1 when no target currency is given and a fixed 0.2345 otherwise, whatever
-        // the currency.
-        response.Data.ExchangeRate = request.Currency == null ? 1 : 0.2345m;
+        // An empty currency counts as none: the quote is in the account's own USD at rate 1, and in
+        // any other asked currency at a fixed 0.2345.
+        response.Data.Currency = string.IsNullOrEmpty(request.Currency) ? "USD" : request.Currency;
+        response.Data.ExchangeRate = response.Data.Currency == "USD" ? 1 : 0.2345m;
         response.Data.TotalPrice = response.Data.Items.Sum(x => x.TotalPrice);
         // The discount is always one tenth of the summed total, so a total of 11 gives a discount
         // of 1.1.
