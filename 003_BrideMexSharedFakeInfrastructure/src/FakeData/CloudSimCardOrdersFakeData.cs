@@ -257,15 +257,13 @@ public static class CloudSimCardOrdersFakeData
     {
         List<GetCloudSimCardsResult> result = [];
 
-        // Sets Currency to MYR on the shared records. After one converted call, later
-        // OriginalCurrency calls also see MYR in place of EUR or USD, and the fee values are not
-        // converted.
+        // Copies of the records get Currency MYR, so the shared records keep their own; the fee
+        // values are not converted.
         if (!request.OriginalCurrency)
         {
             foreach (var cloudSimcart in _cloudSimCards)
             {
-                cloudSimcart.Currency = "MYR";
-                result.Add(cloudSimcart);
+                result.Add(new GetCloudSimCardsResult { Id = cloudSimcart.Id, Country = cloudSimcart.Country, Carrier = cloudSimcart.Carrier, Number = cloudSimcart.Number, Currency = "MYR", CallFee = cloudSimcart.CallFee, SmsFee = cloudSimcart.SmsFee, MonthlyFee = cloudSimcart.MonthlyFee, SetupFee = cloudSimcart.SetupFee, Logo = cloudSimcart.Logo });
             }
         }
         else
@@ -281,10 +279,10 @@ public static class CloudSimCardOrdersFakeData
         {
             switch (request.NumberFilterType)
             {
-                // The stored number is normalized, but request.Number is compared as given, so the
-                // request must already be in normalized form to match.
+                // Exact and StartsWith normalize both sides and drop a leading "+", which the page
+                // strips from what it sends.
                 case FilterMatchType.Exact:
-                    result = [.. result.Where(x => x.Number.NormalizePhoneNumber() == request.Number)];
+                    result = [.. result.Where(x => x.Number.NormalizePhoneNumber().TrimStart('+') == request.Number.NormalizePhoneNumber().TrimStart('+'))];
                     break;
 
                 // Contains removes spaces from both sides and nothing more. For example, "482
@@ -294,7 +292,7 @@ public static class CloudSimCardOrdersFakeData
                     break;
 
                 case FilterMatchType.StartsWith:
-                    result = [.. result.Where(x => x.Number.NormalizePhoneNumber().StartsWith(request.Number))];
+                    result = [.. result.Where(x => x.Number.NormalizePhoneNumber().TrimStart('+').StartsWith(request.Number.NormalizePhoneNumber().TrimStart('+')))];
                     break;
 
                 case FilterMatchType.EndsWith:
