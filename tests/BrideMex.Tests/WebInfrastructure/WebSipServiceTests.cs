@@ -1,11 +1,16 @@
+using System.Text.RegularExpressions;
 using BrideMex.Account.Domain.Enums;
 using BrideMex.Account.Domain.Models.Calls;
 using BrideMex.Packages.SipSharp;
 using BrideMex.Shared.FakeInfrastructure.FakeServices;
+using BrideMex.SharedUI.Components.ActiveCall;
+using BrideMex.Web.Infrastructure.Resources;
 using BrideMex.Web.Infrastructure.Services;
 using Blazored.LocalStorage;
+using Bunit;
 using Fluxor;
 using Microsoft.Extensions.DependencyInjection;
+using MudBlazor.Services;
 
 namespace BrideMex.Tests.WebInfrastructure;
 
@@ -14,11 +19,8 @@ public class WebSipServiceTests
     [Fact]
     public async Task OutgoingCall_IsListedUntilHungUp()
     {
-        var web = await WebServices.Create();
         var navigation = new TestNavigation();
-        var sip = new WebSipService(new SipSharp(), navigation, new FakeUserInfoService(), web.GetRequiredService<ILocalStorageService>(),
-            web.GetRequiredService<IState<Web.Infrastructure.Stores.Profile.ProfileState>>(),
-            web.GetRequiredService<IState<Web.Infrastructure.Stores.Token.TokenInfoState>>());
+        var sip = await Create(navigation);
         ActiveCall? ended = null;
         sip.OnActiveCallsChange += () => { };
         sip.OnActiveCallEnd += call => ended = call;
@@ -33,5 +35,32 @@ public class WebSipServiceTests
         await sip.HangUp(call.Id);
         Assert.Empty(sip.ActiveCalls);
         Assert.Equal(CallStatus.Terminated, ended?.Status);
+    }
+
+    [Fact]
+    public async Task HeldCall_ShowsItsRunningTimeAndOnHold()
+    {
+        var sip = await Create(new TestNavigation());
+        sip.OnActiveCallsChange += () => { };
+        await sip.Call("551234", false);
+        var call = Assert.Single(sip.ActiveCalls);
+        for (var i = 0; i < 50 && call.Status != CallStatus.InProgress; i++)
+            await Task.Delay(100);
+        await sip.Hold(call);
+
+        using var ui = new TestContext();
+        ui.Services.AddMudServices();
+        ui.JSInterop.Mode = JSRuntimeMode.Loose;
+        var status = ui.RenderComponent<ActiveCallStatus>(p => p.Add(c => c.CallStatus, call.Status).Add(c => c.StatusText, call.StatusText)
+            .Add(c => c.CallStart, call.StartDate).Add(c => c.OnHold, call.OnHold));
+        Assert.Matches(@"00:00:0\d" + Regex.Escape($"({ActiveCallResource.OnHold})"), status.Find(".active-call-status").TextContent);
+    }
+
+    private static async Task<WebSipService> Create(TestNavigation navigation)
+    {
+        var web = await WebServices.Create();
+        return new WebSipService(new SipSharp(), navigation, new FakeUserInfoService(), web.GetRequiredService<ILocalStorageService>(),
+            web.GetRequiredService<IState<Web.Infrastructure.Stores.Profile.ProfileState>>(),
+            web.GetRequiredService<IState<Web.Infrastructure.Stores.Token.TokenInfoState>>());
     }
 }

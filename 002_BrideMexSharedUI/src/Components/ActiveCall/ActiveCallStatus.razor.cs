@@ -45,7 +45,7 @@ public class ActiveCallStatus : ComponentBase, IDisposable
     {
         // The timer starts only once per component: it is created when the call is ongoing with a
         // start time and left alone on later parameter updates.
-        if (CallStatus == Account.Domain.Enums.CallStatus.Ongoing)
+        if (CallStatus == Account.Domain.Enums.CallStatus.InProgress)
         {
             if (!CallStart.HasValue)
             {
@@ -98,7 +98,7 @@ public class ActiveCallStatus : ComponentBase, IDisposable
     {
         // Without a start time an ongoing call falls back to StatusText, matching the timer not
         // being started.
-        if (CallStatus == Account.Domain.Enums.CallStatus.Ongoing && CallStart.HasValue)
+        if (CallStatus == Account.Domain.Enums.CallStatus.InProgress && CallStart.HasValue)
         {
             statusBuilder.AddContent(11, ElapsedString);
             statusBuilder.OpenElement(12, "span");

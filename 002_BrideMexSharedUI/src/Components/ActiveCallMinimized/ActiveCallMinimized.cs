@@ -61,7 +61,7 @@ public class ActiveCallMinimized : ComponentBase, IDisposable
     /// </summary>
     protected override void OnParametersSet()
     {
-        if (CallStatus == CallStatus.Answered)
+        if (CallStatus == CallStatus.InProgress)
         {
             if (CallStart.HasValue && _timer == null)
             {
@@ -76,7 +76,7 @@ public class ActiveCallMinimized : ComponentBase, IDisposable
         else
         {
             // The timer is disposed but the field keeps its reference, so _timer == null stays
-            // false and a later Answered status will not start a new timer.
+            // false and a later InProgress status will not start a new timer.
             _timer?.Stop();
             _timer?.Dispose();
         }
