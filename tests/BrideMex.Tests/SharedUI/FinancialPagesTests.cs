@@ -27,6 +27,7 @@ public class FinancialPagesTests : TestContext
         Services.AddMudServices();
         Services.AddFluxor(o => o.ScanAssemblies(typeof(ProfileState).Assembly));
         Services.AddScoped<IAdminChatService, AdminChatService>();
+        Services.AddScoped<IWebSipService, FakeWebSipService>();
         Services.AddScoped<IBaseInfoServices, BaseInfoServices>();
         Services.AddTransient<ToastUtil>();
         Services.AddScoped<IVoucherService, FakeVoucherService>();
