@@ -33,7 +33,7 @@ public class FakePlatformRatesService : IPlatformRatesService
         {
             // Only the exact string "USD" converts, case-sensitively, dividing by 4, so 2.00
             // becomes 0.50; any other currency keeps the sample rates.
-            targetList.ForEach(item  => item.Rate = item.Rate / 4.0M);
+            targetList = targetList.Select(InUsd).ToList();
         }
 
         var result = new ApiResponseBase<List<CallRateModel>>
@@ -61,7 +61,7 @@ public class FakePlatformRatesService : IPlatformRatesService
 
         if (currency == "USD")
         {
-            targetList.ForEach(item => item.Rate /= 4.0M);
+            targetList = targetList.Select(InUsd).ToList();
         }
 
         var result = new ApiResponseBase<List<CallRateModel>>
@@ -71,6 +71,16 @@ public class FakePlatformRatesService : IPlatformRatesService
         };
         return Task.FromResult(result);
     }
+
+    /// <summary>
+    /// A copy of the sample rate divided by 4, so the shared sample data stays as it is.
+    /// </summary>
+    private static CallRateModel InUsd(CallRateModel item) => new()
+    {
+        Country = item.Country, CountryCode = item.CountryCode, Carrier = item.Carrier, Area = item.Area,
+        Rate = item.Rate / 4.0M, InitialBlock = item.InitialBlock, BillingBlock = item.BillingBlock,
+        Gpn = item.Gpn, Number = item.Number, NumberType = item.NumberType,
+    };
 
     public async Task<ApiResponseBase<CallbackInfoResponse>> GetCallbackRateAsync(CallbackInfoRequest request)
     {
