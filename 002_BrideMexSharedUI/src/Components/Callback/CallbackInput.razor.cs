@@ -599,7 +599,7 @@ public class CallbackInput : ComponentBase
         // fetched only when the dialog returns a PhoneNumberItem.
         if (!result.Canceled && _selectedPhoneBookItem is not null)
         {
-            _phoneComponent.SetPhoneBookItem(_selectedPhoneBookItem);
+            _phoneComponent.SetPhoneBookItem(_selectedPhoneBookItem, result.Data as PhoneNumberItem);
 
             if (result.Data is PhoneNumberItem numberItem)
             {
