@@ -1,9 +1,13 @@
 // Stand-in for BrideMex.Packages.SipSharp (the maker's SIP/WebRTC phone library; no SIP server can
 // be had): no SIP server is reached. Calls are kept here and the signals WebSipService handles are
 // raised as a server would: a placed call reports InviteSent, Trying and then Answered; HangUp
-// reports Bye, Hold OnHold, UnHold UnHold and the camera switches the local camera status. No one
-// can call in, so the incoming-call and remote-status handlers are never raised.
+// reports Bye, Hold OnHold, UnHold UnHold and the camera switches the local camera status. A call
+// rings in as a server's invite would through the [JSInvokable] RingIn, from the browser's console:
+// DotNet.invokeMethodAsync('BrideMex.Packages.SipSharp', 'RingIn', '+60123456789', 'Jane Roe')
+// raises InviteReceived on the registered incoming-call handler (the display name may be null);
+// Accept then reports Answered. The remote-status handlers are never raised.
 using BrideMex.Packages.SipSharp.Enums;
+using Microsoft.JSInterop;
 
 namespace BrideMex.Packages.SipSharp;
 
@@ -13,6 +17,8 @@ public class SipSharp : ISipSharp
     private static readonly TimeSpan SignalDelay = TimeSpan.FromMilliseconds(500);
 
     private readonly HashSet<string> _calls = [];
+    // Static, since the browser reaches only static [JSInvokable] methods; the app registers one line.
+    private static Func<Call, SipSignal, Task>? _incomingCallHandler;
     private Func<string, SipSignal, Task>? _activeCallHandler;
     private Func<string, SipSignal, string, Task>? _outgoingCallHandler;
     private Func<string, bool, Task>? _localCameraStatusHandler;
@@ -25,6 +31,7 @@ public class SipSharp : ISipSharp
         Func<string, bool, Task> remoteCameraStatusHandler,
         Func<bool, Task> remoteMuteStatusHandler)
     {
+        _incomingCallHandler = incomingCallHandler;
         _activeCallHandler = activeCallHandler;
         _outgoingCallHandler = outgoingCallHandler;
         _localCameraStatusHandler = localCameraStatusHandler;
@@ -41,6 +48,10 @@ public class SipSharp : ISipSharp
         _ = ReportOutgoing(id, handler);
         return Task.FromResult(new OutgoingCall(id, to));
     }
+
+    [JSInvokable]
+    public static Task RingIn(string user, string? displayName) =>
+        (_incomingCallHandler ?? throw NotRegistered())(new Call(Guid.NewGuid().ToString(), user, displayName), SipSignal.InviteReceived);
 
     public Task Accept(string id)
     {
@@ -83,6 +94,7 @@ public class SipSharp : ISipSharp
     {
         lock (_calls)
             _calls.Clear();
+        _incomingCallHandler = null;
         _activeCallHandler = null;
         _outgoingCallHandler = null;
         _localCameraStatusHandler = null;
