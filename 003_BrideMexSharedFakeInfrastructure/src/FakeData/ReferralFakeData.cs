@@ -21,6 +21,7 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeData
                     YesterdayEarning = new() { Value = 0, Currency = "USD" },
                     FriendsSignUp = 0,
                     FriendsPaid = 0,
+                    ReceivableEarning = GetRewardInfoResponse().Data.Balance,
                 }
             };
         }

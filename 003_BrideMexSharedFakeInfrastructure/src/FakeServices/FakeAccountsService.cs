@@ -4,12 +4,12 @@ using BrideMex.Account.Application.Services;
 using BrideMex.Account.Domain.Enums;
 using BrideMex.Account.Domain.Models.ApiRequestModels;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
+using BrideMex.Shared.FakeInfrastructure.FakeData.Business;
 
 namespace BrideMex.Shared.FakeInfrastructure.FakeServices
 {
     /// <summary>
-    /// Canned top-up and payment answers; every call succeeds after a one-second delay, whatever
-    /// the request holds.
+    /// Top-up and payment answers; every call succeeds after a one-second delay.
     /// </summary>
     public class FakeAccountsService : IAccountsService
     {
@@ -28,8 +28,7 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices
         }
 
         /// <summary>
-        /// Both order overloads return the same fixed Guid, so repeated orders cannot be told apart
-        /// by id.
+        /// Each order gets its own id, kept with the amount asked for.
         /// </summary>
         public async Task<ApiResponseBase<OrderIdentifierDto>> CreateOrderAsync(CreateTopupOrderRequest request)
         {
@@ -37,7 +36,7 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices
             return new ApiResponseBase<OrderIdentifierDto>
             {
                 Success = true,
-                Data = new OrderIdentifierDto { Id = new Guid("3fa85f64-5717-4562-b3fc-2c963f66afa6"), Type = OrderType.Topup }
+                Data = BusinessOrdersFakeData.AddOrder(OrderType.Topup, request.Amount, 1)
             };
         }
 
@@ -47,7 +46,7 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices
             return new ApiResponseBase<OrderIdentifierDto>
             {
                 Success = true,
-                Data = new OrderIdentifierDto { Id = new Guid("3fa85f64-5717-4562-b3fc-2c963f66afa6"), Type = OrderType.Topup }
+                Data = BusinessOrdersFakeData.AddOrder(OrderType.Topup, amount, 1)
             };
         }
     }

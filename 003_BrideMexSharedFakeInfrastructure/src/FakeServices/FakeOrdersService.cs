@@ -11,16 +11,18 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices;
 public class FakeOrdersService : IOrdersService
 {
     /// <summary>
-    /// Each order is priced as one month of the first sample plan, in USD at rate 1, with no tax or
-    /// discount.
+    /// Each order is priced as it was created, in USD at rate 1, with no tax or discount.
     /// </summary>
     public async Task<ApiResponseBase<OrdersPriceSummaryResultDto>> PriceSummary(OrdersPriceSummaryRequest request)
     {
         await Task.Delay(500);
-        var price = BusinessOrdersFakeData.GetSubscriptionPlans().First().Price.Value;
-        var items = request.Orders.Select(o => new OrderPriceSummaryDto
+        var items = request.Orders.Select(o =>
         {
-            OrderId = o.Id, OrderType = o.Type, Subtotal = price, TotalPrice = price, Quantity = 1
+            var (price, quantity) = BusinessOrdersFakeData.GetOrder(o.Id);
+            return new OrderPriceSummaryDto
+            {
+                OrderId = o.Id, OrderType = o.Type, Subtotal = price, TotalPrice = price, Quantity = quantity
+            };
         }).ToList();
 
         return new ApiResponseBase<OrdersPriceSummaryResultDto>

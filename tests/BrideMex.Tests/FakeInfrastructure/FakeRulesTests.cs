@@ -1,5 +1,9 @@
+using BrideMex.Account.Application.Dto.Business;
+using BrideMex.Account.Application.Dto.Orders;
+using BrideMex.Account.Application.Services.Business;
 using BrideMex.Account.Domain.Models.ApiRequestModels;
 using BrideMex.Shared.FakeInfrastructure.FakeServices;
+using BrideMex.Shared.FakeInfrastructure.FakeServices.Business;
 
 namespace BrideMex.Tests.FakeInfrastructure;
 
@@ -46,5 +50,31 @@ public class FakeRulesTests
     {
         var result = await new FakeVoucherService().GetExecutedVouchersAsync(new Pagination { PageNumber = 2, PageSize = 2 });
         Assert.Equal((1, 3), (result.Data.Items.Count, result.Data.TotalCount));
+    }
+
+    [Fact]
+    public async Task PriceSummary_ReadsBackEachOrderAsCreated()
+    {
+        var plans = await new FakeBusinessOrdersService().GetSubscriptionPlansAsync(true);
+        var annual = plans.Data.Single(p => p.MonthCount == 12);
+        var subscription = await new FakeBusinessOrdersService().AddBusinessOrdersAsync(new CreateSubscriptionOrderRequest { PlanId = annual.Id, UserCount = 2 });
+        var credit = await new FakeAccountsService().CreateOrderAsync(150m);
+
+        var summary = await new FakeOrdersService().PriceSummary(new OrdersPriceSummaryRequest { Orders = [subscription.Data, credit.Data] });
+        Assert.Equal(new[] { (annual.Price.Value * 2, 2), (150m, 1) }, summary.Data.Items.Select(i => (i.TotalPrice, i.Quantity)));
+    }
+
+    [Fact]
+    public async Task BusinessUsers_KeepWhatIsAddedUpdatedAndDeleted()
+    {
+        IBusinessUserService users = new FakeBusinessUserService();
+        async Task<string[]> Names() => (await users.GetBusinessUsersAsync(null, 1, 100)).Data.Items.Select(u => u.FirstName).ToArray();
+
+        var id = (await users.AddBusinessUserAsync(new CreateBusinessUsersRequest { FirstName = "Anna", Extension = 150 })).Data;
+        Assert.Contains("Anna", await Names());
+        await users.UpdateBusinessUserAsync(id, new UpdateBusinessUserRequest { FirstName = "Annie", Extension = 160 });
+        Assert.Contains("Annie", await Names());
+        await users.DeleteBusinessUserAsync(id);
+        Assert.DoesNotContain("Annie", await Names());
     }
 }

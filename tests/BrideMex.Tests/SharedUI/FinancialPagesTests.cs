@@ -5,6 +5,7 @@ using BrideMex.SharedUI.Pages.Financial;
 using BrideMex.SharedUI.Shared.Services;
 using BrideMex.SharedUI.Utilities;
 using BrideMex.Shared.FakeInfrastructure.FakeServices;
+using BrideMex.Shared.FakeInfrastructure.FakeServices.Web;
 using BrideMex.Web.FakeInfrastructure.FakeServices;
 using BrideMex.Web.Infrastructure.Resources;
 using BrideMex.Web.Infrastructure.Services;
@@ -16,7 +17,7 @@ using MudBlazor.Services;
 
 namespace BrideMex.Tests.SharedUI;
 
-/// <summary>The financial pages over 003's fake backend.</summary>
+/// <summary>The financial pages and the referral withdrawal over 003's fake backend.</summary>
 public class FinancialPagesTests : TestContext
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
@@ -33,6 +34,9 @@ public class FinancialPagesTests : TestContext
         Services.AddScoped<IPaymentProcessService, FakePaymentProcessService>();
         Services.AddScoped<IPaymentMethodsService, FakePaymentMethodsService>();
         Services.AddScoped<IAccountsService, FakeAccountsService>();
+        Services.AddScoped<IWebUserInfoService, FakeWebUserInfoService>();
+        Services.AddScoped<IInvitationCodesService, FakeInvitationCodesService>();
+        Services.AddScoped<ICommissionService, FakeCommissionService>();
     }
 
     [Fact]
@@ -60,6 +64,7 @@ public class FinancialPagesTests : TestContext
 
         cut.Find(".purchase-history__table tbody tr").Click();
         dialogs.WaitForAssertion(() => Assert.Contains("REF-1002", dialogs.Markup), Wait);
+        Assert.Contains(PurchaseHistoryResource.BalanceAfter, dialogs.Markup);
     }
 
     [Fact]
@@ -73,5 +78,34 @@ public class FinancialPagesTests : TestContext
         cut.FindAll(".payment-method__offered-amount")[2].Click();
         cut.Find(".buy-credit__pay-btn").Click();
         cut.WaitForAssertion(() => Assert.EndsWith("/dashboard", nav.Uri), Wait);
+    }
+
+    [Fact]
+    public void BuyCredit_KeepsTheTypedAmountAndRefusesOneOutOfRange()
+    {
+        var cut = RenderComponent<BuyCredit>();
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("input[type=radio]").Count), Wait);
+        cut.FindAll("input[type=radio]")[0].Click();
+
+        cut.Find(".payment-method__amount input").Input("2000");
+        Assert.True(cut.Find(".buy-credit__pay-btn").HasAttribute("disabled"));
+
+        cut.Find(".payment-method__amount input").Input("42");
+        Assert.False(cut.Find(".buy-credit__pay-btn").HasAttribute("disabled"));
+    }
+
+    [Fact]
+    public void Withdraw_BetweenTheMinimumAndTheBalanceOnly()
+    {
+        var cut = RenderComponent<BrideMex.SharedUI.Pages.Referral.Rewards>();
+        cut.WaitForAssertion(() => Assert.Contains("10001", cut.Markup), Wait);
+        cut.Find(".rewards button").Click();
+        cut.Find(".withdraw__wallet-address-text input").Change("WALLET");
+
+        foreach (var (amount, refused) in new[] { ("50", true), ("600", true), ("150", false) })
+        {
+            cut.Find(".withdraw__amount-text input").Input(amount);
+            Assert.Equal(refused, cut.Find(".withdraw__submit--btn").HasAttribute("disabled"));
+        }
     }
 }

@@ -21,41 +21,75 @@ public static class BusinessUserFakeData
     }
     
     /// <summary>
-    /// Extensions 101 and 1001 fall in the first two ranges of GetBusinessExtensionRanges.
+    /// Extensions 101 and 1001 fall in the first two ranges of GetBusinessExtensionRanges. The one
+    /// list that Add, Update and Delete change.
     /// </summary>
+    static readonly List<ExtensionDto> _users = new()
+    {
+        new ExtensionDto
+        {
+            Id = Guid.NewGuid(),
+            FirstName = "John",
+            LastName = "Doe",
+            Extension = 101,
+            Email = "john@doe.example",
+            Mobile = "+31612345678",
+        },
+        new ExtensionDto
+        {
+            Id = Guid.NewGuid(),
+            FirstName = "Jane",
+            LastName = "Doe",
+            Extension = 1001,
+            Email = "jahn@doe.example",
+            Mobile = "+31612345123",
+        }
+    };
+
     public static BusinessUsersListDto GetBusinessExtensions()
     {
         return new BusinessUsersListDto
         {
-            Items = new List<ExtensionDto>
-            {
-                new ExtensionDto
-                {
-                    // Ids are new on every call, so they cannot be used to find the same user
-                    // again.
-                    Id = Guid.NewGuid(),
-                    FirstName = "John",
-                    LastName = "Doe",
-                    Extension = 101,
-                    Email = "john@doe.example",
-                    Mobile = "+31612345678",
-                },
-                new ExtensionDto
-                {
-                    Id = Guid.NewGuid(),
-                    FirstName = "Jane",
-                    LastName = "Doe",
-                    Extension = 1001,
-                    Email = "jahn@doe.example",
-                    Mobile = "+31612345123",
-                }
-            },
+            Items = _users.ToList(),
             Meta = new PaginationMeta
             {
                 From = 0,
                 To = 10,
-                Total = 2
+                Total = _users.Count
             }
         };
     }
+
+    public static Guid AddBusinessUser(CreateBusinessUsersRequest request)
+    {
+        var user = new ExtensionDto
+        {
+            Id = Guid.NewGuid(),
+            FirstName = request.FirstName,
+            LastName = request.LastName,
+            Extension = (uint)request.Extension,
+            Email = request.Email,
+            Mobile = request.Mobile,
+        };
+        _users.Add(user);
+        return user.Id;
+    }
+
+    /// <summary>
+    /// False when no user has the given Id.
+    /// </summary>
+    public static bool UpdateBusinessUser(Guid id, UpdateBusinessUserRequest request)
+    {
+        var user = _users.Find(u => u.Id == id);
+        if (user is null)
+            return false;
+        user.FirstName = request.FirstName;
+        user.LastName = request.LastName;
+        user.Extension = (uint)request.Extension;
+        user.Email = request.Email;
+        user.Mobile = request.Mobile;
+        return true;
+    }
+
+    public static void DeleteBusinessUser(Guid id) => _users.RemoveAll(u => u.Id == id);
 }

@@ -26,7 +26,7 @@ public partial class FakeBusinessOrdersService : IBusinessOrdersService
     }
 
     /// <summary>
-    /// Every order gets the same fixed Guid, whatever plan or user count is asked for.
+    /// Every order gets its own id, kept with the chosen plan's price for the users asked for.
     /// </summary>
     public async Task<ApiResponseBase<OrderIdentifierDto>> AddBusinessOrdersAsync(CreateSubscriptionOrderRequest request)
     {
@@ -34,7 +34,8 @@ public partial class FakeBusinessOrdersService : IBusinessOrdersService
         return new ApiResponseBase<OrderIdentifierDto>
         {
             Success = true,
-            Data = new OrderIdentifierDto { Id = new Guid("3fa85f64-5717-4562-b3fc-2c963f66afa6"), Type = OrderType.BusinessSubscription }
+            Data = BusinessOrdersFakeData.AddOrder(OrderType.BusinessSubscription,
+                BusinessOrdersFakeData.GetSubscriptionPlans().First(p => p.Id == request.PlanId).Price.Value * request.UserCount, request.UserCount)
         };
     }
 }

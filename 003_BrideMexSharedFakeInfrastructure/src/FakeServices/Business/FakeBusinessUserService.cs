@@ -38,16 +38,19 @@ public partial class FakeBusinessUserService : IBusinessUserService
     }
 
     /// <summary>
-    /// Nothing is stored: the new user gets a fresh Id, and the list stays the sample list.
+    /// The new user is kept in the fake data's list with a fresh Id.
     /// </summary>
     public Task<ApiResponseBase<Guid>> AddBusinessUserAsync(CreateBusinessUsersRequest newExtension)
-        => Task.FromResult(new ApiResponseBase<Guid> { Success = true, Data = Guid.NewGuid() });
+        => Task.FromResult(new ApiResponseBase<Guid> { Success = true, Data = BusinessUserFakeData.AddBusinessUser(newExtension) });
 
     public Task<ApiResponseBase<object>> UpdateBusinessUserAsync(Guid extensionId, UpdateBusinessUserRequest updatedExtension)
-        => Task.FromResult(new ApiResponseBase<object> { Success = true });
+        => Task.FromResult(new ApiResponseBase<object> { Success = BusinessUserFakeData.UpdateBusinessUser(extensionId, updatedExtension) });
 
     public Task<ApiResponseBase<object>> DeleteBusinessUserAsync(Guid extensionId)
-        => Task.FromResult(new ApiResponseBase<object> { Success = true });
+    {
+        BusinessUserFakeData.DeleteBusinessUser(extensionId);
+        return Task.FromResult(new ApiResponseBase<object> { Success = true });
+    }
 
     public Task<ApiResponseBase<object>> UpdateBusinessUserSubscriptionAsync(UpdateBusinessUserSubscriptionRequest updateSubscription)
         => Task.FromResult(new ApiResponseBase<object> { Success = true });
