@@ -5,6 +5,7 @@ using BrideMex.Account.Domain.Models;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
 using BrideMex.Account.Domain.Models.CloudSimCard;
 using BrideMex.Shared.FakeInfrastructure.FakeData;
+using BrideMex.Shared.FakeInfrastructure.FakeData.Business;
 
 namespace BrideMex.Shared.FakeInfrastructure.FakeServices
 {
@@ -15,14 +16,15 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices
     public class FakeCloudSimCardOrdersService : ICloudSimCardOrdersService
     {
         /// <summary>
-        /// The order comes back with an empty identifier and no delay, whatever cards are passed.
+        /// The order gets its own id with no delay, kept with the cards' total by the price lines'
+        /// formula.
         /// </summary>
         public async Task<ApiResponseBase<OrderIdentifierDto>> CloudsimCardOrders(List<CloudsimCardOrdersRequest> simCards)
         {
             var response = new ApiResponseBase<OrderIdentifierDto>
             {
                 Success = true,
-                Data = new OrderIdentifierDto()
+                Data = BusinessOrdersFakeData.AddOrder(OrderType.CloudSimCard, simCards.Sum(s => s.Years * (20 + PortSetupFee(s.PortType)) + 30), simCards.Count)
             };
             return await Task.FromResult(response);
         }
@@ -77,6 +79,8 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices
             return await Task.FromResult(response);
         }
 
+        static decimal PortSetupFee(CloudSimCardPortType portType) => portType == CloudSimCardPortType.Shared ? 0 : 50;
+
         public async Task<ApiResponseBase<GetCloudSimCardPriceDetailsResult>>
             GetPriceDetailsAsync(GetCloudSimCardPriceDetailsRequest request)
         {
@@ -85,7 +89,6 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices
             // One price line is built for each requested SIM card, with its number and country and
             // the same fixed fees; a shared port has no port setup fee. A line's total is the
             // page's formula: years x 20 + 30 + years x port setup fee.
-            decimal PortSetupFee(CloudSimCardPortType portType) => portType == CloudSimCardPortType.Shared ? 0 : 50;
             var cartItems = request.SimCardIdPortType.Join(CloudSimCardOrdersFakeData.GetCloudSimCardNumbers(new GetCloudSimCardsRequest { OriginalCurrency = true }), s => s.Id, c => c.Id, (s, c) => new CloudSimCardPriceItem
             {
                 SimCardId = s.Id,
