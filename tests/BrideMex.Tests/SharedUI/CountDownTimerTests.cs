@@ -16,8 +16,8 @@ public class CountDownTimerTests : TestContext
     }
 
     [Theory]
-    [InlineData(3930.5, "01:05:30")]
-    [InlineData(249.5, "04:09")]
+    [InlineData(3930.9, "01:05:30")]
+    [InlineData(249.9, "04:09")]
     public void ShowsTheTimeLeft(double seconds, string shown)
     {
         var timer = RenderComponent<CountDownTimer>(p => p.Add(c => c.ExpirationAt, DateTimeOffset.Now.AddSeconds(seconds)));
