@@ -24,7 +24,7 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices
             var response = new ApiResponseBase<OrderIdentifierDto>
             {
                 Success = true,
-                Data = BusinessOrdersFakeData.AddOrder(OrderType.CloudSimCard, simCards.Sum(s => s.Years * (20 + PortSetupFee(s.PortType)) + 30), simCards.Count)
+                Data = BusinessOrdersFakeData.AddOrder(OrderType.CloudSimCard, simCards.Sum(s => LinePrice(s.Years, s.PortType)), simCards.Count)
             };
             return await Task.FromResult(response);
         }
@@ -81,14 +81,18 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices
 
         static decimal PortSetupFee(CloudSimCardPortType portType) => portType == CloudSimCardPortType.Shared ? 0 : 50;
 
+        /// <summary>
+        /// The page's formula for one card: years x 20 + 30 + years x port setup fee.
+        /// </summary>
+        static decimal LinePrice(int years, CloudSimCardPortType portType) => years * (20 + PortSetupFee(portType)) + 30;
+
         public async Task<ApiResponseBase<GetCloudSimCardPriceDetailsResult>>
             GetPriceDetailsAsync(GetCloudSimCardPriceDetailsRequest request)
         {
             await Task.Delay(1000);
 
             // One price line is built for each requested SIM card, with its number and country and
-            // the same fixed fees; a shared port has no port setup fee. A line's total is the
-            // page's formula: years x 20 + 30 + years x port setup fee.
+            // the same fixed fees; a shared port has no port setup fee.
             var cartItems = request.SimCardIdPortType.Join(CloudSimCardOrdersFakeData.GetCloudSimCardNumbers(new GetCloudSimCardsRequest { OriginalCurrency = true }), s => s.Id, c => c.Id, (s, c) => new CloudSimCardPriceItem
             {
                 SimCardId = s.Id,
@@ -97,11 +101,11 @@ namespace BrideMex.Shared.FakeInfrastructure.FakeServices
                 PortSetupFee = PortSetupFee(s.PortType),
                 PhoneNumber = c.Number,
                 SimNumberFee = 30,
-                TotalPrice = s.Years * (20 + PortSetupFee(s.PortType)) + 30,
+                TotalPrice = LinePrice(s.Years, s.PortType),
                 Country = c.Country,
                 PortType = s.PortType,
                 Years = s.Years,
-                AllowedYears = new[] { 1, 2, 3 }.Select(y => new CloudSimAllowedPurchasingYear { Years = y, Cost = new MoneyModel { Value = y * (20 + PortSetupFee(s.PortType)) + 30, Currency = request.Currency ?? "EUR" } }).ToList()
+                AllowedYears = new[] { 1, 2, 3 }.Select(y => new CloudSimAllowedPurchasingYear { Years = y, Cost = new MoneyModel { Value = LinePrice(y, s.PortType), Currency = request.Currency ?? "EUR" } }).ToList()
             }).ToList();
 
             var result = new ApiResponseBase<GetCloudSimCardPriceDetailsResult>
