@@ -1,4 +1,5 @@
 using Bunit;
+using Microsoft.AspNetCore.Authorization;
 using BrideMex.Account.Application.Services;
 using BrideMex.Web;
 using Microsoft.Extensions.DependencyInjection;
@@ -12,6 +13,8 @@ public class StartTests : TestContext
     {
         JSInterop.Mode = JSRuntimeMode.Loose;
         Services.AddProgramServices();
+        // The routed pages authorize: the framework's service in place of bunit's throwing placeholder.
+        Services.AddScoped<IAuthorizationService, DefaultAuthorizationService>();
     }
 
     [Fact]
