@@ -236,6 +236,7 @@ public class WebSipService(
             // OnHold signal does.
             activeCall.OnHold = true;
             activeCall.Holding = false;
+            OnActiveCallsChange!();
             await _holdTaskAction.Task;
         }
         catch
@@ -267,6 +268,7 @@ public class WebSipService(
 
             activeCall.OnHold = false;
             activeCall.Holding = false;
+            OnActiveCallsChange!();
             await _holdTaskAction.Task;
         }
         catch
@@ -382,12 +384,13 @@ public class WebSipService(
     }
 
     /// <summary>
-    /// Ends the current call and waits for its Bye before answering. This keeps two live calls from
-    /// overlapping.
+    /// Ends the current call (with no call page open, the live un-held one) and waits for its Bye
+    /// before answering. This keeps two live calls from overlapping.
     /// </summary>
     public async Task HangUpAndAnswer(string id)
     {
-        if (CurrentActiveCallId == null)
+        string? endId = CurrentActiveCallId ?? ActiveCalls.Find(x => x.OnHold == false)?.Id;
+        if (endId == null)
             return;
 
         if (ActivatingCall || _hangUpAction != null)
@@ -400,9 +403,9 @@ public class WebSipService(
         {
             // Set before HangUp, so a Bye that arrives while HangUp is still pending completes
             // this wait instead of raising OnActiveCallEnd.
-            _hangUpAction = new HangUpTaskAction(CurrentActiveCallId);
+            _hangUpAction = new HangUpTaskAction(endId);
 
-            await HangUp(CurrentActiveCallId);
+            await HangUp(endId);
             await _hangUpAction.Task;
 
             await OnlyAnswer(id);
@@ -550,8 +553,8 @@ public class WebSipService(
                 }
                 break;
 
-            // Hold confirmations only complete a matching wait and return early, so the UI is not
-            // refreshed here.
+            // Hold confirmations only complete a matching wait and return early; Hold and UnHold
+            // refresh the UI once the call's state is set.
             case SipSignal.OnHold:
                 if (_holdTaskAction is not null &&
                     _holdTaskAction.Hold &&

@@ -56,6 +56,27 @@ public class WebSipServiceTests
         Assert.Matches(@"00:00:0\d" + Regex.Escape($"({ActiveCallResource.OnHold})"), status.Find(".active-call-status").TextContent);
     }
 
+    [Fact]
+    public async Task HoldIsAnnounced_AndEndAndAcceptEndsTheLiveCallWithNoCallPageOpen()
+    {
+        var sip = await Create(new TestNavigation());
+        bool? live = null;
+        sip.OnActiveCallsChange += () => live = sip.HaveActiveCall;
+        sip.OnIncomingCallsChange += () => { };
+        await sip.Call("551234", false);
+        var call = Assert.Single(sip.ActiveCalls);
+        for (var i = 0; i < 50 && call.Status != CallStatus.InProgress; i++)
+            await Task.Delay(100);
+        await sip.Hold(call);
+        Assert.False(live);
+        await sip.UnHold(call);
+        Assert.True(live);
+
+        await SipSharp.RingIn("+60123456789", "Jane Roe");
+        await sip.HangUpAndAnswer(Assert.Single(sip.IncomingCalls).Id);
+        Assert.Equal("+60123456789", Assert.Single(sip.ActiveCalls).User);
+    }
+
     private static async Task<WebSipService> Create(TestNavigation navigation)
     {
         var web = await WebServices.Create();
