@@ -257,9 +257,9 @@ public partial class CallRateInput
         await ClearCountryCallback();
 
         CountryComponent!.ClearAsync();
-        // The fresh model also drops the selected currency. The parent may receive two events
+        // The fresh model keeps the selected currency. The parent may receive two events
         // here: one from ClearCountryCallback and this one.
-        InputModel = new CallRateInputModel();
+        InputModel = new CallRateInputModel { Currency = InputModel.Currency };
         await OnCallRateInputChange.InvokeAsync(InputModel);
         _countryReadonly = false;
         StateHasChanged();
