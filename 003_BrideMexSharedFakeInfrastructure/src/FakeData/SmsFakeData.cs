@@ -114,9 +114,11 @@ public static class SmsFakeData
         var conversation = GetConversationsAsync(simCardId).Find(c => c.Contact.NormalizePhoneNumber() == contact.NormalizePhoneNumber());
         if (conversation is null)
         {
-            conversation = new() { ConversationId = Guid.NewGuid(), Contact = contact, LastMessageText = text, LastMessageAt = DateTime.UtcNow };
+            conversation = new() { ConversationId = Guid.NewGuid(), Contact = contact };
             _sentConversations.Insert(0, (simCardId, conversation));
         }
+
+        (conversation.LastMessageText, conversation.LastMessageAt) = (text, DateTime.UtcNow);
 
         _sentMessages.Insert(0, (conversation.ConversationId, new() { Id = Guid.NewGuid(), IsSender = true, CreatedAt = DateTime.UtcNow, Text = text, OutBoundStatus = SendMessageStatus.Sent }));
         return conversation.ConversationId;

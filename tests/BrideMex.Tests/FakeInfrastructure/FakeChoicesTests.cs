@@ -18,7 +18,7 @@ public class FakeChoicesTests
 
         var conversation = (await sms.GetConversationsAsync(1)).Data.Items.Single(c => c.ConversationId == sent.Data.ConversationId);
         var messages = await sms.GetConversationMessagesAsync(sent.Data.ConversationId);
-        Assert.Equal(("+1 (212) 345-6784", "See you at six"), (conversation.Contact, messages.Data.Items[0].Text));
+        Assert.Equal(("+1 (212) 345-6784", "See you at six", "See you at six"), (conversation.Contact, conversation.LastMessageText, messages.Data.Items[0].Text));
     }
 
     [Fact]
