@@ -89,7 +89,6 @@ public class FakeDidNumberOrdersService : IDidNumberOrdersService
             {
                 DidId = priceInfo.Id,
                 Country = priceInfo.Country,
-                Currency = priceInfo.Currency,
                 PhoneNumber = priceInfo.Number,
                 SetupFee = priceInfo.SetupFee,
                 MonthlyFee = priceInfo.MonthlyFee,
@@ -102,10 +101,12 @@ public class FakeDidNumberOrdersService : IDidNumberOrdersService
         // any other asked currency at a fixed 0.2345.
         response.Data.Currency = string.IsNullOrEmpty(request.Currency) ? "USD" : request.Currency;
         response.Data.ExchangeRate = response.Data.Currency == "USD" ? 1 : 0.2345m;
-        response.Data.TotalPrice = response.Data.Items.Sum(x => x.TotalPrice);
+        response.Data.Items.ForEach(x => x.Currency = response.Data.Currency);
+        response.Data.Subtotal = response.Data.Items.Sum(x => x.TotalPrice);
         // The discount is always one tenth of the summed total, so a total of 11 gives a discount
         // of 1.1.
-        response.Data.Discount = response.Data.TotalPrice / 10;
+        response.Data.Discount = response.Data.Subtotal / 10;
+        response.Data.TotalPrice = response.Data.Subtotal - response.Data.Discount;
         response.Data.Tax = 0;
         return response;
     }

@@ -57,9 +57,14 @@ public class FakeChoicesTests
     [Theory]
     [InlineData("", "USD", 1)]
     [InlineData("EUR", "EUR", 0.2345)]
-    public async Task VirtualNumberQuote_IsInTheAskedCurrency(string asked, string currency, decimal rate)
+    public async Task VirtualNumberQuote_IsInTheAskedCurrencyLessItsDiscount(string asked, string currency, decimal rate)
     {
-        var result = await new FakeDidNumberOrdersService().GetDidNumberPriceDetailsAsync(new DidNumberPriceDetailsRequestDto { Currency = asked });
+        var result = await new FakeDidNumberOrdersService().GetDidNumberPriceDetailsAsync(new DidNumberPriceDetailsRequestDto
+        {
+            Currency = asked, DidList = [new() { DidId = 1, Month = 3 }, new() { DidId = 5, Month = 6 }]
+        });
         Assert.Equal((currency, rate), (result.Data.Currency, result.Data.ExchangeRate));
+        Assert.Equal([currency, currency], result.Data.Items.Select(i => i.Currency));
+        Assert.Equal((92m, 9.2m, 82.8m), (result.Data.Subtotal, result.Data.Discount, result.Data.TotalPrice));
     }
 }

@@ -72,9 +72,8 @@ public partial class VirtualNumberPayment : ComponentBase
 
     protected string GetDiscountPrice()
     {
-        // Discount is read here as a percentage of TotalPrice. With TotalPrice 50 and Discount 10
-        // this gives "5".
-        return ((_priceInfo.TotalPrice * _priceInfo.Discount) / 100).ToString("0.##");
+        // Discount is an amount off Subtotal. With Subtotal 50 and Discount 5 this gives "10".
+        return (_priceInfo.Discount / _priceInfo.Subtotal * 100).ToString("0.##");
     }
 
     private int _selectedPaymentMethodId;
