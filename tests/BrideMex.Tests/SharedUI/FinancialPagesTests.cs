@@ -1,6 +1,10 @@
 using Bunit;
 using Bunit.TestDoubles;
+using BrideMex.Account.Application.Dto.Business;
+using BrideMex.Account.Application.Dto.Business.BusinessSubscriptions;
 using BrideMex.Account.Application.Services;
+using BrideMex.Account.Domain.Models.ApiResponseModels;
+using BrideMex.SharedUI.Components.Business.Steps.InviteUser;
 using BrideMex.SharedUI.Pages.Financial;
 using BrideMex.SharedUI.Shared.Services;
 using BrideMex.SharedUI.Utilities;
@@ -17,7 +21,7 @@ using MudBlazor.Services;
 
 namespace BrideMex.Tests.SharedUI;
 
-/// <summary>The financial pages and the referral withdrawal over 003's fake backend.</summary>
+/// <summary>The financial pages, the referral withdrawal and the invited users charged for, over 003's fake backend.</summary>
 public class FinancialPagesTests : TestContext
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
@@ -108,5 +112,23 @@ public class FinancialPagesTests : TestContext
             cut.Find(".withdraw__amount-text input").Input(amount);
             Assert.Equal(refused, cut.Find(".withdraw__submit--btn").HasAttribute("disabled"));
         }
+    }
+
+    [Fact]
+    public void InviteUsers_ADeletedUserIsNotSentOn()
+    {
+        ExtensionDto kept = new() { Id = Guid.NewGuid(), Extension = 101 }, deleted = new() { Id = Guid.NewGuid(), Extension = 102 };
+        List<Guid>? sent = null;
+        var cut = RenderComponent<InviteUsersStep>(p => p
+            .Add(s => s.GetBusinessUsersList, (_, _, _) => Task.FromResult(new ApiResponseBase<BusinessUsersListDto> { Success = true, Data = new() { Items = [kept, deleted] } }))
+            .Add(s => s.GetSubscriptionPlans, _ => Task.FromResult(new ApiResponseBase<IEnumerable<SubscriptionPlanDto>> { Success = true, Data = [] }))
+            .Add(s => s.GetBusinessSubscriptions, _ => Task.FromResult(new ApiResponseBase<SubscriptionListResultDto> { Success = true, Data = new() }))
+            .Add(s => s.DeleteBusinessUsers, _ => Task.FromResult(new ApiResponseBase<object> { Success = true }))
+            .Add(s => s.OnConfirm, ids => sent = ids));
+
+        cut.WaitForAssertion(() => Assert.Equal(2, cut.FindAll("tbody tr").Count), Wait);
+        cut.FindAll("tbody tr")[1].QuerySelectorAll("button")[1].Click();
+        cut.Find(".onboarding-invite-users__next-btn").Click();
+        Assert.Equal([kept.Id], sent);
     }
 }

@@ -137,8 +137,8 @@ namespace BrideMex.SharedUI.Components.Business.Steps.InviteUser
 
         protected async Task OnCompleteInvitationClicked()
         {
-            // The ids passed are the ones from the last successful reload, not recalculated from
-            // the current table rows.
+            // The ids passed are the ones from the last successful reload, less the rows deleted
+            // since, not recalculated from the current table rows.
             await OnConfirm.InvokeAsync(BusinessUsersIds);
         }
 
@@ -223,10 +223,10 @@ namespace BrideMex.SharedUI.Components.Business.Steps.InviteUser
 
                     if (responseBase.Success)
                     {
-                        // The row is removed by reference from the local list without a reload.
-                        // BusinessUsersIds is rebuilt only by GetBusinessExtensionsAsync, so it
-                        // keeps the deleted id until the next reload.
+                        // The row is removed by reference from the local list without a reload,
+                        // and its id from the ones Complete Invitation sends.
                         Users.Remove(businessUser);
+                        BusinessUsersIds.Remove(businessUser.Id);
                     }
                     else
                     {
