@@ -18,7 +18,7 @@ public class FakeChoicesTests
 
         var conversation = (await sms.GetConversationsAsync(1)).Data.Items.Single(c => c.ConversationId == sent.Data.ConversationId);
         var messages = await sms.GetConversationMessagesAsync(sent.Data.ConversationId);
-        Assert.Equal(("+1 (212) 345-6784", "See you at six"), (conversation.Contact, messages.Data.Items[0].Text));
+        Assert.Equal(("+1 (212) 345-6784", "See you at six", "See you at six"), (conversation.Contact, conversation.LastMessageText, messages.Data.Items[0].Text));
     }
 
     [Fact]
@@ -57,9 +57,14 @@ public class FakeChoicesTests
     [Theory]
     [InlineData("", "USD", 1)]
     [InlineData("EUR", "EUR", 0.2345)]
-    public async Task VirtualNumberQuote_IsInTheAskedCurrency(string asked, string currency, decimal rate)
+    public async Task VirtualNumberQuote_IsInTheAskedCurrencyLessItsDiscount(string asked, string currency, decimal rate)
     {
-        var result = await new FakeDidNumberOrdersService().GetDidNumberPriceDetailsAsync(new DidNumberPriceDetailsRequestDto { Currency = asked });
+        var result = await new FakeDidNumberOrdersService().GetDidNumberPriceDetailsAsync(new DidNumberPriceDetailsRequestDto
+        {
+            Currency = asked, DidList = [new() { DidId = 1, Month = 3 }, new() { DidId = 5, Month = 6 }]
+        });
         Assert.Equal((currency, rate), (result.Data.Currency, result.Data.ExchangeRate));
+        Assert.Equal([currency, currency], result.Data.Items.Select(i => i.Currency));
+        Assert.Equal((92m, 9.2m, 82.8m), (result.Data.Subtotal, result.Data.Discount, result.Data.TotalPrice));
     }
 }
