@@ -3,7 +3,10 @@ using BrideMex.Account.Domain.Enums;
 using BrideMex.Account.Domain.Models.Calls;
 using BrideMex.Packages.SipSharp;
 using BrideMex.Shared.FakeInfrastructure.FakeServices;
+using BrideMex.Account.Application.Services;
 using BrideMex.SharedUI.Components.ActiveCall;
+using BrideMex.SharedUI.Components.IncomingCall;
+using BrideMex.SharedUI.Utilities;
 using BrideMex.Web.Infrastructure.Resources;
 using BrideMex.Web.Infrastructure.Services;
 using Blazored.LocalStorage;
@@ -60,20 +63,20 @@ public class WebSipServiceTests
     public async Task HoldIsAnnounced_AndEndAndAcceptEndsTheLiveCallWithNoCallPageOpen()
     {
         var sip = await Create(new TestNavigation());
-        bool? live = null;
-        sip.OnActiveCallsChange += () => live = sip.HaveActiveCall;
-        sip.OnIncomingCallsChange += () => { };
-        await sip.Call("551234", false);
-        var call = Assert.Single(sip.ActiveCalls);
+        using var ui = new TestContext();
+        ui.Services.AddMudServices().AddSingleton<IWebSipService>(sip).AddScoped<ToastUtil>();
+        ui.JSInterop.Mode = JSRuntimeMode.Loose;
+        var box = ui.RenderComponent<IncomingCallContainer>();
+        var call = await box.InvokeAsync(async () => { await sip.Call("551234", false); return sip.ActiveCalls.Single(); });
         for (var i = 0; i < 50 && call.Status != CallStatus.InProgress; i++)
             await Task.Delay(100);
-        await sip.Hold(call);
-        Assert.False(live);
-        await sip.UnHold(call);
-        Assert.True(live);
 
-        await SipSharp.RingIn("+60123456789", "Jane Roe");
-        await sip.HangUpAndAnswer(Assert.Single(sip.IncomingCalls).Id);
+        await box.InvokeAsync(async () => { await sip.Hold(call); await SipSharp.RingIn("+60123456789", "Jane Roe"); });
+        Assert.Contains(IncomingCallResource.Answer, box.Markup);
+        await box.InvokeAsync(() => sip.UnHold(call));
+        Assert.Contains(IncomingCallToCallResource.HoldAndAccept, box.Markup);
+
+        await box.InvokeAsync(() => sip.HangUpAndAnswer(Assert.Single(sip.IncomingCalls).Id));
         Assert.Equal("+60123456789", Assert.Single(sip.ActiveCalls).User);
     }
 

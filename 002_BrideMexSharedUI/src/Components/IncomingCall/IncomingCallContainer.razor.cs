@@ -35,12 +35,14 @@ namespace BrideMex.SharedUI.Components.IncomingCall
             if (WebSipService.ActiveCalls.Count == 0)
             {
                 _mode = IncomingCallMode.Normal;
+                StateHasChanged();
                 return;
             }
             if(WebSipService.ActiveCalls.Any(a => a.OnHold == false))
                 _mode = IncomingCallMode.CallToCall;
             else 
                 _mode = IncomingCallMode.CallToHoldCall;
+            StateHasChanged();
         }
 
 
