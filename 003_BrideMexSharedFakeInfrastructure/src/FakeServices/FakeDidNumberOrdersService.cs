@@ -75,6 +75,11 @@ public class FakeDidNumberOrdersService : IDidNumberOrdersService
             }
         };
         
+        // An empty currency counts as none: the quote is in the account's own USD at rate 1, and in
+        // any other asked currency at a fixed 0.2345.
+        response.Data.Currency = string.IsNullOrEmpty(request.Currency) ? "USD" : request.Currency;
+        response.Data.ExchangeRate = response.Data.Currency == "USD" ? 1 : 0.2345m;
+
         // Ids not found in the fake data are skipped silently, so the result can hold fewer items
         // than requested.
         foreach (DidNumberPriceInfoRequestItemDto item in request.DidList)
@@ -89,6 +94,7 @@ public class FakeDidNumberOrdersService : IDidNumberOrdersService
             {
                 DidId = priceInfo.Id,
                 Country = priceInfo.Country,
+                Currency = response.Data.Currency,
                 PhoneNumber = priceInfo.Number,
                 SetupFee = priceInfo.SetupFee,
                 MonthlyFee = priceInfo.MonthlyFee,
@@ -97,11 +103,6 @@ public class FakeDidNumberOrdersService : IDidNumberOrdersService
             response.Data.Items.Add(priceItem);
         }
 
-        // An empty currency counts as none: the quote is in the account's own USD at rate 1, and in
-        // any other asked currency at a fixed 0.2345.
-        response.Data.Currency = string.IsNullOrEmpty(request.Currency) ? "USD" : request.Currency;
-        response.Data.ExchangeRate = response.Data.Currency == "USD" ? 1 : 0.2345m;
-        response.Data.Items.ForEach(x => x.Currency = response.Data.Currency);
         response.Data.Subtotal = response.Data.Items.Sum(x => x.TotalPrice);
         // The discount is always one tenth of the summed total, so a total of 11 gives a discount
         // of 1.1.
