@@ -384,12 +384,12 @@ public class WebSipService(
     }
 
     /// <summary>
-    /// Ends the current call (with no call page open, the live un-held one) and waits for its Bye
+    /// Ends the live un-held call (with none live, the held call on screen) and waits for its Bye
     /// before answering. This keeps two live calls from overlapping.
     /// </summary>
     public async Task HangUpAndAnswer(string id)
     {
-        string? endId = CurrentActiveCallId ?? ActiveCalls.Find(x => x.OnHold == false)?.Id;
+        string? endId = ActiveCalls.Find(x => x.OnHold == false)?.Id ?? CurrentActiveCallId;
         if (endId == null)
             return;
 

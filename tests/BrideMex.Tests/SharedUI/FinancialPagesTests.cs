@@ -3,12 +3,16 @@ using Bunit.TestDoubles;
 using BrideMex.Account.Application.Dto.Business;
 using BrideMex.Account.Application.Dto.Business.BusinessSubscriptions;
 using BrideMex.Account.Application.Services;
+using BrideMex.Account.Application.Services.Business;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
+using BrideMex.Account.Domain.Models.BusinessOnboarding;
+using BrideMex.SharedUI.Components.Business.Steps;
 using BrideMex.SharedUI.Components.Business.Steps.InviteUser;
 using BrideMex.SharedUI.Pages.Financial;
 using BrideMex.SharedUI.Shared.Services;
 using BrideMex.SharedUI.Utilities;
 using BrideMex.Shared.FakeInfrastructure.FakeServices;
+using BrideMex.Shared.FakeInfrastructure.FakeServices.Business;
 using BrideMex.Shared.FakeInfrastructure.FakeServices.Web;
 using BrideMex.Web.FakeInfrastructure.FakeServices;
 using BrideMex.Web.Infrastructure.Resources;
@@ -21,7 +25,7 @@ using MudBlazor.Services;
 
 namespace BrideMex.Tests.SharedUI;
 
-/// <summary>The financial pages, the referral withdrawal and the invited users charged for, over 003's fake backend.</summary>
+/// <summary>The financial pages, the referral withdrawal, the business subdomain and the invited users charged for, over 003's fake backend.</summary>
 public class FinancialPagesTests : TestContext
 {
     private static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
@@ -111,6 +115,23 @@ public class FinancialPagesTests : TestContext
         {
             cut.Find(".withdraw__amount-text input").Input(amount);
             Assert.Equal(refused, cut.Find(".withdraw__submit--btn").HasAttribute("disabled"));
+        }
+    }
+
+    [Fact]
+    public void Subdomain_NextOnlyForAFreeFilledSubdomain()
+    {
+        IBusinessUserService users = new FakeBusinessUserService();
+        RenderComponent<MudPopoverProvider>();
+        var cut = RenderComponent<SelectSubdomain>(p => p
+            .Add(s => s.SubdomainInformationData, new SubdomainInformation { RangeExtensionDigit = "3", RangeExtension = "101~199", BusinessOwnerExtension = 150 })
+            .Add(s => s.IsAvailableSubdomain, new FakeBusinessService().IsAvailableSubdomainAsync)
+            .Add(s => s.GetBusinessExtensionRanges, users.GetBusinessExtensionRangesAsync));
+
+        foreach (var (subdomain, refused) in new[] { ("subdomain1", false), ("", true), ("acme", true) })
+        {
+            cut.Find(".onboarding-subdomain__input input").Input(subdomain);
+            Assert.Equal(refused, cut.Find(".onboarding__next-btn").HasAttribute("disabled"));
         }
     }
 

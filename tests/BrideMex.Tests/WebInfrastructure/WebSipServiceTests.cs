@@ -80,6 +80,27 @@ public class WebSipServiceTests
         Assert.Equal("+60123456789", Assert.Single(sip.ActiveCalls).User);
     }
 
+    [Fact]
+    public async Task EndAndAccept_EndsTheLiveCallBeforeTheHeldCallOnScreen()
+    {
+        var sip = await Create(new TestNavigation());
+        sip.OnActiveCallsChange += () => { };
+        sip.OnIncomingCallsChange += () => { };
+        await sip.Call("551234", false);
+        var held = sip.ActiveCalls.Single();
+        for (var i = 0; i < 50 && held.Status != CallStatus.InProgress; i++)
+            await Task.Delay(100);
+        await sip.Hold(held);
+        await SipSharp.RingIn("+60123456789", "Jane Roe");
+        await sip.Answer(Assert.Single(sip.IncomingCalls).Id);
+        sip.CurrentActiveCallId = held.Id;
+
+        await SipSharp.RingIn("+60198765432", "Joe Bloggs");
+        await sip.HangUpAndAnswer(Assert.Single(sip.IncomingCalls).Id);
+        Assert.Equal(["551234", "+60198765432"], sip.ActiveCalls.Select(c => c.User));
+        Assert.True(held.OnHold);
+    }
+
     private static async Task<WebSipService> Create(TestNavigation navigation)
     {
         var web = await WebServices.Create();

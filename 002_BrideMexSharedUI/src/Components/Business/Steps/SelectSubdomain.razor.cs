@@ -87,11 +87,11 @@ public partial class SelectSubdomain : ComponentBase
             {
                 Logger.LogError(e, "Error in check existence subdomain");
             }
-
-            // Runs after the check, so the form is re-validated with the new taken and processing
-            // flags.
-            ValidateForm();
         }
+
+        // Runs after any check and on every change, so the form is re-validated with the new
+        // taken and processing flags, and an emptied subdomain disables Next.
+        ValidateForm();
     }
     
     protected void RangeExtensionDigitSelected()
