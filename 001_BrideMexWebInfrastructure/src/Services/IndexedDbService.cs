@@ -16,7 +16,7 @@ public class IndexedDbService
     {
         // The callback is wrapped in a DotNetObjectReference so JavaScript can call back into .NET
         // when the database is upgraded.
-        await _jsRuntime.InvokeVoidAsync("indexedDBInterop.openDatabase", dbName, version, DotNetObjectReference.Create(upgradeCallback));
+        await _jsRuntime.InvokeVoidAsync("indexedDBInterop.openDatabase", dbName, version, DotNetObjectReference.Create(new UpgradeCallbackInvoker(upgradeCallback)));
     }
 
     public async Task AddObjectToStore(string dbName, string storeName, object data)
@@ -29,5 +29,18 @@ public class IndexedDbService
         // The stored objects are deserialized as contact DTOs, so this method only suits stores
         // that hold that shape.
         return await _jsRuntime.InvokeAsync<List<GetUserContactsResultDto>>("indexedDBInterop.getAllObjectsFromStore", dbName, storeName);
+    }
+
+    private sealed class UpgradeCallbackInvoker
+    {
+        private readonly Func<Task> _callback;
+
+        public UpgradeCallbackInvoker(Func<Task> callback)
+        {
+            _callback = callback;
+        }
+
+        [JSInvokable]
+        public Task Invoke() => _callback();
     }
 }
