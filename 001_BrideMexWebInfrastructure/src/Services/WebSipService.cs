@@ -57,8 +57,8 @@ public class WebSipService(
 
     /// <summary>
     /// Fetches the SIP settings and registers the line with ISipSharp. A failed settings response
-    /// only clears SipIsRegistered and does not throw. SipIsRegistered is never set true here; the
-    /// caller sets it.
+    /// only clears SipIsRegistered and does not throw. SipIsRegistered is set true once the line
+    /// has been registered.
     /// </summary>
     public async Task Register()
     {
@@ -76,6 +76,7 @@ public class WebSipService(
             sipSettings.Data.Realm, sipSettings.Data.WebSocketUrl,
             IncomingCallHandler, ActiveCallHandler, OutgoingCallHandler,
             LocalCameraStatusHandler, RemoteCameraStatusHandler, RemoteMuteStatusHandler);
+        SipIsRegistered = true;
         // The callback hub URL is kept in local storage under "CallbackHubUrl" only after SIP
         // registration has completed.
         await localStorageService.SetItemAsync("CallbackHubUrl", sipSettings.Data.CallbackHubUrl);
@@ -107,10 +108,11 @@ public class WebSipService(
         {
             try
             {
-                // Register does not throw on a failed settings response, so SipIsRegistered can be
-                // set true here even though no registration happened.
+                // Register does not throw on a failed settings response, so the flag it leaves
+                // decides whether the call goes ahead.
                 await Register();
-                SipIsRegistered = true;
+                if (SipIsRegistered == false)
+                    return;
             }
             catch
             {
@@ -488,7 +490,16 @@ public class WebSipService(
         IncomingCalls.RemoveAt(index);
         OnIncomingCallsChange!();
 
-        await sipSharp.Accept(id);
+        try
+        {
+            await sipSharp.Accept(id);
+        }
+        catch
+        {
+            ActiveCalls.Remove(activeCall);
+            OnActiveCallsChange!();
+            throw;
+        }
     }
 
     private Task IncomingCallHandler(Call call, SipSignal sipSignal)
@@ -598,10 +609,14 @@ public class WebSipService(
         switch (sipSignal)
         {
             // For both Bye and rejection, OnActiveCallEnd is raised before the call is removed, so
-            // handlers still see it in ActiveCalls.
+            // handlers still see it in ActiveCalls. A Bye caused by HangUpAndAnswer only completes
+            // its wait.
             case SipSignal.Bye:
                 activeCall.Status = CallStatus.Terminated;
-                OnActiveCallEnd!(activeCall);
+                if (_hangUpAction is not null && _hangUpAction.Id == id)
+                    _hangUpAction.SetDone();
+                else
+                    OnActiveCallEnd!(activeCall);
                 ActiveCalls.RemoveAt(index);
                 break;
 

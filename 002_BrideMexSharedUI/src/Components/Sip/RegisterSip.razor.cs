@@ -23,9 +23,6 @@ public class RegisterSip : ComponentBase
         try
         {
             await WebSipService.Register();
-            // Set only once Register completes without throwing, so the flag never claims success
-            // for a failed attempt.
-            WebSipService.SipIsRegistered = true;
         }
         catch (Exception ex)
         {
