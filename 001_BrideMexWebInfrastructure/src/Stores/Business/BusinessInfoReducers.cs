@@ -9,7 +9,7 @@ public static class BusinessInfoReducers
     /// </summary>
     [ReducerMethod]
     public static BusinessInfoState ReduceSetAction(BusinessInfoState state, SetBusinessInfoAction action) => 
-        new BusinessInfoState(action.CompanyInfo, action.SubdomainInfo, action.Orders);
+        new BusinessInfoState(action.CompanyInfo, action.SubdomainInfo ?? new BusinessInfoState().SubdomainInfo, action.Orders ?? new BusinessInfoState().Orders);
     
     /// <summary>
     /// Copies only Id, CompanyName, RegistrationNumber, SalesTaxNumber and Country into a new
