@@ -6,9 +6,8 @@ public static class TokenInfoReducers
     [ReducerMethod]
     public static TokenInfoState ReduceLoginAction(TokenInfoState state, LoginAction action)
     {
-        // ToDictionary throws if two claims share a type, so a token with a repeated claim type
-        // fails the whole login.
-        var claimDict = action.Claims.ToDictionary(a => a.Type, a => a.Value);
+        // When several claims share a type, the first one of that type is used.
+        var claimDict = action.Claims.GroupBy(a => a.Type).ToDictionary(g => g.Key, g => g.First().Value);
         // A missing claim falls back to the default-state value, but a present claim that does not
         // parse throws rather than defaulting.
         var (
