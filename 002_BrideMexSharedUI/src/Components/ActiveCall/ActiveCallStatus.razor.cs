@@ -60,7 +60,7 @@ public class ActiveCallStatus : ComponentBase, IDisposable
             _timer = new System.Timers.Timer(1000);
             // Elapsed fires on a thread-pool thread, and each tick triggers a re-render to advance
             // the clock.
-            _timer.Elapsed += (_, _) => StateHasChanged();
+            _timer.Elapsed += (_, _) => _ = InvokeAsync(StateHasChanged);
             _timer.Start();
         }
         else

@@ -68,8 +68,8 @@ public class ActiveCallMinimized : ComponentBase, IDisposable
                 // The 1000 ms interval matches the seconds granularity of ElapsedString.
                 _timer = new Timer(1000);
                 // Elapsed fires on a thread-pool thread, outside the renderer's synchronization
-                // context.
-                _timer.Elapsed += (_, _) => StateHasChanged();
+                // context, so the re-render goes through InvokeAsync.
+                _timer.Elapsed += (_, _) => _ = InvokeAsync(StateHasChanged);
                 _timer.Start();
             }
         }
