@@ -105,6 +105,7 @@ public partial class CloudSimCard:ComponentBase
     private void OnReplaceClick()
     {
         BackToMobileNumbers();
+        StateHasChanged();
         Dialog.Close(_unavailableNumberDialog);
 
     }
