@@ -4,6 +4,7 @@ using BrideMex.Account.Application.Dto.Business;
 using BrideMex.Account.Application.Dto.Business.BusinessSubscriptions;
 using BrideMex.Account.Application.Services;
 using BrideMex.Account.Application.Services.Business;
+using BrideMex.Account.Domain.Models;
 using BrideMex.Account.Domain.Models.ApiResponseModels;
 using BrideMex.Account.Domain.Models.BusinessOnboarding;
 using BrideMex.SharedUI.Components.Business.Steps;
@@ -133,6 +134,24 @@ public class FinancialPagesTests : TestContext
             cut.Find(".onboarding-subdomain__input input").Input(subdomain);
             Assert.Equal(refused, cut.Find(".onboarding__next-btn").HasAttribute("disabled"));
         }
+    }
+
+    [Fact]
+    public void CompanyInformation_NextOnceACountryIsPickedLast_AndNotOnceItIsRemoved()
+    {
+        var popovers = RenderComponent<MudPopoverProvider>();
+        var company = new Account.Domain.Models.BusinessOnboarding.CompanyInformation { CompanyName = "Acme", RegistrationNumber = "R-1", SalesTaxNumber = "T-1" };
+        var cut = RenderComponent<BrideMex.SharedUI.Components.Business.Steps.CompanyInformation>(p => p
+            .Add(s => s.CompanyInformationData, company)
+            .Add(s => s.CountryList, [new CountryModel { Code = "NL", Name = "Netherlands" }]));
+
+        cut.FindAll("input")[1].Input("Neth");
+        popovers.Find(".search-list__item").Click();
+        Assert.False(cut.Find(".onboarding-company-info__next-btn").HasAttribute("disabled"));
+
+        cut.Find(".mud-input-adornment button, .mud-input-adornment svg").Click();
+        Assert.Equal("", company.Country);
+        Assert.True(cut.Find(".onboarding-company-info__next-btn").HasAttribute("disabled"));
     }
 
     [Fact]

@@ -30,7 +30,7 @@ public class CompanyInformation : ComponentBase
     /// </summary>
     [Parameter] public List<CountryModel> CountryList { get; set; } = new();
     /// <summary>
-    /// Starts true so Next stays disabled until a keystroke runs ValidateForm. Prefilled data alone
+    /// Starts true so Next stays disabled until a keystroke or a pick runs ValidateForm. Prefilled data alone
     /// does not enable the button.
     /// </summary>
     private bool FormIsNotValid { get; set; } = true;
@@ -54,6 +54,7 @@ public class CompanyInformation : ComponentBase
         SelectedCountry = country;
         _companyInformation.Country = country?.Code ?? string.Empty;
         Flag = country?.Flag ?? string.Empty;
+        ValidateForm();
         // Flips to read-only display. Picks only come from the list, which is built next to the
         // editable field.
         ToggleEditable();
@@ -62,13 +63,15 @@ public class CompanyInformation : ComponentBase
     }
 
     /// <summary>
-    /// Clears only the displayed name and reopens the text box. The country code already stored on
-    /// _companyInformation is left as it is.
+    /// Clears the displayed name and the country code stored on _companyInformation, then reopens
+    /// the text box.
     /// </summary>
     public async Task RemoveInput()
     {
         SelectedCountry = new CountryModel();
+        _companyInformation.Country = string.Empty;
         IsEditable = true;
+        ValidateForm();
     }
 
     /// <summary>
