@@ -94,6 +94,7 @@ public class InviteUserDialog : ComponentBase
         // is stale.
         if (Form.Errors.Length == 0 && IsValid)
         {
+            var isNew = Extension.Id == Guid.Empty;
             try
             {
                 // A zero Id marks a new user: the add path runs and the dialog closes only on
@@ -132,6 +133,8 @@ public class InviteUserDialog : ComponentBase
             }
             catch (Exception ex)
             {
+                if (isNew && Extension.Id == BusinessId)
+                    Extension.Id = Guid.Empty;
                 Logger.LogError(ex, "Error in Invite User dialog");
             }
         }
