@@ -104,7 +104,15 @@ public class CallbackLegs : ComponentBase, IAsyncDisposable
         await LoadProfile();
         await LoadLinkedPhoneNumbers();
         // The hub connection is started here, after the profile and linked numbers have loaded.
-        ConfigureCallbackHubEvents();
+        try
+        {
+            await ConfigureCallbackHubEvents();
+        }
+        catch (Exception exception)
+        {
+            UnknownError = true;
+            Logger.LogError(exception, "Error while connecting callback hub in callback component", Array.Empty<object>());
+        }
     }
 
     /// <summary>
@@ -302,8 +310,8 @@ public class CallbackLegs : ComponentBase, IAsyncDisposable
                 {
                     Error = InitCallResponse.Error!;
                 }
-                // When an exception is thrown, this line is not reached, so IsSubmitting stays
-                // set.
+                // When an exception is thrown, this line is not reached, so the catch block resets
+                // IsSubmitting.
                 IsSubmitting = false;
             }
 
@@ -311,6 +319,7 @@ public class CallbackLegs : ComponentBase, IAsyncDisposable
         catch (Exception exception)
         {
             Logger.LogError(exception, "Error while submitting callback", Array.Empty<object>());
+            IsSubmitting = false;
             UnknownError = true;
         }
     }
@@ -360,6 +369,10 @@ public class CallbackLegs : ComponentBase, IAsyncDisposable
     /// </summary>
     private async Task NewCall()
     {
+        if (InitCallResponse is not null && InitCallResponse.Success && (int)FirstNumberStatus < 300)
+        {
+            await CallbackHubService.Unsubscribe((ulong)InitCallResponse.Data.CallbackId);
+        }
         ClearResponse();
         await FirstNumberInput.Clear();
         await SecondNumberInput.Clear();
@@ -505,18 +518,18 @@ public class CallbackLegs : ComponentBase, IAsyncDisposable
         // the response, which hides the whole status panel.
         CallbackHubService.ConfigureOnFirstLegHangupStatusChanged(async () =>
         {
-            await InvokeAsync(() =>
+            await InvokeAsync(async () =>
             {
                 FirstNumberStatus = CallStatusType.Hangup;
+                // The response may already be null, for example after a cancel or a new call, so the
+                // check is made before the id is read.
+                if (InitCallResponse is not null)
+                {
+                    await CallbackHubService.Unsubscribe((ulong)InitCallResponse.Data.CallbackId);
+                    ClearResponse();
+                }
+                StateHasChanged();
             });
-            // The response may already be null, for example after a cancel or a new call, so the
-            // check is made before the id is read.
-            if (InitCallResponse is not null)
-            {
-                await CallbackHubService.Unsubscribe((ulong)InitCallResponse.Data.CallbackId);
-                ClearResponse();
-            }
-            StateHasChanged();
         });
 
         // A second-leg hangup only updates that leg's status. The subscription and panel stay
