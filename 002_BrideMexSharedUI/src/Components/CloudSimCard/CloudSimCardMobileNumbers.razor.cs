@@ -165,9 +165,9 @@ namespace BrideMex.SharedUI.Components.CloudSimCard
 
         private string IsTableRowSelected(GetCloudSimCardsResult item, int index)
         {
-            // Matching is by reference, not by Id, so a selected item only highlights while the
-            // row holds the same instance, for example not after a reload fetches new objects.
-            return SelectedMobileNumbers.Contains(item)
+            // Matching is by Id, so a selected item stays highlighted even after a reload fetches
+            // new objects.
+            return SelectedMobileNumbers.Any(x => x.Id == item.Id)
                 ? "selected" : string.Empty;
         }
 

@@ -190,10 +190,9 @@ public partial class VirtualNumberPurchaseList : ComponentBase
 
     private string IsTableRowSelected(DidNumbersResultDto item, int index)
     {
-        // This uses the list's own equality, unlike the Id comparisons used elsewhere. If the
-        // record type does not compare by value, a row fetched again after paging may not be
-        // highlighted.
-        var isSelected = SelectedMobileNumbers.Contains(item);
+        // Matching is by Id, like the other comparisons here, so a row fetched again after paging
+        // stays highlighted.
+        var isSelected = SelectedMobileNumbers.Any(x => x.Id == item.Id);
 
         return !isSelected ? string.Empty : "selected";
     }
