@@ -39,6 +39,7 @@ public class CloudSimCardPortTypeToggle : ComponentBase
 
             group.CloseElement();
         }));
+        builder.AddComponentParameter(9, "Disabled", Disabled);
         builder.CloseComponent();
     }
 
