@@ -117,9 +117,8 @@ public class CloudSimCardPriceInfo : ComponentBase
 
     private async Task GetSharedSimActivationInfoAsync()
     {
-        // This reset also clears any _error left by GetPriceInfoAsync. OnInitializedAsync calls
-        // this method second.
-        _error = new();
+        // Any _error left by GetPriceInfoAsync is kept. OnInitializedAsync calls this method
+        // second.
         try
         {
             ApiResponseBase<GetSharedSimActivationInfoResult> response = await GetSharedSimActivationInfo();
@@ -136,6 +135,15 @@ public class CloudSimCardPriceInfo : ComponentBase
         }
 
         StateHasChanged();
+    }
+
+    private async Task RetryAsync()
+    {
+        _unknownError = false;
+        _isLoaded = false;
+        await GetPriceInfoAsync();
+        await GetSharedSimActivationInfoAsync();
+        _isLoaded = true;
     }
 
     private async Task Next()
@@ -180,9 +188,8 @@ public class CloudSimCardPriceInfo : ComponentBase
         if (_unknownError)
         {
             builder.OpenComponent<UnknownError>(0);
-            // Retry only clears the flag and re-renders. No request is sent again, so the grid
-            // shows whatever data was last loaded.
-            builder.AddComponentParameter(1, "OnRetry", EventCallback.Factory.Create(this, () => _unknownError = false));
+            // Retry clears the flag and sends both requests again.
+            builder.AddComponentParameter(1, "OnRetry", EventCallback.Factory.Create(this, RetryAsync));
             builder.CloseComponent();
             return;
         }
