@@ -133,6 +133,7 @@ public class CloudSimCardPurchase : ComponentBase
     private void OnReplaceClick()
     {
         BackToMobileNumbers();
+        StateHasChanged();
         // The step is reset before closing, so the number list renders with the current selection
         // still ticked and the customer can swap out the unavailable ones.
         Dialog.Close(_unavailableNumberDialog);
