@@ -59,9 +59,15 @@ public class AddPhoneNumber<T> : ComponentBase
         // yields, so the spinner shows while the request is pending. A second render after the
         // handler finishes removes it.
         IsSubmitting = true;
-        // Awaited so IsSubmitting returns to false only after the call completes.
-        await AddPhoneNumberAsync!(_phoneNumber);
-        IsSubmitting = false;
+        try
+        {
+            // Awaited so IsSubmitting returns to false only after the call completes.
+            await AddPhoneNumberAsync!(_phoneNumber);
+        }
+        finally
+        {
+            IsSubmitting = false;
+        }
     }
 
     protected override void BuildRenderTree(RenderTreeBuilder builder)
