@@ -41,6 +41,7 @@ public class AlertMessage : ComponentBase
     /// </summary>
     protected override void OnParametersSet()
     {
+        ErrorCode = null;
         if (Error == null)
         {
             ErrorMessage = UnknownErrorResource.SomethingIsWrong;
