@@ -28,7 +28,7 @@ public partial class SubMenu : ComponentBase
 
     public void Close()
     {
-        CloseMenuClicked.InvokeAsync();
+        CloseMenuClicked.InvokeAsync(true);
 
         // The next parameter set from the parent or query overwrites this.
         HideSubMenu = true;
