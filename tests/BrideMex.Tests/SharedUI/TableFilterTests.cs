@@ -57,6 +57,23 @@ public class TableFilterTests : TestContext
     }
 
     [Fact]
+    public void IsNot_AnOkWithoutChangesKeepsTheFilter()
+    {
+        var filter = Checkbox();
+        filter.Find("button").Click();
+        Tick(1);
+        _popovers.Find(".table-filter__condition button").Click();
+        _popovers.FindAll(".mud-list-item").Last().Click();
+        Press("ok");
+        filter.SetParametersAndRender(p => p.Add(c => c.SelectedValues, _reported));
+
+        filter.Find("button").Click();
+        Press("ok");
+
+        Assert.Equal(["A", "C", "D"], _reported);
+    }
+
+    [Fact]
     public void SingleSelect_KeepsOnlyTheLastTick()
     {
         Checkbox(multipleSelect: false).Find("button").Click();

@@ -112,6 +112,8 @@ namespace BrideMex.SharedUI.Components.Common.TableFilters
                     .Where(v => !_tempSelectedItems.Contains(v))
                     .Select(i => i.Value)
                     .ToList();
+            // The committed values are now the included set, so the mode returns to include.
+            _condition = true;
 
             // The order is fixed: SelectedValues is assigned first, then the parent is notified,
             // the table reloads and the pop-up closes. The callback and reload therefore see the
