@@ -67,6 +67,24 @@ public class EnumTableFilter<TEnum> : ComponentBase where TEnum : Enum
     /// </summary>
     private List<TEnum> _tempSelectedValues = new();
 
+    private List<TEnum>? _syncedValues;
+
+    protected override void OnParametersSet()
+    {
+        if (_syncedValues == null || !SelectedValues.SequenceEqual(_syncedValues))
+        {
+            _syncedValues = SelectedValues.ToList();
+            RestoreWorkingList();
+        }
+    }
+
+    private void RestoreWorkingList()
+    {
+        _tempSelectedValues = _condition || SelectedValues.Count == 0
+            ? SelectedValues.ToList()
+            : _availableValues.Where(v => !SelectedValues.Contains(v)).ToList();
+    }
+
     private bool _isFilterOpen = false;
 
     /// <summary>
@@ -139,9 +157,9 @@ public class EnumTableFilter<TEnum> : ComponentBase where TEnum : Enum
     }
     private void Cancel()
     {
-        // Cancel throws away unconfirmed ticks by copying the stored list back into the working
+        // Cancel throws away unconfirmed ticks by rebuilding the working list from the stored
         // list. The copy keeps later edits from changing SelectedValues.
-        _tempSelectedValues = SelectedValues.ToList();
+        RestoreWorkingList();
 
         _isFilterOpen = false;
     }
