@@ -34,4 +34,16 @@ public class TablePaginationTests : TestContext
 
         Assert.Equal(3, chosen);
     }
+
+    [Fact]
+    public void APageSetByTheTable_IsTheOneShown()
+    {
+        var bar = RenderComponent<TablePagination>(p => p.Add(c => c.PagesCount, 5).Add(c => c.SelectedPage, 1));
+        bar.Find("button[aria-label='Page 3']").Click();
+        bar.SetParametersAndRender(p => p.Add(c => c.SelectedPage, 3));
+
+        bar.SetParametersAndRender(p => p.Add(c => c.SelectedPage, 1));
+
+        Assert.Equal("1", bar.Find("[aria-current='page']").TextContent.Trim());
+    }
 }

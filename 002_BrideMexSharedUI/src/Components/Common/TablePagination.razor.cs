@@ -16,8 +16,7 @@ namespace BrideMex.SharedUI.Components.Common
 
         [Parameter] public int PagesCount { get; set; } = default!;
         /// <summary>
-        /// Not passed to MudPagination, so the displayed page is held inside MudPagination and does
-        /// not follow this value.
+        /// Passed to MudPagination as its selected page, so the displayed page follows this value.
         /// </summary>
         [Parameter] public int SelectedPage { get; set; } = default!;
         [Parameter] public EventCallback<int> SelectedPageChanged { get; set; }
@@ -50,6 +49,7 @@ namespace BrideMex.SharedUI.Components.Common
             __builder.AddComponentParameter(12, "MiddleCount", 0);
             __builder.AddComponentParameter(13, "color", Color.Default);
             __builder.AddComponentParameter(14, "Class", "d-flex align-center justify-center " + Class);
+            __builder.AddComponentParameter(15, "Selected", SelectedPage);
             __builder.CloseComponent();
 
             __builder.CloseElement();
