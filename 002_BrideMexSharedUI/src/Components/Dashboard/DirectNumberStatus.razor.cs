@@ -23,8 +23,8 @@ public class DirectNumberStatus : ComponentBase
     {
         return status switch
         {
-            DirectNumberStatusType.Inactive => Color.Success,
-            DirectNumberStatusType.Active => Color.Default,
+            DirectNumberStatusType.Inactive => Color.Default,
+            DirectNumberStatusType.Active => Color.Success,
             DirectNumberStatusType.Porting => Color.Error,
             _ => Color.Default
         };
