@@ -31,7 +31,7 @@ namespace BrideMex.SharedUI.Components.Dialogs
             GroupName = string.Empty,
             Indentation = false,
             Expandable = false,
-            Selector = (e) => e.FirstName[0].ToString()
+            Selector = (e) => string.IsNullOrEmpty(e.FirstName) ? string.Empty : e.FirstName[0].ToString()
         };
 
         private List<PhoneBookItem> _items = new();
