@@ -183,6 +183,7 @@ public class LinkedPhoneNumbers : ComponentBase
         {
             Logger.LogError(e, "Error while deleting phone number");
             UnknownError = true;
+            IsLoaded = true;
             StateHasChanged();
             return false;
         }
@@ -220,6 +221,7 @@ public class LinkedPhoneNumbers : ComponentBase
         {
             Logger.LogError(e, "Error while updating phone number list");
             UnknownError = true;
+            IsLoaded = true;
         }
 
         StateHasChanged();
@@ -303,15 +305,23 @@ public class LinkedPhoneNumbers : ComponentBase
         // Clearing IsLoaded makes LoadingWrapper show its spinner until the request finishes.
         IsLoaded = false;
         
-        var response = await GetAuthorizedNumbersAsync();
-        if (response.Success)
+        try
         {
-            LinkedPhoneNumberList = response.Data.Items;
+            var response = await GetAuthorizedNumbersAsync();
+            if (response.Success)
+            {
+                LinkedPhoneNumberList = response.Data.Items;
+            }
+            else
+            {
+                Error = response.Error;
+                HasError = true;
+            }
         }
-        else
+        catch (Exception e)
         {
-            Error = response.Error;
-            HasError = true;
+            Logger.LogError(e, "Error while loading linked phone numbers");
+            UnknownError = true;
         }
         IsLoaded = true;
     }
