@@ -81,7 +81,7 @@ public partial class QrCodeLogin
         // reconnect.
         await QrCodeHubService.DisposeAsync();
         _isLoaded = true;
-        StateHasChanged();
+        await InvokeAsync(StateHasChanged);
     }
 
     private async Task GenerateNewQrCode()
