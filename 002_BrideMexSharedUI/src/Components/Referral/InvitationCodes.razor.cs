@@ -290,6 +290,7 @@ public partial class InvitationCodes : ComponentBase
             UnknownError = true;
             // Needed here because the exception may come before IsLoaded is restored in the try.
             IsLoaded = true;
+            StateHasChanged();
         }
 
         // False is returned on both API failure and exception.
