@@ -97,7 +97,10 @@ public partial class NewReferralCode
             NewCode = SelectedInvitationCode.Code ?? string.Empty;
 
             var schemeIndex = Schemes.FindIndex(s => SelectedInvitationCode.CommissionType != null && s.Id == SelectedInvitationCode.CommissionType.Id);
-            SelectedScheme = Schemes[schemeIndex];
+            if (schemeIndex >= 0)
+            {
+                SelectedScheme = Schemes[schemeIndex];
+            }
         }
         else if (Schemes.Count > 0)
         {
