@@ -146,6 +146,12 @@ namespace BrideMex.SharedUI.Components.Referral
 
         protected bool GoToWithdrawComponent()
         {
+            if (RewardsInfo?.Balance is null || CommissionSetting?.NetworkFeeInUserCurrency is null || CommissionSetting.MinimumAmountInUserCurrency is null)
+            {
+                UnknownError = true;
+                StateHasChanged();
+                return false;
+            }
             ViewMode = RewardView.Withdraw;
             DisableError();
             // Cleared here because UnknownError hides both views; leaving it set would block the
@@ -243,8 +249,7 @@ namespace BrideMex.SharedUI.Components.Referral
                     builder.AddAttribute(13, "class", "d-flex justify-center flex-grow-1");
                     builder.OpenComponent<Withdraw>(14);
                     builder.AddComponentParameter(15, "Balance", RewardsInfo.Balance);
-                    // These .Value reads throw if the settings call failed and left the nullable
-                    // amounts empty.
+                    // GoToWithdrawComponent opens this view only once these amounts are set.
                     builder.AddComponentParameter(16, "TradingFee", CommissionSetting.NetworkFeeInUserCurrency.Value);
                     builder.AddComponentParameter(17, "UserCulture", BaseInfo.UserCulture);
                     // Both the symbol and the profile currency come from the balance currency, not
