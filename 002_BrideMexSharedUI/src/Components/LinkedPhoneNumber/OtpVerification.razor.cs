@@ -53,6 +53,7 @@ namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
 
         private int _maxFailedAttempts;
         private int _remainingAttempts;
+        private TimeSpan _remainingTime;
 
         private bool HasMessage { get; set; }
         private bool IsSubmitting { get; set; }
@@ -72,6 +73,7 @@ namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
         /// </summary>
         protected override void OnInitialized()
         {
+            _remainingTime = OtpTryLimitTime;
             Timer.Elapsed += OnTimerElapsed;
             Timer.AutoReset = true;
             Timer.Enabled = true;
@@ -79,7 +81,7 @@ namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
 
         protected bool IsValidOtp()
         {
-            return OtpUtil.IsValid(OtpCode, OtpLength, OtpTryCount, OtpTryLimit, OtpTryLimitTime);
+            return OtpUtil.IsValid(OtpCode, OtpLength, OtpTryCount, OtpTryLimit, _remainingTime);
         }
 
         /// <summary>
@@ -161,7 +163,7 @@ namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
 
             // A successful new request restarts the countdown at Ttl seconds. With the default of
             // 300, the display reads (05:00).
-            OtpTryLimitTime = TimeSpan.FromSeconds(Ttl);
+            _remainingTime = TimeSpan.FromSeconds(Ttl);
 
             // SetInitialValues creates a new Timer and wires it up. The old Timer is stopped
             // above, and its handler stays attached. The Start call below acts on the new
@@ -184,11 +186,11 @@ namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
         /// </summary>
         private void OnTimerElapsed(object? sender, System.Timers.ElapsedEventArgs e)
         {
-            // Counts down one second per tick from whatever OtpTryLimitTime holds. Because the
+            // Counts down one second per tick from the remaining time. Because the
             // stop check is at or below zero, a value that starts at zero ends up at -1 second
             // after one tick.
-            OtpTryLimitTime = OtpTryLimitTime.Subtract(TimeSpan.FromSeconds(1));
-            if(OtpTryLimitTime.TotalSeconds <= 0)
+            _remainingTime = _remainingTime.Subtract(TimeSpan.FromSeconds(1));
+            if(_remainingTime.TotalSeconds <= 0)
             {
                 Timer.Stop();
                 // When time runs out, the alert is cleared by replacing Error with a blank one,
@@ -314,7 +316,7 @@ namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
             // Formats the remaining time as minutes:seconds, e.g. 125 seconds shows as (02:05).
             // The colon is escaped because custom TimeSpan formats require literal characters to
             // be escaped.
-            builder.AddContent(59, $" ({OtpTryLimitTime:mm\\:ss})");
+            builder.AddContent(59, $" ({_remainingTime:mm\\:ss})");
             builder.CloseElement();
             builder.CloseElement();
 
@@ -322,7 +324,7 @@ namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
 
             // The new-code button shows either on the last attempt or once the countdown has
             // stopped.
-            if (OtpUtil.IsLastOtpTry(_remainingAttempts, _maxFailedAttempts, OtpTryCount, OtpTryLimit) || OtpUtil.IsTimerStop(OtpTryLimitTime))
+            if (OtpUtil.IsLastOtpTry(_remainingAttempts, _maxFailedAttempts, OtpTryCount, OtpTryLimit) || OtpUtil.IsTimerStop(_remainingTime))
             {
                 builder.OpenComponent<MudButton>(60);
                 builder.AddAttribute(61, "Variant", Variant.Outlined);

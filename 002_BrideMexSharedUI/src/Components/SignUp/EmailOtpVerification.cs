@@ -93,6 +93,7 @@ namespace BrideMex.SharedUI.Components.SignUp
         /// </summary>
         private System.Timers.Timer Timer { get; set; } = new(1000);
         private Error Error { get; set; } = new Error();
+        private TimeSpan _remainingTime;
 
         #endregion
 
@@ -100,6 +101,7 @@ namespace BrideMex.SharedUI.Components.SignUp
 
         protected override void OnInitialized()
         {
+            _remainingTime = OtpTryLimitTime;
             SetInitialValues();
         }
 
@@ -209,7 +211,7 @@ namespace BrideMex.SharedUI.Components.SignUp
             builder.OpenElement(26, "span");
             builder.AddAttribute(27, "class", "typo__400--14 color-neutral--800");
             // The mm:ss format drops hours, so 1 h 5 min would show as (05:00).
-            builder.AddContent(28, $" ({OtpTryLimitTime:mm\\:ss})");
+            builder.AddContent(28, $" ({_remainingTime:mm\\:ss})");
             builder.CloseElement();
             builder.CloseElement();
 
@@ -217,7 +219,7 @@ namespace BrideMex.SharedUI.Components.SignUp
 
             // OtpUtil decides whether the new-code button shows, either on the last try or once
             // the countdown has stopped.
-            if (OtpUtil.IsLastOtpTry(_remainingAttempts, _maxFailedAttempts, OtpTryCount, OtpTryLimit) || OtpUtil.IsTimerStop(OtpTryLimitTime))
+            if (OtpUtil.IsLastOtpTry(_remainingAttempts, _maxFailedAttempts, OtpTryCount, OtpTryLimit) || OtpUtil.IsTimerStop(_remainingTime))
             {
                 builder.OpenComponent<MudButton>(29);
                 builder.AddAttribute(30, "Variant", Variant.Outlined);
@@ -287,7 +289,7 @@ namespace BrideMex.SharedUI.Components.SignUp
 
         #region Methods
 
-        protected bool IsValidOtp() => OtpUtil.IsValid(OtpCode, OtpLength, OtpTryCount, OtpTryLimit, OtpTryLimitTime);
+        protected bool IsValidOtp() => OtpUtil.IsValid(OtpCode, OtpLength, OtpTryCount, OtpTryLimit, _remainingTime);
 
         protected void OnBackButtonClicked()
         {
@@ -379,7 +381,7 @@ namespace BrideMex.SharedUI.Components.SignUp
                 return;
 
             // Restarts the countdown from Ttl, e.g. the default 300 seconds shows as (05:00).
-            OtpTryLimitTime = TimeSpan.FromSeconds(Ttl);
+            _remainingTime = TimeSpan.FromSeconds(Ttl);
 
             // Clears the error and the attempt counters so the new code starts with no
             // carried-over failures.
@@ -397,11 +399,11 @@ namespace BrideMex.SharedUI.Components.SignUp
         private void OnTimerElapsed(object sender, ElapsedEventArgs e)
         {
             // Runs on a timer thread; each tick removes one second from the remaining time.
-            OtpTryLimitTime = OtpTryLimitTime.Subtract(TimeSpan.FromSeconds(1));
+            _remainingTime = _remainingTime.Subtract(TimeSpan.FromSeconds(1));
 
             // Once the time reaches zero, the timer stops and the error is cleared, which hides
             // the alert because Show needs a non-zero Error.Code.
-            if (OtpTryLimitTime.TotalSeconds <= 0)
+            if (_remainingTime.TotalSeconds <= 0)
             {
                 Timer.Stop();
                 Error = new Error();

@@ -85,6 +85,8 @@ public class PhoneOtpVerification : ComponentBase
     private int _maxFailedAttempts;
     private int _remainingAttempts;
 
+    private TimeSpan _remainingTime;
+
     #endregion
 
     #region Methods
@@ -93,6 +95,7 @@ public class PhoneOtpVerification : ComponentBase
     {
         // The countdown starts as soon as the component is created, counting down from the
         // OtpTryLimitTime parameter.
+        _remainingTime = OtpTryLimitTime;
         SetInitialValues();
     }
 
@@ -102,7 +105,7 @@ public class PhoneOtpVerification : ComponentBase
     /// </summary>
     protected bool IsValidOtp()
     {
-        return OtpUtil.IsValid(OtpCode, OtpLength, OtpTryCount, OtpTryLimit, OtpTryLimitTime);
+        return OtpUtil.IsValid(OtpCode, OtpLength, OtpTryCount, OtpTryLimit, _remainingTime);
     }
 
     protected void OnBackButtonClicked()
@@ -193,7 +196,7 @@ public class PhoneOtpVerification : ComponentBase
         }
 
         // A new code restarts the countdown from Ttl, which is 300 seconds by default.
-        OtpTryLimitTime = TimeSpan.FromSeconds(Ttl);
+        _remainingTime = TimeSpan.FromSeconds(Ttl);
         // This resets the error and the attempt counters and starts a fresh timer. It must run
         // before Start so the new timer is the one started.
         SetInitialValues();
@@ -212,11 +215,11 @@ public class PhoneOtpVerification : ComponentBase
     {
         // Each one-second tick takes one second off the countdown, so a Ttl of 300 counts 05:00,
         // 04:59, and so on down to 00:00.
-        OtpTryLimitTime = OtpTryLimitTime.Subtract(TimeSpan.FromSeconds(1));
+        _remainingTime = _remainingTime.Subtract(TimeSpan.FromSeconds(1));
 
         // Stopping at zero or below keeps the countdown from going negative. It also lets
         // OtpUtil.IsTimerStop show the new-request button.
-        if (OtpTryLimitTime.TotalSeconds <= 0)
+        if (_remainingTime.TotalSeconds <= 0)
         {
             Timer.Stop();
             // Clearing the error when the countdown ends hides the alert left over from the last
@@ -348,14 +351,14 @@ public class PhoneOtpVerification : ComponentBase
         builder.AddAttribute(61, "class", "typo__400--14 color-neutral--800");
         // The colon is escaped because TimeSpan custom formats need literal characters escaped.
         // "mm" is only the minutes part, so 3700 seconds shows as 01:40.
-        builder.AddContent(62, $" ({OtpTryLimitTime:mm\\:ss})");
+        builder.AddContent(62, $" ({_remainingTime:mm\\:ss})");
         builder.CloseElement();
         builder.CloseElement();
         builder.CloseElement();
 
         // The new-request button appears on the last try or once the countdown has run out.
         if (OtpUtil.IsLastOtpTry(_remainingAttempts, _maxFailedAttempts, OtpTryCount, OtpTryLimit)
-            || OtpUtil.IsTimerStop(OtpTryLimitTime))
+            || OtpUtil.IsTimerStop(_remainingTime))
         {
             builder.OpenComponent<MudButton>(63);
             builder.AddAttribute(64, "Variant", Variant.Outlined);
