@@ -184,7 +184,7 @@ public class RegisterEmailAddress : ComponentBase
             {
                 wrapper.OpenComponent<Common.Alert.UnknownError>(3);
                 // The retry button re-runs initialisation logic.
-                wrapper.AddComponentParameter(4, "OnRetry", EventCallback.Factory.Create(this, OnInitialized));
+                wrapper.AddComponentParameter(4, "OnRetry", EventCallback.Factory.Create(this, OnInitializedAsync));
                 wrapper.CloseComponent();
                 return;
             }
