@@ -51,8 +51,8 @@ namespace BrideMex.SharedUI.Components.VirtualNumber
         protected override async Task OnInitializedAsync()
         {
             await GetPriceInfoAsync();
-            // This also covers the path where GetPriceInfoAsync caught an exception and left
-            // IsLoaded false.
+            // GetPriceInfoAsync also sets IsLoaded on its exception path; this keeps the first
+            // load shown in every case.
             IsLoaded = true;
         }
 
@@ -64,8 +64,7 @@ namespace BrideMex.SharedUI.Components.VirtualNumber
             try
             {
                 // The loading wrapper hides the content while the request is in flight. On an
-                // exception IsLoaded is not reset here; OnInitializedAsync sets it afterwards for
-                // the first load only.
+                // exception IsLoaded is reset in the catch block so the retry panel shows.
                 IsLoaded = false;
                 var request = new DidNumberPriceDetailsRequestDto
                 {
@@ -112,9 +111,10 @@ namespace BrideMex.SharedUI.Components.VirtualNumber
             }
             catch (Exception e)
             {
-                // _unknownError replaces the grid with a retry panel. OnRetry only clears the flag
-                // and does not request a new quote.
+                // _unknownError replaces the grid with a retry panel. OnRetry clears the flag
+                // and requests a new quote.
                 _unknownError = true;
+                IsLoaded = true;
                 Logger.LogError(e, "Error in getting price info in virtual number price info component");
             }
         }
@@ -150,7 +150,7 @@ namespace BrideMex.SharedUI.Components.VirtualNumber
             if (_unknownError)
             {
                 builder.OpenComponent<UnknownError>(6);
-                builder.AddComponentParameter(7, "OnRetry", EventCallback.Factory.Create(this, () => { _unknownError = false; }));
+                builder.AddComponentParameter(7, "OnRetry", EventCallback.Factory.Create(this, async () => { _unknownError = false; await GetPriceInfoAsync(); }));
                 builder.CloseComponent();
                 return;
             }
