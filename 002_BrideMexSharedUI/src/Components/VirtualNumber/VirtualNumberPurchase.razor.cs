@@ -136,6 +136,7 @@ public partial class VirtualNumberPurchase
         // Returns to step 1 with the current selection kept, so the customer can swap the
         // unavailable numbers.
         BackToMobileNumbers();
+        StateHasChanged();
         Dialog.Close(_unavailableNumberDialog!);
     }
 
