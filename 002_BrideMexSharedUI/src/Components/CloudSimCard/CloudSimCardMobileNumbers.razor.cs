@@ -102,13 +102,11 @@ namespace BrideMex.SharedUI.Components.CloudSimCard
                     Filter.Number = Filter.Number.TrimStart('+');
                 }
                 var response = await GetCloudSimCards(Filter);
-                // The page count is computed before Success is checked, so it relies on Data.Meta
-                // being present even on a failed response. Example: Total 12 with PageSize 5 gives
-                // Ceiling(2.4) = 3 pages.
-                _tablePagesCount = (int)Math.Ceiling((decimal)response.Data.Meta.Total / Filter.PageSize);
 
                 if (response.Success)
                 {
+                    // Example: Total 12 with PageSize 5 gives Ceiling(2.4) = 3 pages.
+                    _tablePagesCount = (int)Math.Ceiling((decimal)response.Data.Meta.Total / Filter.PageSize);
                     result = new TableData<GetCloudSimCardsResult>
                     {
                         Items = response.Data.Items,
@@ -176,6 +174,7 @@ namespace BrideMex.SharedUI.Components.CloudSimCard
             // The incoming list is copied so later changes to the filter's list don't alias the
             // caller's.
             Filter.Country = selectedCountries.ToList();
+            Filter.PageNumber = 1;
             // The carrier choices depend on the chosen countries, so they are rebuilt whenever
             // countries change.
             SetAvailableCarriers();

@@ -95,12 +95,14 @@ public partial class VirtualNumberPurchaseList : ComponentBase
         // The parent's list is replaced by the one the filter sends back, and the areas are then
         // reloaded for the new country.
         SelectedCountries = selectedCountries;
+        Filter.PageNumber = 1;
         await GetAvailableAreas();
     }
 
     private void SelectedAreasChanged(List<string> selectedAreas)
     {
         SelectedAreas = selectedAreas;
+        Filter.PageNumber = 1;
     }
 
     #endregion
@@ -135,14 +137,14 @@ public partial class VirtualNumberPurchaseList : ComponentBase
 
             var response = await GetVirtualNumbers(Filter);
 
-            // Page count rounds up so a partial last page still gets a pager entry: 23 numbers at
-            // 5 per page gives 4.6, shown as 5 pages. The divisor is cast to decimal so the
-            // division is not integer division, which would give 4.
-            _tablePagesCount =
-                (int)Math.Ceiling(response.Data.Meta.Total / (decimal)Filter.PageSize);
-
             if (response.Success)
             {
+                // Page count rounds up so a partial last page still gets a pager entry: 23 numbers at
+                // 5 per page gives 4.6, shown as 5 pages. The divisor is cast to decimal so the
+                // division is not integer division, which would give 4.
+                _tablePagesCount =
+                    (int)Math.Ceiling(response.Data.Meta.Total / (decimal)Filter.PageSize);
+
                 result = new TableData<DidNumbersResultDto>
                     { Items = response.Data.Items, TotalItems = response.Data.Meta.Total };
             }
@@ -379,7 +381,7 @@ public partial class VirtualNumberPurchaseList : ComponentBase
         {
             builder.OpenComponent<UnknownError>(0);
             builder.AddComponentParameter(1, "OnRetry",
-                EventCallback.Factory.Create(this, () => { _unknownError = false; }));
+                EventCallback.Factory.Create(this, async () => { _unknownError = false; await OnInitializedAsync(); }));
             builder.CloseComponent();
             // While the error view is shown, nothing else is rendered, including the table.
             return;

@@ -263,9 +263,8 @@ public class OrderPreview : ComponentBase
         if (UnknownError)
         {
             builder.OpenComponent<UnknownErrorAlert>(0);
-            // Retry only clears the flag and re-renders. It does not request the price summary
-            // again.
-            builder.AddComponentParameter(1, "OnRetry", EventCallback.Factory.Create(this, () => UnknownError = false));
+            // Retry clears the flag and requests the price summary again.
+            builder.AddComponentParameter(1, "OnRetry", EventCallback.Factory.Create(this, async () => { UnknownError = false; await OnInitializedAsync(); }));
             builder.CloseComponent();
             return;
         }
