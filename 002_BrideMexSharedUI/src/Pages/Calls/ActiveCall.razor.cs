@@ -77,8 +77,9 @@ public partial class ActiveCall
             WebSipService.CurrentActiveCallId = CallId;
         }
 
-        // Runs on every parameter change, so navigating between call ids on the same page instance
-        // adds UpdateActiveCall again each time.
+        // Runs on every parameter change, so the handler is removed first to keep a single
+        // subscription when navigating between call ids on the same page instance.
+        WebSipService.OnActiveCallsChange -= UpdateActiveCall;
         WebSipService.OnActiveCallsChange += UpdateActiveCall;
     }
 
