@@ -37,9 +37,9 @@ public class Overview : ComponentBase
     {
         var response = await InvitationServices.GetInvitationCodesAsync(filter, commissions);
 
-        // Success is set to true whatever the service reported, and Data is read without a check,
-        // so a failed response whose Data is null throws here.
-        return new ApiResponseBase<PaginatedResponse<InvitationCode>> { Success = true, Data = new PaginatedResponse<InvitationCode> { Items = response.Data, TotalCount = response.Data.Count } };
+        // Success and Error follow what the service reported, and Data stays null when the service
+        // returned no items.
+        return new ApiResponseBase<PaginatedResponse<InvitationCode>> { Success = response.Success && response.Data != null, Error = response.Error, Data = response.Data == null ? null : new PaginatedResponse<InvitationCode> { Items = response.Data, TotalCount = response.Data.Count } };
     }
 
     protected async Task<ApiResponseBase<OverviewInfoResponse>> GetOverviewInfoAsync() => await CommissionService.GetOverviewInfoAsync();
