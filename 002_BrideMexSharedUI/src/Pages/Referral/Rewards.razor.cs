@@ -31,12 +31,17 @@ public class Rewards : ComponentBase
     private ICommissionService CommissionService { get; set; }
 
     /// <summary>
-    /// Like the overview page, this reports success whatever the service said, and counts only the
-    /// items returned as the total.
+    /// On failure a fresh response carries the service's error; otherwise, like the overview page,
+    /// this counts only the items returned as the total.
     /// </summary>
     protected async Task<ApiResponseBase<PaginatedResponse<Reward>>> GetRewardsAsync(RewardFilter filter)
     {
         var result = await CommissionService.GetRewardsAsync(filter);
+
+        if (!result.Success || result.Data == null)
+        {
+            return new ApiResponseBase<PaginatedResponse<Reward>> { Error = result.Error };
+        }
 
         return new ApiResponseBase<PaginatedResponse<Reward>>
         {
