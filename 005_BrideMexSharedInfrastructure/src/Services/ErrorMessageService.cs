@@ -93,25 +93,29 @@ namespace BrideMex.Shared.Infrastructure.Services
                     _localStorage.Set("ErrorMessages", response.Data);
                     return response.Data;
                 }
-                else
-                {
-                    // Check if we have stored error messages in local storage
-                    if (_localStorage.ContainsKey("ErrorMessages"))
-                    {
-                        var storedErrorMessages = _localStorage.Get("ErrorMessages", new Dictionary<string, string>());
-                        // An empty stored list leaves the in-memory list as it was, but is still
-                        // returned.
-                        if (storedErrorMessages.Any())
-                        {
-                            ResetErrorMessageDictionary(storedErrorMessages);
-                        }
-                        return storedErrorMessages;
-                    }
-                }
             }
             catch (Exception e)
             {
                 _logger.LogError(e, "Error while getting error messages");
+            }
+            try
+            {
+                // Check if we have stored error messages in local storage
+                if (_localStorage.ContainsKey("ErrorMessages"))
+                {
+                    var storedErrorMessages = _localStorage.Get("ErrorMessages", new Dictionary<string, string>());
+                    // An empty stored list leaves the in-memory list as it was, but is still
+                    // returned.
+                    if (storedErrorMessages.Any())
+                    {
+                        ResetErrorMessageDictionary(storedErrorMessages);
+                    }
+                    return storedErrorMessages;
+                }
+            }
+            catch (Exception e)
+            {
+                _logger.LogError(e, "Error while getting stored error messages");
             }
             return new Dictionary<string, string>();
         }
