@@ -67,7 +67,7 @@ namespace BrideMex.SharedUI.Components.Common
             _ = InvokeAsync(StateHasChanged);
         }
 
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // This check reads the clock again, so on the exact tick the text may hold the value
             // from the previous second.
@@ -77,65 +77,65 @@ namespace BrideMex.SharedUI.Components.Common
                 // wrapped in a tooltip.
                 if (string.IsNullOrWhiteSpace(TooltipMessage))
                 {
-                    __builder.OpenComponent<MudChip<string>>(0);
-                    __builder.AddComponentParameter(1, "Variant", (object)Variant.Text);
-                    __builder.AddComponentParameter(2, "Color", (object)Color);
-                    __builder.AddComponentParameter(3, "Size", (object)Size.Small);
-                    __builder.AddComponentParameter(4, "ChildContent", (RenderFragment)((__builder2) =>
+                    builder.OpenComponent<MudChip<string>>(0);
+                    builder.AddComponentParameter(1, "Variant", (object)Variant.Text);
+                    builder.AddComponentParameter(2, "Color", (object)Color);
+                    builder.AddComponentParameter(3, "Size", (object)Size.Small);
+                    builder.AddComponentParameter(4, "ChildContent", (RenderFragment)((builder2) =>
                     {
-                        __builder2.OpenComponent<MudIcon>(5);
-                        __builder2.AddComponentParameter(6, "Icon", (object)"<svg style=\"width:24px;height:24px\" viewBox=\"0 0 24 24\">\n    <path d=\"M 21 12 C 21 16.96875 16.96875 21 12 21 C 7.03125 21 3 16.96875 3 12 C 3 7.03125 7.03125 3 12 3 C 16.96875 3 21 7.03125 21 12 Z M 21 12 \"/>\n    </svg>");
-                        __builder2.AddComponentParameter(7, "Color", (object)Color);
-                        __builder2.AddComponentParameter(8, "Size", (object)Size.Small);
-                        __builder2.AddComponentParameter(9, "Class", "count-down-timer__dot mr-1");
-                        __builder2.CloseComponent();
-                        __builder2.AddMarkupContent(10, "\n            ");
-                        __builder2.AddContent(11, _remainedTimeStr);
+                        builder2.OpenComponent<MudIcon>(5);
+                        builder2.AddComponentParameter(6, "Icon", (object)"<svg style=\"width:24px;height:24px\" viewBox=\"0 0 24 24\">\n    <path d=\"M 21 12 C 21 16.96875 16.96875 21 12 21 C 7.03125 21 3 16.96875 3 12 C 3 7.03125 7.03125 3 12 3 C 16.96875 3 21 7.03125 21 12 Z M 21 12 \"/>\n    </svg>");
+                        builder2.AddComponentParameter(7, "Color", (object)Color);
+                        builder2.AddComponentParameter(8, "Size", (object)Size.Small);
+                        builder2.AddComponentParameter(9, "Class", "count-down-timer__dot mr-1");
+                        builder2.CloseComponent();
+                        builder2.AddMarkupContent(10, "\n            ");
+                        builder2.AddContent(11, _remainedTimeStr);
                     }));
-                    __builder.CloseComponent();
+                    builder.CloseComponent();
                 }
                 else
                 {
-                    __builder.OpenComponent<MudTooltip>(12);
-                    __builder.AddComponentParameter(13, "Class", "base-tooltip count-down-timer__tooltip typo__900--12");
-                    __builder.AddComponentParameter(14, "ChildContent", (RenderFragment)((__builder2) =>
+                    builder.OpenComponent<MudTooltip>(12);
+                    builder.AddComponentParameter(13, "Class", "base-tooltip count-down-timer__tooltip typo__900--12");
+                    builder.AddComponentParameter(14, "ChildContent", (RenderFragment)((builder2) =>
                     {
-                        __builder2.OpenComponent<MudChip<string>>(15);
-                        __builder2.AddComponentParameter(16, "Variant", (object)Variant.Text);
-                        __builder2.AddComponentParameter(17, "Color", (object)Color);
-                        __builder2.AddComponentParameter(18, "Size", (object)Size.Small);
-                        __builder2.AddComponentParameter(19, "ChildContent", (RenderFragment)((__builder3) =>
+                        builder2.OpenComponent<MudChip<string>>(15);
+                        builder2.AddComponentParameter(16, "Variant", (object)Variant.Text);
+                        builder2.AddComponentParameter(17, "Color", (object)Color);
+                        builder2.AddComponentParameter(18, "Size", (object)Size.Small);
+                        builder2.AddComponentParameter(19, "ChildContent", (RenderFragment)((builder3) =>
                         {
-                            __builder3.OpenComponent<MudIcon>(20);
-                            __builder3.AddComponentParameter(21, "Icon", (object)"<svg style=\"width:24px;height:24px\" viewBox=\"0 0 24 24\">\n    <path d=\"M 21 12 C 21 16.96875 16.96875 21 12 21 C 7.03125 21 3 16.96875 3 12 C 3 7.03125 7.03125 3 12 3 C 16.96875 3 21 7.03125 21 12 Z M 21 12 \"/>\n    </svg>");
-                            __builder3.AddComponentParameter(22, "Color", (object)Color);
-                            __builder3.AddComponentParameter(23, "Size", (object)Size.Small);
-                            __builder3.AddComponentParameter(24, "Class", "count-down-timer__dot mr-1");
-                            __builder3.CloseComponent();
-                            __builder3.AddMarkupContent(25, "\n                    ");
-                            __builder3.AddContent(26, _remainedTimeStr);
+                            builder3.OpenComponent<MudIcon>(20);
+                            builder3.AddComponentParameter(21, "Icon", (object)"<svg style=\"width:24px;height:24px\" viewBox=\"0 0 24 24\">\n    <path d=\"M 21 12 C 21 16.96875 16.96875 21 12 21 C 7.03125 21 3 16.96875 3 12 C 3 7.03125 7.03125 3 12 3 C 16.96875 3 21 7.03125 21 12 Z M 21 12 \"/>\n    </svg>");
+                            builder3.AddComponentParameter(22, "Color", (object)Color);
+                            builder3.AddComponentParameter(23, "Size", (object)Size.Small);
+                            builder3.AddComponentParameter(24, "Class", "count-down-timer__dot mr-1");
+                            builder3.CloseComponent();
+                            builder3.AddMarkupContent(25, "\n                    ");
+                            builder3.AddContent(26, _remainedTimeStr);
                         }));
-                        __builder2.CloseComponent();
+                        builder2.CloseComponent();
                     }));
-                    __builder.AddComponentParameter(27, "TooltipContent", (RenderFragment)((__builder2) =>
+                    builder.AddComponentParameter(27, "TooltipContent", (RenderFragment)((builder2) =>
                     {
                         // TooltipMessage is a composite format string whose {0} receives the
                         // remaining time wrapped in a span. It is emitted as raw markup. Literal
                         // braces in the message must be doubled, or string.Format throws.
-                        __builder2.AddContent(28, new MarkupString(string.Format(TooltipMessage, $"<span>{_remainedTimeStr}</span>")));
+                        builder2.AddContent(28, new MarkupString(string.Format(TooltipMessage, $"<span>{_remainedTimeStr}</span>")));
                     }));
-                    __builder.CloseComponent();
+                    builder.CloseComponent();
                 }
             }
             else
             {
                 // Shown once the expiry time has passed, in place of the countdown.
-                __builder.OpenComponent<MudProgressCircular>(29);
-                __builder.AddComponentParameter(30, "Color", (object)Color);
-                __builder.AddComponentParameter(31, "Size", (object)Size.Small);
-                __builder.AddComponentParameter(32, "Indeterminate", (object)true);
-                __builder.AddComponentParameter(33, "Class", "mr-1");
-                __builder.CloseComponent();
+                builder.OpenComponent<MudProgressCircular>(29);
+                builder.AddComponentParameter(30, "Color", (object)Color);
+                builder.AddComponentParameter(31, "Size", (object)Size.Small);
+                builder.AddComponentParameter(32, "Indeterminate", (object)true);
+                builder.AddComponentParameter(33, "Class", "mr-1");
+                builder.CloseComponent();
             }
         }
     }

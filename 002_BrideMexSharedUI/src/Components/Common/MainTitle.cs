@@ -15,18 +15,18 @@ namespace BrideMex.SharedUI.Components.Common
         [Parameter, EditorRequired]
         public string Class { get; set; } = string.Empty;
 
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.OpenComponent<MudText>(0);
-            __builder.AddComponentParameter(1, "Typo", (object)Typo.h1);
-            __builder.AddComponentParameter(2, "Align", (object)Align.Left);
+            builder.OpenComponent<MudText>(0);
+            builder.AddComponentParameter(1, "Typo", (object)Typo.h1);
+            builder.AddComponentParameter(2, "Align", (object)Align.Left);
             // Falls back to "" when a caller binds null explicitly, despite the default value.
-            __builder.AddComponentParameter(3, "Class", Class ?? "");
-            __builder.AddComponentParameter(4, "ChildContent", (RenderFragment)((__builder2) =>
+            builder.AddComponentParameter(3, "Class", Class ?? "");
+            builder.AddComponentParameter(4, "ChildContent", (RenderFragment)((builder2) =>
             {
-                __builder2.AddContent(5, Title);
+                builder2.AddContent(5, Title);
             }));
-            __builder.CloseComponent();
+            builder.CloseComponent();
         }
     }
 }

@@ -22,16 +22,16 @@ namespace BrideMex.SharedUI.Components.Common
             }
         }
 
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             if (IsVisible)
             {
-                __builder.OpenElement(0, "div");
+                builder.OpenElement(0, "div");
                 // The overlay div gets no child content, so any text or controls must be
                 // positioned by the parent.
-                __builder.AddAttribute(1, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, HandleClick));
-                __builder.AddAttribute(2, "class", "overlay overlay__container");
-                __builder.CloseElement();
+                builder.AddAttribute(1, "onclick", EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, HandleClick));
+                builder.AddAttribute(2, "class", "overlay overlay__container");
+                builder.CloseElement();
             }
         }
     }

@@ -66,52 +66,52 @@ namespace BrideMex.SharedUI.Components.Common
 
         #endregion
 
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // The popover provider is rendered before every state so the loading popover also has
             // a host.
-            __builder.OpenComponent<CascadingValue<bool>>(0);
-            __builder.AddComponentParameter(1, "Value", ProviderIsEnabled);
-            __builder.AddComponentParameter(2, "Name", "UsePopoverProvider");
-            __builder.AddComponentParameter(3, "ChildContent", (RenderFragment)(__builder2 =>
+            builder.OpenComponent<CascadingValue<bool>>(0);
+            builder.AddComponentParameter(1, "Value", ProviderIsEnabled);
+            builder.AddComponentParameter(2, "Name", "UsePopoverProvider");
+            builder.AddComponentParameter(3, "ChildContent", (RenderFragment)(builder2 =>
             {
-                __builder2.OpenComponent<MudPopoverProvider>(4);
-                __builder2.CloseComponent();
+                builder2.OpenComponent<MudPopoverProvider>(4);
+                builder2.CloseComponent();
             }));
-            __builder.CloseComponent();
+            builder.CloseComponent();
 
             if (Items == null)
             {
-                __builder.OpenComponent<MudPopover>(5);
+                builder.OpenComponent<MudPopover>(5);
                 // The loading popover is always open, ignoring IsOpen, so the spinner shows while
                 // results load.
-                __builder.AddComponentParameter(6, "Open", true);
-                __builder.AddComponentParameter(7, "Class", "search-loading");
-                __builder.AddComponentParameter(8, "OverflowBehavior", (OverflowBehavior)3);
-                __builder.AddComponentParameter(9, "AnchorOrigin", Origin.BottomCenter);
-                __builder.AddComponentParameter(10, "TransformOrigin", Origin.TopCenter);
-                __builder.AddComponentParameter(11, "RelativeWidth", true);
-                __builder.AddAttribute(12, "ChildContent", (RenderFragment)(__builder2 =>
+                builder.AddComponentParameter(6, "Open", true);
+                builder.AddComponentParameter(7, "Class", "search-loading");
+                builder.AddComponentParameter(8, "OverflowBehavior", (OverflowBehavior)3);
+                builder.AddComponentParameter(9, "AnchorOrigin", Origin.BottomCenter);
+                builder.AddComponentParameter(10, "TransformOrigin", Origin.TopCenter);
+                builder.AddComponentParameter(11, "RelativeWidth", true);
+                builder.AddAttribute(12, "ChildContent", (RenderFragment)(builder2 =>
                 {
-                    __builder2.OpenComponent<MudGrid>(13);
-                    __builder2.AddAttribute(14, "ChildContent", (RenderFragment)(__builder3 =>
+                    builder2.OpenComponent<MudGrid>(13);
+                    builder2.AddAttribute(14, "ChildContent", (RenderFragment)(builder3 =>
                     {
-                        __builder3.OpenComponent<MudItem>(15);
-                        __builder3.AddComponentParameter(16, "xs", 12);
-                        __builder3.AddComponentParameter(17, "Class", "d-flex justify-center ma-6");
-                        __builder3.AddAttribute(18, "ChildContent", (RenderFragment)(__builder4 =>
+                        builder3.OpenComponent<MudItem>(15);
+                        builder3.AddComponentParameter(16, "xs", 12);
+                        builder3.AddComponentParameter(17, "Class", "d-flex justify-center ma-6");
+                        builder3.AddAttribute(18, "ChildContent", (RenderFragment)(builder4 =>
                         {
-                            __builder4.OpenComponent<MudProgressCircular>(19);
-                            __builder4.AddComponentParameter(20, "Color", Color.Primary);
-                            __builder4.AddComponentParameter(21, "Size", Size.Small);
-                            __builder4.AddComponentParameter(22, "Indeterminate", true);
-                            __builder4.CloseComponent();
+                            builder4.OpenComponent<MudProgressCircular>(19);
+                            builder4.AddComponentParameter(20, "Color", Color.Primary);
+                            builder4.AddComponentParameter(21, "Size", Size.Small);
+                            builder4.AddComponentParameter(22, "Indeterminate", true);
+                            builder4.CloseComponent();
                         }));
-                        __builder3.CloseComponent();
+                        builder3.CloseComponent();
                     }));
-                    __builder2.CloseComponent();
+                    builder2.CloseComponent();
                 }));
-                __builder.CloseComponent();
+                builder.CloseComponent();
                 return;
             }
 
@@ -121,24 +121,24 @@ namespace BrideMex.SharedUI.Components.Common
             {
                 // The Empty content is added directly, outside any popover, so it is visible
                 // regardless of IsOpen; a null Empty renders nothing.
-                __builder.AddContent(23, Empty);
+                builder.AddContent(23, Empty);
                 return;
             }
 
-            __builder.OpenComponent<MudPopover>(24);
-            __builder.AddComponentParameter(25, "OverflowBehavior", (OverflowBehavior)3);
-            __builder.AddComponentParameter(26, "Open", IsOpen);
+            builder.OpenComponent<MudPopover>(24);
+            builder.AddComponentParameter(25, "OverflowBehavior", (OverflowBehavior)3);
+            builder.AddComponentParameter(26, "Open", IsOpen);
             // Caps the list at 300 pixels; longer result sets scroll inside the popover.
-            __builder.AddComponentParameter(27, "MaxHeight", (int?)300);
-            __builder.AddComponentParameter(28, "AnchorOrigin", Origin.BottomCenter);
-            __builder.AddComponentParameter(29, "TransformOrigin", Origin.TopCenter);
-            __builder.AddComponentParameter(30, "RelativeWidth", true);
-            __builder.AddAttribute(31, "ChildContent", (RenderFragment)(__builder2 =>
+            builder.AddComponentParameter(27, "MaxHeight", (int?)300);
+            builder.AddComponentParameter(28, "AnchorOrigin", Origin.BottomCenter);
+            builder.AddComponentParameter(29, "TransformOrigin", Origin.TopCenter);
+            builder.AddComponentParameter(30, "RelativeWidth", true);
+            builder.AddAttribute(31, "ChildContent", (RenderFragment)(builder2 =>
             {
-                __builder2.OpenComponent<MudList<string>>(32);
-                __builder2.AddComponentParameter(33, "Dense", true);
-                __builder2.AddComponentParameter(35, "Class", "search-list " + SearchListClass);
-                __builder2.AddAttribute(36, "ChildContent", (RenderFragment)(__builder3 =>
+                builder2.OpenComponent<MudList<string>>(32);
+                builder2.AddComponentParameter(33, "Dense", true);
+                builder2.AddComponentParameter(35, "Class", "search-list " + SearchListClass);
+                builder2.AddAttribute(36, "ChildContent", (RenderFragment)(builder3 =>
                 {
                     // Without an Item template the popover opens empty, with no header, rows or
                     // footer.
@@ -149,49 +149,49 @@ namespace BrideMex.SharedUI.Components.Common
 
                     if (Header != null)
                     {
-                        __builder3.OpenComponent<MudListSubheader>(37);
-                        __builder3.AddAttribute(38, "ChildContent", (RenderFragment)(__builder4 =>
+                        builder3.OpenComponent<MudListSubheader>(37);
+                        builder3.AddAttribute(38, "ChildContent", (RenderFragment)(builder4 =>
                         {
-                            __builder4.OpenElement(39, "div");
-                            __builder4.AddAttribute(40, "class", "search-list__header");
-                            __builder4.AddContent(41, Header);
-                            __builder4.CloseElement();
+                            builder4.OpenElement(39, "div");
+                            builder4.AddAttribute(40, "class", "search-list__header");
+                            builder4.AddContent(41, Header);
+                            builder4.CloseElement();
                         }));
-                        __builder3.CloseComponent();
+                        builder3.CloseComponent();
                     }
 
                     foreach (var item in Items)
                     {
-                        __builder3.OpenComponent<MudListItem<string>>(42);
+                        builder3.OpenComponent<MudListItem<string>>(42);
                         // Each row's lambda captures its own item, so clicks report the row that
                         // was clicked.
-                        __builder3.AddComponentParameter(43, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ListItemOnClick(item)));
-                        __builder3.AddAttribute(44, "ChildContent", (RenderFragment)(__builder4 =>
+                        builder3.AddComponentParameter(43, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, () => ListItemOnClick(item)));
+                        builder3.AddAttribute(44, "ChildContent", (RenderFragment)(builder4 =>
                         {
-                            __builder4.OpenElement(45, "div");
-                            __builder4.AddAttribute(46, "class", "search-list__item");
-                            __builder4.AddContent(47, Item(item));
-                            __builder4.CloseElement();
+                            builder4.OpenElement(45, "div");
+                            builder4.AddAttribute(46, "class", "search-list__item");
+                            builder4.AddContent(47, Item(item));
+                            builder4.CloseElement();
                         }));
-                        __builder3.CloseComponent();
+                        builder3.CloseComponent();
                     }
 
                     if (Footer != null)
                     {
                         // The footer is a list item too, so it inherits the list's click styling
                         // but has no OnClick handler.
-                        __builder3.OpenComponent<MudListItem<string>>(48);
-                        __builder3.AddComponentParameter(49, "Class", "search-list__footer text-center pa-0");
-                        __builder3.AddAttribute(50, "ChildContent", (RenderFragment)(__builder4 =>
+                        builder3.OpenComponent<MudListItem<string>>(48);
+                        builder3.AddComponentParameter(49, "Class", "search-list__footer text-center pa-0");
+                        builder3.AddAttribute(50, "ChildContent", (RenderFragment)(builder4 =>
                         {
-                            __builder4.AddContent(51, Footer);
+                            builder4.AddContent(51, Footer);
                         }));
-                        __builder3.CloseComponent();
+                        builder3.CloseComponent();
                     }
                 }));
-                __builder2.CloseComponent();
+                builder2.CloseComponent();
             }));
-            __builder.CloseComponent();
+            builder.CloseComponent();
         }
     }
 }

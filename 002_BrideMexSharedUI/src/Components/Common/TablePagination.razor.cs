@@ -23,36 +23,36 @@ namespace BrideMex.SharedUI.Components.Common
 
         #endregion
 
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.OpenElement(0, "div");
+            builder.OpenElement(0, "div");
             // Hidden with d-none rather than left out, so MudPagination keeps its state when the
             // page count drops to one and rises again.
-            __builder.AddAttribute(1, "class", (PagesCount > 1 ? "d-flex" : "d-none") + " justify-center pt-4 px-4 pb-3 bridemex-table__pagination");
+            builder.AddAttribute(1, "class", (PagesCount > 1 ? "d-flex" : "d-none") + " justify-center pt-4 px-4 pb-3 bridemex-table__pagination");
 
-            __builder.OpenComponent<MudPagination>(2);
+            builder.OpenComponent<MudPagination>(2);
             // Forwards MudPagination's page changes straight to the parent; this component keeps
             // no page of its own.
-            __builder.AddComponentParameter(3, "SelectedChanged", EventCallback.Factory.Create<int>(this, SelectedPageChanged));
-            __builder.AddComponentParameter(4, "Count", PagesCount);
-            __builder.AddComponentParameter(5, "DropShadow", false);
-            __builder.AddComponentParameter(6, "ShowPreviousButton", true);
-            __builder.AddComponentParameter(7, "ShowNextButton", true);
+            builder.AddComponentParameter(3, "SelectedChanged", EventCallback.Factory.Create<int>(this, SelectedPageChanged));
+            builder.AddComponentParameter(4, "Count", PagesCount);
+            builder.AddComponentParameter(5, "DropShadow", false);
+            builder.AddComponentParameter(6, "ShowPreviousButton", true);
+            builder.AddComponentParameter(7, "ShowNextButton", true);
             // First and last buttons appear only above ten pages, where the previous and next
             // buttons alone are slow to use.
-            __builder.AddComponentParameter(8, "ShowFirstButton", PagesCount > 10);
-            __builder.AddComponentParameter(9, "ShowLastButton", PagesCount > 10);
-            __builder.AddComponentParameter(10, "Rectangular", true);
+            builder.AddComponentParameter(8, "ShowFirstButton", PagesCount > 10);
+            builder.AddComponentParameter(9, "ShowLastButton", PagesCount > 10);
+            builder.AddComponentParameter(10, "Rectangular", true);
             // Three pages at each end and none around the current one, so with 20 pages the bar
             // shows 1-3 and 18-20 plus navigation buttons.
-            __builder.AddComponentParameter(11, "BoundaryCount", 3);
-            __builder.AddComponentParameter(12, "MiddleCount", 0);
-            __builder.AddComponentParameter(13, "color", Color.Default);
-            __builder.AddComponentParameter(14, "Class", "d-flex align-center justify-center " + Class);
-            __builder.AddComponentParameter(15, "Selected", SelectedPage);
-            __builder.CloseComponent();
+            builder.AddComponentParameter(11, "BoundaryCount", 3);
+            builder.AddComponentParameter(12, "MiddleCount", 0);
+            builder.AddComponentParameter(13, "color", Color.Default);
+            builder.AddComponentParameter(14, "Class", "d-flex align-center justify-center " + Class);
+            builder.AddComponentParameter(15, "Selected", SelectedPage);
+            builder.CloseComponent();
 
-            __builder.CloseElement();
+            builder.CloseElement();
         }
     }
 }

@@ -20,46 +20,46 @@ namespace BrideMex.SharedUI.Pages.Calls
     public partial class VirtualNumbers : ComponentBase
     {
         #pragma warning disable 1998
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
         {
-            __builder.OpenComponent<global::BrideMex.SharedUI.Components.DashboardWrapper>(0);
-            __builder.AddComponentParameter(1, "BreadcrumbsItems", 
+            builder.OpenComponent<global::BrideMex.SharedUI.Components.DashboardWrapper>(0);
+            builder.AddComponentParameter(1, "BreadcrumbsItems", 
                            BreadcrumbItems
             );
-            __builder.AddAttribute(2, "Body", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-                __builder2.OpenElement(3, "div");
-                __builder2.AddAttribute(4, "class", "d-flex");
-                __builder2.OpenElement(5, "div");
-                __builder2.AddAttribute(6, "class", "app__content--inner virtual-number scalable");
-                __builder2.OpenComponent<global::BrideMex.SharedUI.Components.VirtualNumber.VirtualNumberPurchase>(7);
-                __builder2.AddComponentParameter(8, "GetPriceInfo", (global::System.Func<global::BrideMex.Account.Application.Dto.VirtualNumber.DidNumberPriceDetailsRequestDto, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.VirtualNumber.DidNumberPriceDetailsResultDto>>>)(
+            builder.AddAttribute(2, "Body", (Microsoft.AspNetCore.Components.RenderFragment)((builder2) => {
+                builder2.OpenElement(3, "div");
+                builder2.AddAttribute(4, "class", "d-flex");
+                builder2.OpenElement(5, "div");
+                builder2.AddAttribute(6, "class", "app__content--inner virtual-number scalable");
+                builder2.OpenComponent<global::BrideMex.SharedUI.Components.VirtualNumber.VirtualNumberPurchase>(7);
+                builder2.AddComponentParameter(8, "GetPriceInfo", (global::System.Func<global::BrideMex.Account.Application.Dto.VirtualNumber.DidNumberPriceDetailsRequestDto, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.VirtualNumber.DidNumberPriceDetailsResultDto>>>)(
                                             GetPriceInfo
                     ));
-                __builder2.AddComponentParameter(9, "GetPaymentMethods", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.ApiResponseModels.PaginatedResponse<global::BrideMex.Account.Domain.Models.Payment.PaymentMethod>>>>)(
+                builder2.AddComponentParameter(9, "GetPaymentMethods", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.ApiResponseModels.PaginatedResponse<global::BrideMex.Account.Domain.Models.Payment.PaymentMethod>>>>)(
                                                GetPaymentMethods
                     ));
-                __builder2.AddComponentParameter(10, "GetVirtualNumbers", (global::System.Func<global::BrideMex.Account.Application.Dto.VirtualNumber.DidNumbersRequestDto, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.ApiResponseModels.MetaResponse<global::BrideMex.Account.Application.Dto.VirtualNumber.DidNumbersResultDto>>>>)(
+                builder2.AddComponentParameter(10, "GetVirtualNumbers", (global::System.Func<global::BrideMex.Account.Application.Dto.VirtualNumber.DidNumbersRequestDto, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.ApiResponseModels.MetaResponse<global::BrideMex.Account.Application.Dto.VirtualNumber.DidNumbersResultDto>>>>)(
                                               GetVirtualNumbers
                     ));
-                __builder2.AddComponentParameter(11, "CreateInvoice", (global::System.Func<global::BrideMex.Account.Application.Dto.VirtualNumber.CreateDidNumberInvoiceRequestDto, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.VirtualNumber.CreateDidNumberInvoiceResultDto>>>)(
+                builder2.AddComponentParameter(11, "CreateInvoice", (global::System.Func<global::BrideMex.Account.Application.Dto.VirtualNumber.CreateDidNumberInvoiceRequestDto, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.VirtualNumber.CreateDidNumberInvoiceResultDto>>>)(
                                   CreateInvoice
                     ));
-                __builder2.AddComponentParameter(12, "GetCountries", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Collections.Generic.List<global::System.String>>>>)(
+                builder2.AddComponentParameter(12, "GetCountries", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Collections.Generic.List<global::System.String>>>>)(
                                  GetCountries
                     ));
-                __builder2.AddComponentParameter(13, "GetAreas", (global::System.Func<global::System.String, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Collections.Generic.List<global::System.String>>>>)(
+                builder2.AddComponentParameter(13, "GetAreas", (global::System.Func<global::System.String, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Collections.Generic.List<global::System.String>>>>)(
                             GetAreas
                     ));
-                __builder2.AddComponentParameter(14, "GetOptions", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.VirtualNumber.GetDidInformationResultDto>>>)(
+                builder2.AddComponentParameter(14, "GetOptions", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.VirtualNumber.GetDidInformationResultDto>>>)(
                               GetOptions
                     ));
-                __builder2.CloseComponent();
-                __builder2.CloseElement();
-                __builder2.CloseElement();
+                builder2.CloseComponent();
+                builder2.CloseElement();
+                builder2.CloseElement();
             }
             ))
             ;
-            __builder.CloseComponent();
+            builder.CloseComponent();
         }
         #pragma warning restore 1998
 #nullable restore

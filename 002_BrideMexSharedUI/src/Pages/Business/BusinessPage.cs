@@ -27,88 +27,88 @@ namespace BrideMex.SharedUI.Pages.Business
     public partial class BusinessPage : ComponentBase
     {
         #pragma warning disable 1998
-        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
         {
-            __builder.OpenComponent<global::BrideMex.SharedUI.Components.DashboardWrapper>(0);
-            __builder.AddComponentParameter(1, "HideNavMenu", (object)(
+            builder.OpenComponent<global::BrideMex.SharedUI.Components.DashboardWrapper>(0);
+            builder.AddComponentParameter(1, "HideNavMenu", (object)(
                      true
             ));
-            __builder.AddAttribute(2, "Body", (Microsoft.AspNetCore.Components.RenderFragment)((__builder2) => {
-                __builder2.OpenElement(3, "div");
-                __builder2.AddAttribute(4, "class", "app__content--inner pa-4 dashboard");
-                __builder2.OpenComponent<global::BrideMex.SharedUI.Components.Business.BusinessOnboarding>(5);
-                __builder2.AddComponentParameter(6, "AddBusiness", (global::System.Func<global::BrideMex.Account.Application.Dto.Business.CreateBusinessRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Business.BusinessResultDto>>>)(
+            builder.AddAttribute(2, "Body", (Microsoft.AspNetCore.Components.RenderFragment)((builder2) => {
+                builder2.OpenElement(3, "div");
+                builder2.AddAttribute(4, "class", "app__content--inner pa-4 dashboard");
+                builder2.OpenComponent<global::BrideMex.SharedUI.Components.Business.BusinessOnboarding>(5);
+                builder2.AddComponentParameter(6, "AddBusiness", (global::System.Func<global::BrideMex.Account.Application.Dto.Business.CreateBusinessRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Business.BusinessResultDto>>>)(
                                AddBusinessAsync
                     ));
-                __builder2.AddComponentParameter(7, "GetBusinesses", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Collections.Generic.IEnumerable<global::BrideMex.Account.Application.Dto.Business.BusinessInfoDto>>>>)(
+                builder2.AddComponentParameter(7, "GetBusinesses", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Collections.Generic.IEnumerable<global::BrideMex.Account.Application.Dto.Business.BusinessInfoDto>>>>)(
                                   GetBusinessesAsync
                     ));
-                __builder2.AddComponentParameter(8, "IsAvailableSubdomain", (global::System.Func<global::System.String, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Boolean>>>)(
+                builder2.AddComponentParameter(8, "IsAvailableSubdomain", (global::System.Func<global::System.String, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Boolean>>>)(
                                       IsAvailableSubdomainAsync
                     ));
-                __builder2.AddComponentParameter(9, "GetBusinessExtensionRanges", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Collections.Generic.IEnumerable<global::BrideMex.Account.Application.Dto.Business.ExtensionRangeDto>>>>)(
+                builder2.AddComponentParameter(9, "GetBusinessExtensionRanges", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Collections.Generic.IEnumerable<global::BrideMex.Account.Application.Dto.Business.ExtensionRangeDto>>>>)(
                                                GetBusinessExtensionRangesAsync
                     ));
-                __builder2.AddComponentParameter(10, "GetBusinessUsersList", (global::System.Func<global::System.Guid, global::System.Nullable<global::System.Int32>, global::System.Nullable<global::System.Int32>, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Business.BusinessUsersListDto>>>)(
+                builder2.AddComponentParameter(10, "GetBusinessUsersList", (global::System.Func<global::System.Guid, global::System.Nullable<global::System.Int32>, global::System.Nullable<global::System.Int32>, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Business.BusinessUsersListDto>>>)(
                                           GetBusinessUserListAsync
                     ));
-                __builder2.AddComponentParameter(11, "GetSubscriptionPlans", (global::System.Func<global::System.Nullable<global::System.Boolean>, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Collections.Generic.IEnumerable<global::BrideMex.Account.Application.Dto.Business.SubscriptionPlanDto>>>>)(
+                builder2.AddComponentParameter(11, "GetSubscriptionPlans", (global::System.Func<global::System.Nullable<global::System.Boolean>, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Collections.Generic.IEnumerable<global::BrideMex.Account.Application.Dto.Business.SubscriptionPlanDto>>>>)(
                                            GetSubscriptionPlansAsync
                     ));
-                __builder2.AddComponentParameter(12, "GetCarrierSummary", (global::System.Func<global::System.Boolean, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.ApiResponseModels.MetaResponse<global::BrideMex.Account.Domain.Models.CloudSimCard.GetCarrierSummaryResult>>>>)(
+                builder2.AddComponentParameter(12, "GetCarrierSummary", (global::System.Func<global::System.Boolean, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.ApiResponseModels.MetaResponse<global::BrideMex.Account.Domain.Models.CloudSimCard.GetCarrierSummaryResult>>>>)(
                                       GetCarrierSummary
                     ));
-                __builder2.AddComponentParameter(13, "GetCloudSimCards", (global::System.Func<global::BrideMex.Account.Domain.Models.CloudSimCard.GetCloudSimCardsRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.ApiResponseModels.MetaResponse<global::BrideMex.Account.Domain.Models.CloudSimCard.GetCloudSimCardsResult>>>>)(
+                builder2.AddComponentParameter(13, "GetCloudSimCards", (global::System.Func<global::BrideMex.Account.Domain.Models.CloudSimCard.GetCloudSimCardsRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.ApiResponseModels.MetaResponse<global::BrideMex.Account.Domain.Models.CloudSimCard.GetCloudSimCardsResult>>>>)(
                                      GetCloudSimCards
                     ));
-                __builder2.AddComponentParameter(14, "GetPriceInfo", (global::System.Func<global::BrideMex.Account.Domain.Models.CloudSimCard.GetCloudSimCardPriceDetailsRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.CloudSimCard.GetCloudSimCardPriceDetailsResult>>>)(
+                builder2.AddComponentParameter(14, "GetPriceInfo", (global::System.Func<global::BrideMex.Account.Domain.Models.CloudSimCard.GetCloudSimCardPriceDetailsRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.CloudSimCard.GetCloudSimCardPriceDetailsResult>>>)(
                                       GetPriceInfo
                     ));
-                __builder2.AddComponentParameter(15, "GetPaymentMethods", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.ApiResponseModels.PaginatedResponse<global::BrideMex.Account.Domain.Models.Payment.PaymentMethod>>>>)(
+                builder2.AddComponentParameter(15, "GetPaymentMethods", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.ApiResponseModels.PaginatedResponse<global::BrideMex.Account.Domain.Models.Payment.PaymentMethod>>>>)(
                                        GetPaymentMethods
                     ));
-                __builder2.AddComponentParameter(16, "AddBusinessUsers", (global::System.Func<global::BrideMex.Account.Application.Dto.Business.ExtensionDto, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Guid>>>)(
+                builder2.AddComponentParameter(16, "AddBusinessUsers", (global::System.Func<global::BrideMex.Account.Application.Dto.Business.ExtensionDto, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Guid>>>)(
                                    AddBusinessUserAsync
                     ));
-                __builder2.AddComponentParameter(17, "UpdateBusinessUsers", (global::System.Func<global::BrideMex.Account.Application.Dto.Business.ExtensionDto, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Object>>>)(
+                builder2.AddComponentParameter(17, "UpdateBusinessUsers", (global::System.Func<global::BrideMex.Account.Application.Dto.Business.ExtensionDto, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Object>>>)(
                                       UpdateBusinessUserAsync
                     ));
-                __builder2.AddComponentParameter(18, "DeleteBusinessUsers", (global::System.Func<global::BrideMex.Account.Application.Dto.Business.ExtensionDto, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Object>>>)(
+                builder2.AddComponentParameter(18, "DeleteBusinessUsers", (global::System.Func<global::BrideMex.Account.Application.Dto.Business.ExtensionDto, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Object>>>)(
                                       DeleteBusinessUserAsync
                     ));
-                __builder2.AddComponentParameter(19, "GetBusinessSubscriptions", (global::System.Func<global::System.Guid, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Business.BusinessSubscriptions.SubscriptionListResultDto>>>)(
+                builder2.AddComponentParameter(19, "GetBusinessSubscriptions", (global::System.Func<global::System.Guid, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Business.BusinessSubscriptions.SubscriptionListResultDto>>>)(
                                        GetBusinessSubscriptionsAsync
                     ));
-                __builder2.AddComponentParameter(20, "UpdateBusinessSubscriptions", (global::System.Func<global::BrideMex.Account.Application.Dto.Business.UpdateBusinessUserSubscriptionRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Object>>>)(
+                builder2.AddComponentParameter(20, "UpdateBusinessSubscriptions", (global::System.Func<global::BrideMex.Account.Application.Dto.Business.UpdateBusinessUserSubscriptionRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Object>>>)(
                                          UpdateBusinessSubscriptionsAsync
                     ));
-                __builder2.AddComponentParameter(21, "AddBusinessOrders", (global::System.Func<global::BrideMex.Account.Application.Dto.Business.CreateSubscriptionOrderRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Business.OrderIdentifierDto>>>)(
+                builder2.AddComponentParameter(21, "AddBusinessOrders", (global::System.Func<global::BrideMex.Account.Application.Dto.Business.CreateSubscriptionOrderRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Business.OrderIdentifierDto>>>)(
                                       AddBusinessOrdersAsync
                     ));
-                __builder2.AddComponentParameter(22, "CloudSimCardOrders", (global::System.Func<global::System.Collections.Generic.List<global::BrideMex.Account.Domain.Models.CloudSimCard.CloudsimCardOrdersRequest>, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Business.OrderIdentifierDto>>>)(
+                builder2.AddComponentParameter(22, "CloudSimCardOrders", (global::System.Func<global::System.Collections.Generic.List<global::BrideMex.Account.Domain.Models.CloudSimCard.CloudsimCardOrdersRequest>, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Business.OrderIdentifierDto>>>)(
                                        CloudSimCardOrdersAsync
                     ));
-                __builder2.AddComponentParameter(23, "TopupOrder", (global::System.Func<global::System.Decimal, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Business.OrderIdentifierDto>>>)(
+                builder2.AddComponentParameter(23, "TopupOrder", (global::System.Func<global::System.Decimal, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Business.OrderIdentifierDto>>>)(
                                 CreateTopupOrderAsync
                     ));
-                __builder2.AddComponentParameter(24, "GetPriceSummary", (global::System.Func<global::BrideMex.Account.Application.Dto.Orders.OrdersPriceSummaryRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Orders.OrdersPriceSummaryResultDto>>>)(
+                builder2.AddComponentParameter(24, "GetPriceSummary", (global::System.Func<global::BrideMex.Account.Application.Dto.Orders.OrdersPriceSummaryRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Orders.OrdersPriceSummaryResultDto>>>)(
                                        GetPriceSummaryAsync
                     ));
-                __builder2.AddComponentParameter(25, "CreateInvoice", (global::System.Func<global::BrideMex.Account.Application.Dto.Invoices.CreateInvoiceRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Invoices.CreateInvoiceDto>>>)(
+                builder2.AddComponentParameter(25, "CreateInvoice", (global::System.Func<global::BrideMex.Account.Application.Dto.Invoices.CreateInvoiceRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Application.Dto.Invoices.CreateInvoiceDto>>>)(
                                 CreateInvoiceAsync
                     ));
-                __builder2.AddComponentParameter(26, "GetSharedSimActivationInfo", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.CloudSimCard.GetSharedSimActivationInfoResult>>>)(
+                builder2.AddComponentParameter(26, "GetSharedSimActivationInfo", (global::System.Func<global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::BrideMex.Account.Domain.Models.CloudSimCard.GetSharedSimActivationInfoResult>>>)(
                                        GetSharedSimActivationInfo
                     ));
-                __builder2.AddComponentParameter(27, "UpdateBusiness", (global::System.Func<global::System.Guid, global::BrideMex.Account.Application.Dto.Business.UpdateBusinessRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Object>>>)(
+                builder2.AddComponentParameter(27, "UpdateBusiness", (global::System.Func<global::System.Guid, global::BrideMex.Account.Application.Dto.Business.UpdateBusinessRequest, global::System.Threading.Tasks.Task<global::BrideMex.Account.Domain.Models.ApiResponseModels.ApiResponseBase<global::System.Object>>>)(
                                 UpdateBusinessAsync
                     ));
-                __builder2.CloseComponent();
-                __builder2.CloseElement();
+                builder2.CloseComponent();
+                builder2.CloseElement();
             }
             ))
             ;
-            __builder.CloseComponent();
+            builder.CloseComponent();
         }
         #pragma warning restore 1998
 #nullable restore
