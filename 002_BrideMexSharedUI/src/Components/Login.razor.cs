@@ -175,7 +175,7 @@ public class Login : ComponentBase
                 paperBuilder.OpenComponent<EditForm>(17);
                 // Model is the same instance through the component's life, so the EditForm keeps
                 // one EditContext and the field values survive re-renders.
-                paperBuilder.AddComponentParameter(18, "Model", (object)Model);
+                paperBuilder.AddComponentParameter(18, "Model", Model);
                 // Submission goes through OnValidSubmit, so ExecuteLogin runs only when validation
                 // succeeds. Invalid input shows field errors and sends nothing to the server.
                 paperBuilder.AddComponentParameter(19, "OnValidSubmit", EventCallback.Factory.Create<EditContext>(this, ExecuteLogin));

@@ -78,15 +78,15 @@ namespace BrideMex.SharedUI.Components.Common
                 if (string.IsNullOrWhiteSpace(TooltipMessage))
                 {
                     builder.OpenComponent<MudChip<string>>(0);
-                    builder.AddComponentParameter(1, "Variant", (object)Variant.Text);
-                    builder.AddComponentParameter(2, "Color", (object)Color);
-                    builder.AddComponentParameter(3, "Size", (object)Size.Small);
+                    builder.AddComponentParameter(1, "Variant", Variant.Text);
+                    builder.AddComponentParameter(2, "Color", Color);
+                    builder.AddComponentParameter(3, "Size", Size.Small);
                     builder.AddComponentParameter(4, "ChildContent", (RenderFragment)((builder2) =>
                     {
                         builder2.OpenComponent<MudIcon>(5);
-                        builder2.AddComponentParameter(6, "Icon", (object)"<svg style=\"width:24px;height:24px\" viewBox=\"0 0 24 24\">\n    <path d=\"M 21 12 C 21 16.96875 16.96875 21 12 21 C 7.03125 21 3 16.96875 3 12 C 3 7.03125 7.03125 3 12 3 C 16.96875 3 21 7.03125 21 12 Z M 21 12 \"/>\n    </svg>");
-                        builder2.AddComponentParameter(7, "Color", (object)Color);
-                        builder2.AddComponentParameter(8, "Size", (object)Size.Small);
+                        builder2.AddComponentParameter(6, "Icon", "<svg style=\"width:24px;height:24px\" viewBox=\"0 0 24 24\">\n    <path d=\"M 21 12 C 21 16.96875 16.96875 21 12 21 C 7.03125 21 3 16.96875 3 12 C 3 7.03125 7.03125 3 12 3 C 16.96875 3 21 7.03125 21 12 Z M 21 12 \"/>\n    </svg>");
+                        builder2.AddComponentParameter(7, "Color", Color);
+                        builder2.AddComponentParameter(8, "Size", Size.Small);
                         builder2.AddComponentParameter(9, "Class", "count-down-timer__dot mr-1");
                         builder2.CloseComponent();
                         builder2.AddMarkupContent(10, "\n            ");
@@ -101,15 +101,15 @@ namespace BrideMex.SharedUI.Components.Common
                     builder.AddComponentParameter(14, "ChildContent", (RenderFragment)((builder2) =>
                     {
                         builder2.OpenComponent<MudChip<string>>(15);
-                        builder2.AddComponentParameter(16, "Variant", (object)Variant.Text);
-                        builder2.AddComponentParameter(17, "Color", (object)Color);
-                        builder2.AddComponentParameter(18, "Size", (object)Size.Small);
+                        builder2.AddComponentParameter(16, "Variant", Variant.Text);
+                        builder2.AddComponentParameter(17, "Color", Color);
+                        builder2.AddComponentParameter(18, "Size", Size.Small);
                         builder2.AddComponentParameter(19, "ChildContent", (RenderFragment)((builder3) =>
                         {
                             builder3.OpenComponent<MudIcon>(20);
-                            builder3.AddComponentParameter(21, "Icon", (object)"<svg style=\"width:24px;height:24px\" viewBox=\"0 0 24 24\">\n    <path d=\"M 21 12 C 21 16.96875 16.96875 21 12 21 C 7.03125 21 3 16.96875 3 12 C 3 7.03125 7.03125 3 12 3 C 16.96875 3 21 7.03125 21 12 Z M 21 12 \"/>\n    </svg>");
-                            builder3.AddComponentParameter(22, "Color", (object)Color);
-                            builder3.AddComponentParameter(23, "Size", (object)Size.Small);
+                            builder3.AddComponentParameter(21, "Icon", "<svg style=\"width:24px;height:24px\" viewBox=\"0 0 24 24\">\n    <path d=\"M 21 12 C 21 16.96875 16.96875 21 12 21 C 7.03125 21 3 16.96875 3 12 C 3 7.03125 7.03125 3 12 3 C 16.96875 3 21 7.03125 21 12 Z M 21 12 \"/>\n    </svg>");
+                            builder3.AddComponentParameter(22, "Color", Color);
+                            builder3.AddComponentParameter(23, "Size", Size.Small);
                             builder3.AddComponentParameter(24, "Class", "count-down-timer__dot mr-1");
                             builder3.CloseComponent();
                             builder3.AddMarkupContent(25, "\n                    ");
@@ -131,9 +131,9 @@ namespace BrideMex.SharedUI.Components.Common
             {
                 // Shown once the expiry time has passed, in place of the countdown.
                 builder.OpenComponent<MudProgressCircular>(29);
-                builder.AddComponentParameter(30, "Color", (object)Color);
-                builder.AddComponentParameter(31, "Size", (object)Size.Small);
-                builder.AddComponentParameter(32, "Indeterminate", (object)true);
+                builder.AddComponentParameter(30, "Color", Color);
+                builder.AddComponentParameter(31, "Size", Size.Small);
+                builder.AddComponentParameter(32, "Indeterminate", true);
                 builder.AddComponentParameter(33, "Class", "mr-1");
                 builder.CloseComponent();
             }

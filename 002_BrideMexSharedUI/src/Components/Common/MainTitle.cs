@@ -18,8 +18,8 @@ namespace BrideMex.SharedUI.Components.Common
         protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             builder.OpenComponent<MudText>(0);
-            builder.AddComponentParameter(1, "Typo", (object)Typo.h1);
-            builder.AddComponentParameter(2, "Align", (object)Align.Left);
+            builder.AddComponentParameter(1, "Typo", Typo.h1);
+            builder.AddComponentParameter(2, "Align", Align.Left);
             // Falls back to "" when a caller binds null explicitly, despite the default value.
             builder.AddComponentParameter(3, "Class", Class ?? "");
             builder.AddComponentParameter(4, "ChildContent", (RenderFragment)((builder2) =>

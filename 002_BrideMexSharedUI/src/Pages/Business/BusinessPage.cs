@@ -30,9 +30,7 @@ namespace BrideMex.SharedUI.Pages.Business
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)
         {
             builder.OpenComponent<global::BrideMex.SharedUI.Components.DashboardWrapper>(0);
-            builder.AddComponentParameter(1, "HideNavMenu", (object)(
-                     true
-            ));
+            builder.AddComponentParameter(1, "HideNavMenu", true);
             builder.AddAttribute(2, "Body", (Microsoft.AspNetCore.Components.RenderFragment)((builder2) => {
                 builder2.OpenElement(3, "div");
                 builder2.AddAttribute(4, "class", "app__content--inner pa-4 dashboard");

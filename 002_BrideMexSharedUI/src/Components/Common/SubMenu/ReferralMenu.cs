@@ -22,19 +22,19 @@ public class ReferralMenu : ComponentBase
         // Every Open call is paired with a Close on the same builder. An unbalanced pair corrupts
         // the render tree for everything that follows it.
         builder.OpenComponent<BrideMex.SharedUI.Components.Common.SubMenu.SubMenu>(0);
-        builder.AddComponentParameter(1, "Class", (object)"first-submenu pa-6");
+        builder.AddComponentParameter(1, "Class", "first-submenu pa-6");
         // TypeCheck<string> makes the build fail if the resource member stops being a string,
         // rather than passing an object through to Title.
         builder.AddComponentParameter(2, "Title", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<string>(global::BrideMex.Web.Infrastructure.Resources.ReferralResource.Referral));
-        builder.AddComponentParameter(3, "Typo", (object)"typo__500--16 color-neutral--400");
+        builder.AddComponentParameter(3, "Typo", "typo__500--16 color-neutral--400");
         // ChildContent is a RenderFragment with its own builder parameter, so the nested frames go
         // into that builder and not the outer one.
         builder.AddAttribute(4, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder2) => {
             builder2.OpenComponent<global::MudBlazor.MudNavMenu>(5);
-            builder2.AddComponentParameter(6, "Margin", (object)Margin.Dense);
-            builder2.AddComponentParameter(7, "Color", (object)Color.Dark);
-            builder2.AddComponentParameter(8, "Rounded", (object)true);
-            builder2.AddComponentParameter(9, "Class", (object)"mt-4");
+            builder2.AddComponentParameter(6, "Margin", Margin.Dense);
+            builder2.AddComponentParameter(7, "Color", Color.Dark);
+            builder2.AddComponentParameter(8, "Rounded", true);
+            builder2.AddComponentParameter(9, "Class", "mt-4");
             builder2.AddAttribute(10, "ChildContent", (global::Microsoft.AspNetCore.Components.RenderFragment)((Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder3) => {
                 builder3.OpenComponent<global::MudBlazor.MudNavLink>(11);
                 // All three links build their Href through UrlExtension.ChangeHideSubMenu with

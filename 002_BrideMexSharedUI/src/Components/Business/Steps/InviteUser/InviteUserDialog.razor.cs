@@ -183,7 +183,7 @@ public class InviteUserDialog : ComponentBase
             content.OpenElement(3, "div");
             content.AddAttribute(4, "Class", "d-flex flex-column align-center");
             content.OpenComponent<MudPaper>(5);
-            content.AddAttribute(6, "Elevation", (object)0);
+            content.AddAttribute(6, "Elevation", 0);
             content.AddAttribute(7, "ChildContent", (RenderFragment)(paper =>
             {
                 paper.OpenComponent<MudForm>(8);
@@ -191,16 +191,16 @@ public class InviteUserDialog : ComponentBase
                 // enables the submit button.
                 paper.AddAttribute(9, "IsValid", Success);
                 paper.AddAttribute(10, "IsValidChanged", EventCallback.Factory.Create<bool>(this, value => Success = value));
-                paper.AddAttribute(11, "Errors", (object)Errors);
+                paper.AddAttribute(11, "Errors", Errors);
                 paper.AddAttribute(12, "ErrorsChanged", EventCallback.Factory.Create<string[]>(this, value => Errors = value));
                 paper.AddAttribute(13, "ChildContent", (RenderFragment)(form =>
                 {
                     form.OpenComponent<MudGrid>(14);
-                    form.AddAttribute(15, "Spacing", (object)1);
+                    form.AddAttribute(15, "Spacing", 1);
                     form.AddAttribute(16, "ChildContent", (RenderFragment)(grid =>
                     {
                         grid.OpenComponent<MudItem>(17);
-                        grid.AddAttribute(18, "xs", (object)6);
+                        grid.AddAttribute(18, "xs", 6);
                         grid.AddAttribute(19, "Class", "mb-4");
                         grid.AddAttribute(20, "ChildContent", (RenderFragment)(item =>
                         {
@@ -210,8 +210,8 @@ public class InviteUserDialog : ComponentBase
                             item.CloseComponent();
                             item.OpenComponent<MudTextField<string>>(25);
                             item.AddAttribute(26, "Class", "mt-2");
-                            item.AddAttribute(27, "Variant", (object)Variant.Outlined);
-                            item.AddAttribute(28, "Margin", (object)Margin.Dense);
+                            item.AddAttribute(27, "Variant", Variant.Outlined);
+                            item.AddAttribute(28, "Margin", Margin.Dense);
                             item.AddAttribute(29, "Placeholder", BusinessOnboardingResource.EnterFirstName);
                             item.AddAttribute(30, "FullWidth", true);
                             item.AddAttribute(31, "Immediate", true);
@@ -224,7 +224,7 @@ public class InviteUserDialog : ComponentBase
                         grid.CloseComponent();
 
                         grid.OpenComponent<MudItem>(36);
-                        grid.AddAttribute(37, "xs", (object)6);
+                        grid.AddAttribute(37, "xs", 6);
                         grid.AddAttribute(38, "Class", "mb-4");
                         grid.AddAttribute(39, "ChildContent", (RenderFragment)(item =>
                         {
@@ -234,8 +234,8 @@ public class InviteUserDialog : ComponentBase
                             item.CloseComponent();
                             item.OpenComponent<MudTextField<string>>(44);
                             item.AddAttribute(45, "Class", "mt-2");
-                            item.AddAttribute(46, "Variant", (object)Variant.Outlined);
-                            item.AddAttribute(47, "Margin", (object)Margin.Dense);
+                            item.AddAttribute(46, "Variant", Variant.Outlined);
+                            item.AddAttribute(47, "Margin", Margin.Dense);
                             item.AddAttribute(48, "Placeholder", BusinessOnboardingResource.EnterLastName);
                             item.AddAttribute(49, "FullWidth", true);
                             item.AddAttribute(50, "Immediate", true);
@@ -248,7 +248,7 @@ public class InviteUserDialog : ComponentBase
                         grid.CloseComponent();
 
                         grid.OpenComponent<MudItem>(55);
-                        grid.AddAttribute(56, "xs", (object)12);
+                        grid.AddAttribute(56, "xs", 12);
                         grid.AddAttribute(57, "Class", "mb-4");
                         grid.AddAttribute(58, "ChildContent", (RenderFragment)(item =>
                         {
@@ -259,12 +259,12 @@ public class InviteUserDialog : ComponentBase
                             item.OpenComponent<MudTextField<string>>(63);
                             item.AddAttribute(64, "Class", "mt-2");
                             item.AddAttribute(65, "Disabled", IsDisable);
-                            item.AddAttribute(66, "Variant", (object)Variant.Outlined);
-                            item.AddAttribute(67, "Margin", (object)Margin.Dense);
+                            item.AddAttribute(66, "Variant", Variant.Outlined);
+                            item.AddAttribute(67, "Margin", Margin.Dense);
                             item.AddAttribute(68, "Placeholder", BusinessOnboardingResource.EmailPlaceHolder);
                             item.AddAttribute(69, "FullWidth", true);
                             item.AddAttribute(70, "Immediate", true);
-                            item.AddAttribute(71, "Validation", (object)new EmailAddressAttribute { ErrorMessage = BusinessOnboardingResource.EmailInvalidMessage });
+                            item.AddAttribute(71, "Validation", new EmailAddressAttribute { ErrorMessage = BusinessOnboardingResource.EmailInvalidMessage });
                             item.AddAttribute(72, "Required", true);
                             item.AddAttribute(73, "RequiredError", "Email is required!");
                             item.AddAttribute(74, "Value", Extension.Email);
@@ -274,7 +274,7 @@ public class InviteUserDialog : ComponentBase
                         grid.CloseComponent();
 
                         grid.OpenComponent<MudItem>(76);
-                        grid.AddAttribute(77, "xs", (object)12);
+                        grid.AddAttribute(77, "xs", 12);
                         grid.AddAttribute(78, "Class", "mb-4");
                         grid.AddAttribute(79, "ChildContent", (RenderFragment)(item =>
                         {
@@ -284,7 +284,7 @@ public class InviteUserDialog : ComponentBase
                             item.CloseComponent();
                             item.OpenComponent<Phone>(84);
                             item.AddAttribute(85, "PhoneNumberChangedEvent", EventCallback.Factory.Create<string>(this, AddPhoneNumber));
-                            item.AddAttribute(86, "AllCountries", (object)CountryList);
+                            item.AddAttribute(86, "AllCountries", CountryList);
                             item.AddAttribute(87, "IsDisabled", IsDisable);
                             item.AddAttribute(88, "DefaultPhoneNumber", Extension.Mobile);
                             item.CloseComponent();
@@ -292,7 +292,7 @@ public class InviteUserDialog : ComponentBase
                         grid.CloseComponent();
 
                         grid.OpenComponent<MudItem>(89);
-                        grid.AddAttribute(90, "xs", (object)12);
+                        grid.AddAttribute(90, "xs", 12);
                         grid.AddAttribute(91, "Class", "mb-4");
                         grid.AddAttribute(92, "ChildContent", (RenderFragment)(item =>
                         {
@@ -302,18 +302,18 @@ public class InviteUserDialog : ComponentBase
                             item.CloseComponent();
                             item.OpenComponent<MudTextField<uint?>>(97);
                             item.AddAttribute(98, "Class", "mt-2");
-                            item.AddAttribute(99, "Variant", (object)Variant.Outlined);
-                            item.AddAttribute(100, "Margin", (object)Margin.Dense);
+                            item.AddAttribute(99, "Variant", Variant.Outlined);
+                            item.AddAttribute(100, "Margin", Margin.Dense);
                             item.AddAttribute(101, "Placeholder", ExtensionRange);
                             item.AddAttribute(102, "Immediate", true);
                             // Runs on each keystroke because Immediate is set, so the range
                             // message shows while typing.
-                            item.AddAttribute(103, "Validation", (object)new Func<uint?, string>(CheckExtensionRange));
+                            item.AddAttribute(103, "Validation", new Func<uint?, string>(CheckExtensionRange));
                             item.AddAttribute(104, "FullWidth", true);
                             // Restricts typing to digits so the text can bind to the uint? value;
                             // the range itself is checked by the validation function above.
-                            item.AddAttribute(105, "Mask", (object)(IMask)new RegexMask(@"^\d+$", null));
-                            item.AddAttribute(106, "Value", (object)Extension.Extension);
+                            item.AddAttribute(105, "Mask", new RegexMask(@"^\d+$", null));
+                            item.AddAttribute(106, "Value", Extension.Extension);
                             item.AddAttribute(107, "ValueChanged", EventCallback.Factory.Create<uint?>(this, value => Extension.Extension = value));
                             item.CloseComponent();
                         }));
@@ -330,7 +330,7 @@ public class InviteUserDialog : ComponentBase
                 // A zero error code means no error, so the alert stays hidden until a failed save
                 // sets Error.
                 paper.AddAttribute(110, "Show", Error.Code != 0);
-                paper.AddAttribute(111, "Error", (object)Error);
+                paper.AddAttribute(111, "Error", Error);
                 paper.CloseComponent();
             }));
             content.CloseComponent();
@@ -340,14 +340,14 @@ public class InviteUserDialog : ComponentBase
         {
             actions.OpenComponent<MudButton>(113);
             actions.AddAttribute(114, "Class", "platform-btn rounded-lg typo__700--16 mb-6 mx-3");
-            actions.AddAttribute(115, "Color", (object)Color.Primary);
+            actions.AddAttribute(115, "Color", Color.Primary);
             actions.AddAttribute(116, "DropShadow", false);
             actions.AddAttribute(117, "FullWidth", true);
             // The phone number is checked here separately because the Phone component is not a
             // form field, so MudForm validity does not cover it.
             actions.AddAttribute(118, "Disabled", !Success || Extension.Mobile.IsNullOrEmpty());
             actions.AddAttribute(119, "OnClick", EventCallback.Factory.Create<MouseEventArgs>(this, OnSubmitClick));
-            actions.AddAttribute(120, "Variant", (object)Variant.Filled);
+            actions.AddAttribute(120, "Variant", Variant.Filled);
             actions.AddAttribute(121, "ChildContent", (RenderFragment)(button =>
             {
                 // The spinner shows next to the title while IsSubmitting is true, which is set
@@ -355,7 +355,7 @@ public class InviteUserDialog : ComponentBase
                 if (IsSubmitting)
                 {
                     button.OpenComponent<MudProgressCircular>(122);
-                    button.AddAttribute(123, "Color", (object)Color.Default);
+                    button.AddAttribute(123, "Color", Color.Default);
                     button.AddAttribute(124, "Indeterminate", true);
                     button.CloseComponent();
                 }
