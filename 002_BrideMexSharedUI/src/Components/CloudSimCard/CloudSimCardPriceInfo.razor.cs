@@ -141,9 +141,7 @@ public class CloudSimCardPriceInfo : ComponentBase
     {
         _unknownError = false;
         _isLoaded = false;
-        await GetPriceInfoAsync();
-        await GetSharedSimActivationInfoAsync();
-        _isLoaded = true;
+        await OnInitializedAsync();
     }
 
     private async Task Next()
