@@ -50,10 +50,8 @@ namespace BrideMex.SharedUI.Components.VirtualNumber
 
         protected override async Task OnInitializedAsync()
         {
+            // GetPriceInfoAsync sets IsLoaded on every path, its exception path included.
             await GetPriceInfoAsync();
-            // GetPriceInfoAsync also sets IsLoaded on its exception path; this keeps the first
-            // load shown in every case.
-            IsLoaded = true;
         }
 
         private async Task GetPriceInfoAsync()
