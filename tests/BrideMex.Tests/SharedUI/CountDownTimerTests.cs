@@ -16,11 +16,13 @@ public class CountDownTimerTests : TestContext
     }
 
     [Theory]
-    [InlineData(3930.9, "01:05:30")]
-    [InlineData(249.9, "04:09")]
-    public void ShowsTheTimeLeft(double seconds, string shown)
+    [InlineData(3930.9, "01:05:30", 0)]
+    [InlineData(249.9, "04:09", 0)]
+    [InlineData(249.9, "04:09", 5)]
+    public void ShowsTheTimeLeft(double seconds, string shown, int hoursAheadOfLocal)
     {
-        var timer = RenderComponent<CountDownTimer>(p => p.Add(c => c.ExpirationAt, DateTimeOffset.Now.AddSeconds(seconds)));
+        var expiration = DateTimeOffset.Now.AddSeconds(seconds);
+        var timer = RenderComponent<CountDownTimer>(p => p.Add(c => c.ExpirationAt, expiration.ToOffset(expiration.Offset.Add(TimeSpan.FromHours(hoursAheadOfLocal)))));
 
         timer.WaitForAssertion(() => Assert.Equal(shown, timer.Find(".mud-chip").TextContent.Trim()));
     }
@@ -33,5 +35,26 @@ public class CountDownTimerTests : TestContext
 
         timer.WaitForAssertion(() => Assert.NotEmpty(timer.FindAll(".mud-progress-circular")), TimeSpan.FromSeconds(4));
         Assert.Empty(timer.FindAll(".mud-chip"));
+    }
+
+    [Fact]
+    public void OnceRemoved_ItStopsTicking()
+    {
+        var clock = new CountingClock();
+        Services.AddSingleton<IDateTimeService>(clock);
+        RenderComponent<CountDownTimer>(p => p.Add(c => c.ExpirationAt, DateTimeOffset.Now.AddMinutes(1)));
+        DisposeComponents();
+        Thread.Sleep(200);
+        var reads = clock.Reads;
+
+        Thread.Sleep(1500);
+        Assert.Equal(reads, clock.Reads);
+    }
+
+    private class CountingClock : IDateTimeService
+    {
+        public int Reads;
+        public DateTime Now { get { Interlocked.Increment(ref Reads); return DateTime.Now; } }
+        public DateTime UtcNow => DateTime.UtcNow;
     }
 }

@@ -106,6 +106,17 @@ public class StoreTests
             .Select(g => g.GroupName + ":" + string.Join(",", g.Select(c => c.DisplayName)))));
     }
 
+    [Fact]
+    public async Task Contacts_ABroaderSearchBringsBackThoseANarrowerOneLeftOut()
+    {
+        var web = await WebServices.Create();
+        web.Dispatch(new SetContactsInfoAction([Contact("Bob", "+3155501"), Contact("anna", "+3120"), Contact("Alice", "+3130")]));
+        web.Dispatch(new SearchContactAction("anna"));
+        web.Dispatch(new SearchContactAction("a"));
+
+        Assert.Equal(["Alice", "anna"], web.State<ContactsState>().Contacts.SelectMany(g => g.Select(c => c.DisplayName)));
+    }
+
     private static GetUserContactsResultDto Contact(string name, string number)
         => new() { DisplayName = name, Numbers = [new() { Number = number }] };
 }

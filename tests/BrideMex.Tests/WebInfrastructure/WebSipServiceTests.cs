@@ -5,6 +5,7 @@ using BrideMex.Packages.SipSharp;
 using BrideMex.Shared.FakeInfrastructure.FakeServices;
 using BrideMex.Account.Application.Services;
 using BrideMex.SharedUI.Components.ActiveCall;
+using ActiveCallMinimized = BrideMex.SharedUI.Components.ActiveCallMinimized.ActiveCallMinimized;
 using BrideMex.SharedUI.Components.IncomingCall;
 using BrideMex.SharedUI.Utilities;
 using BrideMex.Web.Infrastructure.Resources;
@@ -57,6 +58,26 @@ public class WebSipServiceTests
         var status = ui.RenderComponent<ActiveCallStatus>(p => p.Add(c => c.CallStatus, call.Status).Add(c => c.StatusText, call.StatusText)
             .Add(c => c.CallStart, call.StartDate).Add(c => c.OnHold, call.OnHold));
         Assert.Matches(@"00:00:0\d" + Regex.Escape($"({ActiveCallResource.OnHold})"), status.Find(".active-call-status").TextContent);
+    }
+
+    [Fact]
+    public void ACallInProgressAgain_KeepsCounting()
+    {
+        using var ui = new TestContext();
+        ui.Services.AddMudServices();
+        ui.JSInterop.Mode = JSRuntimeMode.Loose;
+        KeepsCounting(ui.RenderComponent<ActiveCallStatus>(Started()), ".active-call-status");
+        KeepsCounting(ui.RenderComponent<ActiveCallMinimized>(Started()), ".call-minimized__duration");
+    }
+
+    private static ComponentParameter[] Started() => [("CallStatus", CallStatus.InProgress), ("CallStart", (DateTime?)DateTime.Now.AddSeconds(-5))];
+
+    private static void KeepsCounting<T>(IRenderedComponent<T> call, string duration) where T : Microsoft.AspNetCore.Components.IComponent
+    {
+        call.SetParametersAndRender(("CallStatus", CallStatus.Terminated));
+        call.SetParametersAndRender(("CallStatus", CallStatus.InProgress));
+        var shown = call.Find(duration).TextContent;
+        call.WaitForAssertion(() => Assert.NotEqual(shown, call.Find(duration).TextContent), TimeSpan.FromSeconds(3));
     }
 
     [Fact]

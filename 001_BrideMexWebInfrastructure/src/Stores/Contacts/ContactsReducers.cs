@@ -38,9 +38,9 @@ public static class ContactsReducers
         }
 
         // Name matching ignores case while number matching does not; groups left empty are
-        // dropped.
-        ContactsState newState = new(
-            state.Contacts
+        // dropped. The filter runs over the full list, which the state keeps.
+        ContactsState newState = state with { Contacts =
+            state.AllContacts
                 .Select(group => new ContactGroup(
                     group.GroupName,
                     group
@@ -50,7 +50,7 @@ public static class ContactsReducers
                 ))
                 .Where(group => group.Any())
                 .ToList()
-            );
+            };
         return newState;
     }
 }

@@ -14,4 +14,9 @@ public record ContactsState(List<ContactGroup> Contacts)
     {
         
     }
+
+    /// <summary>
+    /// The full grouped list that a search filters, so a broader search brings contacts back.
+    /// </summary>
+    public List<ContactGroup> AllContacts { get; init; } = Contacts;
 }

@@ -65,10 +65,10 @@ public class ActiveCallStatus : ComponentBase, IDisposable
         }
         else
         {
-            // The field keeps the disposed timer, so the null check above still sees it and an
-            // ongoing status afterwards does not start a new one.
+            // The field is cleared with the timer, so an ongoing status afterwards starts a new one.
             _timer?.Stop();
             _timer?.Dispose();
+            _timer = null!;
         }
     }
 

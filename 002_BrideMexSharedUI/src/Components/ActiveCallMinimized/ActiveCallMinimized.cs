@@ -75,10 +75,10 @@ public class ActiveCallMinimized : ComponentBase, IDisposable
         }
         else
         {
-            // The timer is disposed but the field keeps its reference, so _timer == null stays
-            // false and a later InProgress status will not start a new timer.
+            // The field is cleared with the timer, so a later InProgress status starts a new one.
             _timer?.Stop();
             _timer?.Dispose();
+            _timer = null;
         }
     }
 

@@ -10,7 +10,7 @@ namespace BrideMex.SharedUI.Components.Common
     /// Shows the remaining time until ExpirationAt, refreshed once a second. It shows a spinner
     /// instead once that time has passed.
     /// </summary>
-    public class CountDownTimer : ComponentBase
+    public class CountDownTimer : ComponentBase, IDisposable
     {
         private string _remainedTimeStr = string.Empty;
         [Parameter] public Color Color { get; set; }
@@ -18,6 +18,10 @@ namespace BrideMex.SharedUI.Components.Common
         [Parameter] public DateTimeOffset ExpirationAt { get; set; }
         [Inject] private IDateTimeService DateTimeService { get; set; }
         private Timer? _timer;
+        /// <summary>
+        /// Disposing releases the timer, so it stops re-rendering a component that is gone.
+        /// </summary>
+        public void Dispose() => _timer?.Dispose();
         /// <summary>
         /// Both hooks call InitTimer; the null check there means only one timer runs per component
         /// instance.
@@ -55,9 +59,9 @@ namespace BrideMex.SharedUI.Components.Common
             }
             else
             {
-                // The remaining time is ExpirationAt's DateTime part minus Now. This assumes both
-                // are on the same clock and offset.
-                var remainedTime = ExpirationAt.DateTime - DateTimeService.Now;
+                // The remaining time is ExpirationAt minus the local Now, both as absolute times,
+                // like the expiry check above.
+                var remainedTime = ExpirationAt - DateTimeService.Now;
                 // Hours drops whole days, so a duration over 24 hours shows only its hour
                 // remainder. For example, 1:05:30 shows "01:05:30", while 0:04:09 shows "04:09".
                 _remainedTimeStr = remainedTime.ToString(remainedTime.Hours > 0 ? @"hh\:mm\:ss" : @"mm\:ss");

@@ -10,7 +10,7 @@ using BrideMex.Web.Infrastructure.Resources;
 
 namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
 {
-    public class OtpVerification : ComponentBase
+    public class OtpVerification : ComponentBase, IDisposable
     {
         private const string BackIcon = "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M20 11H7.83l5.59-5.59L12 4l-8 8 8 8 1.41-1.41L7.83 13H20v-2z\"/>";
 
@@ -65,6 +65,11 @@ namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
         /// One-second tick that drives the countdown shown next to the attempt counter.
         /// </summary>
         private System.Timers.Timer Timer { get; set; } = new(1000);
+
+        /// <summary>
+        /// Releases the countdown, so it stops once the step is gone.
+        /// </summary>
+        public void Dispose() => Timer.Dispose();
         private Error Error { get; set; } = new();
 
         /// <summary>

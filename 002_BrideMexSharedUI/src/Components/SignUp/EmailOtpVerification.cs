@@ -21,7 +21,7 @@ namespace BrideMex.SharedUI.Components.SignUp
     /// counts failed tries and runs a once-per-second countdown that decides when a new code can be
     /// requested.
     /// </summary>
-    public class EmailOtpVerification : ComponentBase
+    public class EmailOtpVerification : ComponentBase, IDisposable
     {
         #region Parameters
 
@@ -92,6 +92,11 @@ namespace BrideMex.SharedUI.Components.SignUp
         /// This instance is replaced by the one SetInitialValues creates in OnInitialized.
         /// </summary>
         private System.Timers.Timer Timer { get; set; } = new(1000);
+
+        /// <summary>
+        /// Releases the countdown, so it stops once the step is gone.
+        /// </summary>
+        public void Dispose() => Timer.Dispose();
         private Error Error { get; set; } = new Error();
         private TimeSpan _remainingTime;
 

@@ -15,7 +15,7 @@ namespace BrideMex.SharedUI.Components.SignUp;
 /// The phone sign-up step that verifies the one-time code, logs the user in with the returned
 /// tokens, and manages a per-second resend countdown.
 /// </summary>
-public class PhoneOtpVerification : ComponentBase
+public class PhoneOtpVerification : ComponentBase, IDisposable
 {
     #region Properties
 
@@ -67,6 +67,11 @@ public class PhoneOtpVerification : ComponentBase
     public int Ttl { get; set; } = 300;
 
     private System.Timers.Timer Timer { get; set; } = new(1000);
+
+    /// <summary>
+    /// Releases the countdown, so it stops once the step is gone.
+    /// </summary>
+    public void Dispose() => Timer.Dispose();
 
     private bool HasMessage { get; set; } = false;
 
