@@ -70,6 +70,7 @@ namespace BrideMex.SharedUI.Components.LinkedPhoneNumber
         /// Releases the countdown, so it stops once the step is gone.
         /// </summary>
         public void Dispose() => Timer.Dispose();
+
         private Error Error { get; set; } = new();
 
         /// <summary>

@@ -97,6 +97,7 @@ namespace BrideMex.SharedUI.Components.SignUp
         /// Releases the countdown, so it stops once the step is gone.
         /// </summary>
         public void Dispose() => Timer.Dispose();
+
         private Error Error { get; set; } = new Error();
         private TimeSpan _remainingTime;
 
